@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Component for game GUI screens.
+/// </summary>
+public class CmpGuiGame : ExtGui
+{
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using System.Collections;
+
+public class CoroutineUtil{
+
+	public static IEnumerator WaitForRealSeconds(float time){
+		float start = Time.realtimeSinceStartup;
+		while (Time.realtimeSinceStartup < start + time){
+			yield return null;
+		}
+	}
+
+}

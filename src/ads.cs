@@ -1,0 +1,7 @@
+/*
+ * An empty component with no behaviour of its own.
+ */
+using UnityEngine;
+
+public class ads : MonoBehaviour {
+}
