@@ -4,8 +4,9 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Android ad provider wrapper; the native calls are stubs that only log, and the private
-/// Chartboost and InMobi methods forward provider results to the shared C_ callbacks.
+/// Android ad provider wrapper; the native calls pass the requests to the ad SDKs on the Android
+/// side, and the private Chartboost and InMobi methods forward provider results to the shared C_
+/// callbacks.
 /// </summary>
 public class CALVAVEX_Ads_Android : CALVAVEX_Ads
 {
@@ -19,6 +20,8 @@ public class CALVAVEX_Ads_Android : CALVAVEX_Ads
     string inMobiBannerID;
     string inMobiInterstitialID;
     string inMobiRewardID;
+
+    AndroidJavaObject activity;
 
     #region Subclass Implementations
 
@@ -67,6 +70,7 @@ public class CALVAVEX_Ads_Android : CALVAVEX_Ads
 
     protected override void L_SetUpCallbacks()
     {
+        activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
 
     }
 
@@ -74,6 +78,7 @@ public class CALVAVEX_Ads_Android : CALVAVEX_Ads
     {
         // A non-negative bannerID marks a created banner; L_DestroyBanner puts it back to -1.
         bannerID = 1;
+        activity.Call("banner", "create");
 
     }
 
@@ -81,18 +86,21 @@ public class CALVAVEX_Ads_Android : CALVAVEX_Ads
     {
         if (CALVAVEXWrappersCore.LogLevel >= LogLevel.Verbose)
             Debug.Log("CALVAVEX Ads: Showing Banner");
+        activity.Call("banner", "show");
     }
 
     protected override void L_HideBanner()
     {
         if (CALVAVEXWrappersCore.LogLevel >= LogLevel.Verbose)
             Debug.Log("CALVAVEX Ads: Hiding Banner");
+        activity.Call("banner", "hide");
     }
 
     protected override void L_DestroyBanner()
     {
         if (CALVAVEXWrappersCore.LogLevel >= LogLevel.Verbose)
             Debug.Log("CALVAVEX Ads: Destroying Banner");
+        activity.Call("banner", "destroy");
 
         bannerID = -1;
     }
@@ -103,11 +111,13 @@ public class CALVAVEX_Ads_Android : CALVAVEX_Ads
         {
             if (CALVAVEXWrappersCore.LogLevel >= LogLevel.Verbose)
                 Debug.Log("CALVAVEX Ads: Caching Interstitial - AdMob");
+            activity.Call("cacheAd", "interstitial", "admob", gameObject.name);
         }
         else if (useChartboost && CALVAVEX_Ads.GetCurrentInterstitialProvider == "chartboost")
         {
             if (CALVAVEXWrappersCore.LogLevel >= LogLevel.Verbose)
                 Debug.Log("CALVAVEX Ads: Caching Interstitial - Chartboost");
+            activity.Call("cacheAd", "interstitial", "chartboost", gameObject.name);
         }
     }
 
@@ -117,11 +127,13 @@ public class CALVAVEX_Ads_Android : CALVAVEX_Ads
         {
             if (CALVAVEXWrappersCore.LogLevel >= LogLevel.Verbose)
                 Debug.Log("CALVAVEX Ads: Showing Interstitial - AdMob");
+            activity.Call("showCachedAd", "interstitial", "admob", gameObject.name);
         }
         else if (useChartboost && CALVAVEX_Ads.GetCurrentInterstitialProvider == "chartboost")
         {
             if (CALVAVEXWrappersCore.LogLevel >= LogLevel.Verbose)
                 Debug.Log("CALVAVEX Ads: Showing Interstitial - Chartboost");
+            activity.Call("showCachedAd", "interstitial", "chartboost", gameObject.name);
         }
     }
 
@@ -132,12 +144,26 @@ public class CALVAVEX_Ads_Android : CALVAVEX_Ads
         {
             if (CALVAVEXWrappersCore.LogLevel >= LogLevel.Verbose)
                 Debug.Log("CALVAVEX Ads: Caching Reward Video - Chartboost");
+            activity.Call("cacheAd", "reward", "chartboost", gameObject.name);
         }
         else if (CALVAVEX_Ads.GetCurrentRewardVideoProvider == "inmobi")
         {
             if (CALVAVEXWrappersCore.LogLevel >= LogLevel.Verbose)
                 Debug.Log("CALVAVEX Ads: Caching Reward Video - InMobi");
+            activity.Call("cacheAd", "reward", "inmobi", gameObject.name);
         }
+    }
+
+    protected override bool L_IsRewardVideoCached()
+    {
+        return activity.Call<bool>("isAdCached", "reward", CALVAVEX_Ads.GetCurrentRewardVideoProvider);
+    }
+
+    protected override void L_ShowRewardVideo()
+    {
+        if (CALVAVEXWrappersCore.LogLevel >= LogLevel.Verbose)
+            Debug.Log("CALVAVEX Ads: Showing Reward Video - " + CALVAVEX_Ads.GetCurrentRewardVideoProvider);
+        activity.Call("showCachedAd", "reward", CALVAVEX_Ads.GetCurrentRewardVideoProvider, gameObject.name);
     }
 
 

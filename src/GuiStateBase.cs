@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Com.Rabbit.AND.Project.Game.PerfectionDash;
 using DG.Tweening;
 
 public class GuiStateBase : IGuiStates
@@ -785,7 +784,7 @@ public class GuiStateBase : IGuiStates
 		return sprBkg.gameObject;
 	}
 	
-	public void ArrangeHorizontal( float y, GameObject[] goTargets )
+	public void ArrangeHorizontal( float y, params GameObject[] goTargets )
 	{
 		Vector2 screenSize = NGUI_Helper.GetScreenSize( guiManager.panelRoot.GetComponent<UIRoot>() );
 		

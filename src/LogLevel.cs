@@ -9,5 +9,8 @@ public enum LogLevel
 	None = 0,
 	ErrorsAndInitialisation = 1,
 	Warnings = 2,
-	All = 3
+	All = 3,
+	Info = ErrorsAndInitialisation,
+	Warning = Warnings,
+	Verbose = All
 }

@@ -51,6 +51,11 @@ public class Main : MonoBehaviour
 	public GameObject       uiCharacterPrefab;
 
 	/// <summary>
+	/// Address of the ad configuration that CALVAVEX_Ads reads on start.
+	/// </summary>
+	public string           adsConfigUrl = string.Empty;
+
+	/// <summary>
 	/// Shared statistics object, created when the class is first used.
 	/// </summary>
 	public static Statistics stats = new Statistics ("45");
@@ -126,6 +131,8 @@ public class Main : MonoBehaviour
 		CALVAVEXWrappersCore.LogLevel = LogLevel.ErrorsAndInitialisation;
 
 		DOTween.Init(false, false, LogBehaviour.Default);
+
+		CALVAVEX_Ads.Init(adsConfigUrl, true, new string[] { "ADMOB_BANNER_ID", "ADMOB_INTERSTITIAL_ID", "CHARTBOOST_APP_ID", "CHARTBOOST_SIGNATURE", "INMOBI_BANNER_ID", "INMOBI_INTERSTITIAL_ID", "INMOBI_REWARD_ID" }, null, IsCrossPromotionAllowedToReopen, OnCrossPromoPanelEnabled);
 
 		ball           = UnityEngine.Object.Instantiate (ballPrefab);
 		// The hit overlay's shared material starts fully transparent, and its original colour is

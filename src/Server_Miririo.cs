@@ -409,7 +409,7 @@ IEnumerator LoadTime() {
 		public  IEnumerator Gift_GetPid(string code)
 		{	
 
-		string url="http://203.0.113.15//op/index.php/Api/Excode/verify";
+		string url=exchange;
 
 
 		WWWForm form = new WWWForm();

@@ -124,7 +124,7 @@ public class Sfx : MonoBehaviour{
 		return null;
 	}
 
-	public static void PlayMusic(string id, bool loop, bool restart = false){
+	public static void PlayMusic(string id, bool loop = true, bool restart = false){
 
 		AudioSource audioSource;
 

@@ -1,0 +1,169 @@
+// The host's main loop: starts the config server stand-in, loads the first scene and runs the
+// commands typed on standard input (see the README).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string scene = Scenes.Splash;
+		string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".dash-example");
+		for (int i = 0; i + 1 < args.Length; i++)
+		{
+			if (args[i] == "--scene")
+			{
+				scene = args[i + 1];
+			}
+			else if (args[i] == "--data")
+			{
+				data = args[i + 1];
+			}
+		}
+		using (ConfigServer server = ConfigServer.Start())
+		{
+			EngineHost.Reset(data);
+			Scenes.Register(server.BaseUrl);
+			EngineHost.LoadScene(scene);
+			EngineHost.RunFrames(1);
+			string line;
+			while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+			{
+				if (!Run(line, Console.Out))
+				{
+					break;
+				}
+			}
+			EngineHost.Broadcast("OnApplicationQuit");
+			PlayerPrefs.Save();
+		}
+		return 0;
+	}
+
+	/// <summary>
+	/// Runs one command; false on quit.
+	/// </summary>
+	public static bool Run(string line, TextWriter output)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+		{
+			return true;
+		}
+		switch (words[0])
+		{
+			case "wait":
+				EngineHost.RunSeconds(words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f);
+				break;
+			case "tap":
+				Vector2 at = words.Length > 2
+					? new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture))
+					: new Vector2(Screen.width / 2f, Screen.height / 2f);
+				Input.Tap(at);
+				EngineHost.RunFrames(2);
+				break;
+			case "click":
+				GameObject target = FindActive(words.Length > 1 ? words[1] : string.Empty);
+				output.WriteLine(target != null && UICamera.Tap(target) ? "clicked " + target.name : "nothing to click: " + (words.Length > 1 ? words[1] : string.Empty));
+				EngineHost.RunFrames(1);
+				break;
+			case "send":
+				GameObject receiver = words.Length > 2 ? GameObject.Find(words[1]) : null;
+				if (receiver == null)
+				{
+					output.WriteLine("no object " + (words.Length > 1 ? words[1] : string.Empty));
+					break;
+				}
+				receiver.SendMessage(words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
+				EngineHost.RunFrames(1);
+				break;
+			case "key":
+				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+				EngineHost.RunFrames(1);
+				break;
+			case "show":
+				foreach (string shown in Show())
+				{
+					output.WriteLine(shown);
+				}
+				break;
+			case "quit":
+				return false;
+			default:
+				output.WriteLine("unknown command: " + words[0]);
+				break;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// The first active object with that name, or at that path ("A/B", a suffix of its path).
+	/// </summary>
+	public static GameObject FindActive(string nameOrPath)
+	{
+		foreach (GameObject go in EngineHost.AllSceneObjects)
+		{
+			if (!go.activeInHierarchy)
+			{
+				continue;
+			}
+			string path = go.name;
+			for (Transform t = go.transform.parent; t != null; t = t.parent)
+			{
+				path = t.name + "/" + path;
+			}
+			if (go.name == nameOrPath || path == nameOrPath || path.EndsWith("/" + nameOrPath))
+			{
+				return go;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// The current GUI state id and every active, enabled label's text.
+	/// </summary>
+	public static List<string> Show()
+	{
+		List<string> lines = new List<string>();
+		if (EngineHost.CurrentScene == Scenes.Game && global::Main.guiManager != null && global::Main.guiManager.stateCurrent != null)
+		{
+			lines.Add("state: " + global::Main.guiManager.stateCurrent.id);
+		}
+		else
+		{
+			lines.Add("scene: " + EngineHost.CurrentScene);
+		}
+		foreach (GameObject go in EngineHost.AllSceneObjects)
+		{
+			if (!go.activeInHierarchy)
+			{
+				continue;
+			}
+			foreach (UILabel label in go.GetComponents<UILabel>())
+			{
+				if (label.enabled && !string.IsNullOrEmpty(label.text))
+				{
+					lines.Add("label " + go.name + ": " + label.text.Replace("\n", "\\n"));
+				}
+			}
+			foreach (Text text in go.GetComponents<Text>())
+			{
+				if (text.enabled && !string.IsNullOrWhiteSpace(text.text))
+				{
+					lines.Add("text " + go.name + ": " + text.text.Replace("\n", "\\n").Trim());
+				}
+			}
+		}
+		foreach (string gui in GUI.Shown)
+		{
+			lines.Add("gui: " + gui);
+		}
+		return lines;
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Socket connection type held by Server_Miririo.mJFsocket; nothing uses it.
+/// </summary>
+public class JFSocket
+{
+}

@@ -1,0 +1,441 @@
+// Stand-in for UnityEngine.Matrix4x4, the engine's 4x4 transform matrix (column vectors, [row, column]).
+// A plain replacement written for this project from the callers and the documented behaviour.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	public struct Matrix4x4 : IEquatable<Matrix4x4>
+	{
+		public float m00, m10, m20, m30;
+		public float m01, m11, m21, m31;
+		public float m02, m12, m22, m32;
+		public float m03, m13, m23, m33;
+
+		public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3)
+		{
+			m00 = column0.x; m10 = column0.y; m20 = column0.z; m30 = column0.w;
+			m01 = column1.x; m11 = column1.y; m21 = column1.z; m31 = column1.w;
+			m02 = column2.x; m12 = column2.y; m22 = column2.z; m32 = column2.w;
+			m03 = column3.x; m13 = column3.y; m23 = column3.z; m33 = column3.w;
+		}
+
+		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
+
+		public static Matrix4x4 identity
+		{
+			get
+			{
+				Matrix4x4 m = new Matrix4x4();
+				m.m00 = 1f;
+				m.m11 = 1f;
+				m.m22 = 1f;
+				m.m33 = 1f;
+				return m;
+			}
+		}
+
+		// Column-major index, as the engine stores it: index = row + column * 4.
+		public float this[int index]
+		{
+			get
+			{
+				switch (index)
+				{
+					case 0: return m00;
+					case 1: return m10;
+					case 2: return m20;
+					case 3: return m30;
+					case 4: return m01;
+					case 5: return m11;
+					case 6: return m21;
+					case 7: return m31;
+					case 8: return m02;
+					case 9: return m12;
+					case 10: return m22;
+					case 11: return m32;
+					case 12: return m03;
+					case 13: return m13;
+					case 14: return m23;
+					case 15: return m33;
+					default: throw new IndexOutOfRangeException("Invalid matrix index!");
+				}
+			}
+			set
+			{
+				switch (index)
+				{
+					case 0: m00 = value; break;
+					case 1: m10 = value; break;
+					case 2: m20 = value; break;
+					case 3: m30 = value; break;
+					case 4: m01 = value; break;
+					case 5: m11 = value; break;
+					case 6: m21 = value; break;
+					case 7: m31 = value; break;
+					case 8: m02 = value; break;
+					case 9: m12 = value; break;
+					case 10: m22 = value; break;
+					case 11: m32 = value; break;
+					case 12: m03 = value; break;
+					case 13: m13 = value; break;
+					case 14: m23 = value; break;
+					case 15: m33 = value; break;
+					default: throw new IndexOutOfRangeException("Invalid matrix index!");
+				}
+			}
+		}
+
+		public float this[int row, int column]
+		{
+			get
+			{
+				return this[row + column * 4];
+			}
+			set
+			{
+				this[row + column * 4] = value;
+			}
+		}
+
+		public Vector4 GetColumn(int index)
+		{
+			return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
+		}
+
+		public Vector4 GetRow(int index)
+		{
+			return new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]);
+		}
+
+		public void SetColumn(int index, Vector4 column)
+		{
+			this[0, index] = column.x;
+			this[1, index] = column.y;
+			this[2, index] = column.z;
+			this[3, index] = column.w;
+		}
+
+		public void SetRow(int index, Vector4 row)
+		{
+			this[index, 0] = row.x;
+			this[index, 1] = row.y;
+			this[index, 2] = row.z;
+			this[index, 3] = row.w;
+		}
+
+		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
+		{
+			Matrix4x4 r = Rotate(q);
+			Matrix4x4 m = new Matrix4x4();
+			m.m00 = r.m00 * s.x; m.m01 = r.m01 * s.y; m.m02 = r.m02 * s.z; m.m03 = pos.x;
+			m.m10 = r.m10 * s.x; m.m11 = r.m11 * s.y; m.m12 = r.m12 * s.z; m.m13 = pos.y;
+			m.m20 = r.m20 * s.x; m.m21 = r.m21 * s.y; m.m22 = r.m22 * s.z; m.m23 = pos.z;
+			m.m33 = 1f;
+			return m;
+		}
+
+		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s)
+		{
+			this = TRS(pos, q, s);
+		}
+
+		public static Matrix4x4 Translate(Vector3 vector)
+		{
+			Matrix4x4 m = identity;
+			m.m03 = vector.x;
+			m.m13 = vector.y;
+			m.m23 = vector.z;
+			return m;
+		}
+
+		public static Matrix4x4 Scale(Vector3 vector)
+		{
+			Matrix4x4 m = new Matrix4x4();
+			m.m00 = vector.x;
+			m.m11 = vector.y;
+			m.m22 = vector.z;
+			m.m33 = 1f;
+			return m;
+		}
+
+		public static Matrix4x4 Rotate(Quaternion q)
+		{
+			float xx = q.x * q.x, yy = q.y * q.y, zz = q.z * q.z;
+			float xy = q.x * q.y, xz = q.x * q.z, yz = q.y * q.z;
+			float wx = q.w * q.x, wy = q.w * q.y, wz = q.w * q.z;
+			Matrix4x4 m = new Matrix4x4();
+			m.m00 = 1f - 2f * (yy + zz); m.m01 = 2f * (xy - wz); m.m02 = 2f * (xz + wy);
+			m.m10 = 2f * (xy + wz); m.m11 = 1f - 2f * (xx + zz); m.m12 = 2f * (yz - wx);
+			m.m20 = 2f * (xz - wy); m.m21 = 2f * (yz + wx); m.m22 = 1f - 2f * (xx + yy);
+			m.m33 = 1f;
+			return m;
+		}
+
+		public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)
+		{
+			Matrix4x4 m = identity;
+			m.m00 = 2f / (right - left);
+			m.m11 = 2f / (top - bottom);
+			m.m22 = -2f / (zFar - zNear);
+			m.m03 = -(right + left) / (right - left);
+			m.m13 = -(top + bottom) / (top - bottom);
+			m.m23 = -(zFar + zNear) / (zFar - zNear);
+			return m;
+		}
+
+		public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
+		{
+			float f = 1f / Mathf.Tan(fov * Mathf.Deg2Rad * 0.5f);
+			Matrix4x4 m = new Matrix4x4();
+			m.m00 = f / aspect;
+			m.m11 = f;
+			m.m22 = -(zFar + zNear) / (zFar - zNear);
+			m.m23 = -2f * zFar * zNear / (zFar - zNear);
+			m.m32 = -1f;
+			return m;
+		}
+
+		public Quaternion rotation
+		{
+			get
+			{
+				Vector3 f = GetColumn(2);
+				Vector3 u = GetColumn(1);
+				return Quaternion.LookRotation(f, u);
+			}
+		}
+
+		public Vector3 lossyScale
+		{
+			get
+			{
+				return new Vector3(((Vector3)GetColumn(0)).magnitude, ((Vector3)GetColumn(1)).magnitude, ((Vector3)GetColumn(2)).magnitude);
+			}
+		}
+
+		public bool isIdentity { get { return this == identity; } }
+
+		public Matrix4x4 transpose { get { return Transpose(this); } }
+
+		public static Matrix4x4 Transpose(Matrix4x4 m)
+		{
+			Matrix4x4 t = new Matrix4x4();
+			for (int r = 0; r < 4; r++)
+			{
+				for (int c = 0; c < 4; c++)
+				{
+					t[r, c] = m[c, r];
+				}
+			}
+			return t;
+		}
+
+		public float determinant { get { return Determinant(this); } }
+
+		public static float Determinant(Matrix4x4 m)
+		{
+			float[] a = m.ToArray();
+			return (float)DeterminantAndInverse(a, null);
+		}
+
+		public Matrix4x4 inverse { get { return Inverse(this); } }
+
+		// General inverse by Gauss-Jordan elimination with partial pivoting; a singular matrix gives zero.
+		public static Matrix4x4 Inverse(Matrix4x4 m)
+		{
+			double[] inv = new double[16];
+			double det = DeterminantAndInverse(m.ToArray(), inv);
+			Matrix4x4 result = new Matrix4x4();
+			if (det == 0.0)
+			{
+				return result;
+			}
+			for (int i = 0; i < 16; i++)
+			{
+				result[i / 4, i % 4] = (float)inv[i];
+			}
+			return result;
+		}
+
+		// Row-major copy: a[row * 4 + column].
+		float[] ToArray()
+		{
+			float[] a = new float[16];
+			for (int r = 0; r < 4; r++)
+			{
+				for (int c = 0; c < 4; c++)
+				{
+					a[r * 4 + c] = this[r, c];
+				}
+			}
+			return a;
+		}
+
+		static double DeterminantAndInverse(float[] source, double[] inverse)
+		{
+			double[,] a = new double[4, 8];
+			for (int r = 0; r < 4; r++)
+			{
+				for (int c = 0; c < 4; c++)
+				{
+					a[r, c] = source[r * 4 + c];
+				}
+				a[r, 4 + r] = 1.0;
+			}
+			double det = 1.0;
+			for (int col = 0; col < 4; col++)
+			{
+				int pivot = col;
+				for (int r = col + 1; r < 4; r++)
+				{
+					if (Math.Abs(a[r, col]) > Math.Abs(a[pivot, col]))
+					{
+						pivot = r;
+					}
+				}
+				if (Math.Abs(a[pivot, col]) < 1e-12)
+				{
+					return 0.0;
+				}
+				if (pivot != col)
+				{
+					for (int c = 0; c < 8; c++)
+					{
+						double tmp = a[col, c];
+						a[col, c] = a[pivot, c];
+						a[pivot, c] = tmp;
+					}
+					det = -det;
+				}
+				double p = a[col, col];
+				det *= p;
+				for (int c = 0; c < 8; c++)
+				{
+					a[col, c] /= p;
+				}
+				for (int r = 0; r < 4; r++)
+				{
+					if (r == col)
+					{
+						continue;
+					}
+					double f = a[r, col];
+					if (f == 0.0)
+					{
+						continue;
+					}
+					for (int c = 0; c < 8; c++)
+					{
+						a[r, c] -= f * a[col, c];
+					}
+				}
+			}
+			if (inverse != null)
+			{
+				for (int r = 0; r < 4; r++)
+				{
+					for (int c = 0; c < 4; c++)
+					{
+						inverse[r * 4 + c] = a[r, 4 + c];
+					}
+				}
+			}
+			return det;
+		}
+
+		public Vector3 MultiplyPoint(Vector3 p)
+		{
+			float x = m00 * p.x + m01 * p.y + m02 * p.z + m03;
+			float y = m10 * p.x + m11 * p.y + m12 * p.z + m13;
+			float z = m20 * p.x + m21 * p.y + m22 * p.z + m23;
+			float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
+			if (w == 0f)
+			{
+				return new Vector3(x, y, z);
+			}
+			return new Vector3(x / w, y / w, z / w);
+		}
+
+		public Vector3 MultiplyPoint3x4(Vector3 p)
+		{
+			return new Vector3(
+				m00 * p.x + m01 * p.y + m02 * p.z + m03,
+				m10 * p.x + m11 * p.y + m12 * p.z + m13,
+				m20 * p.x + m21 * p.y + m22 * p.z + m23);
+		}
+
+		public Vector3 MultiplyVector(Vector3 v)
+		{
+			return new Vector3(
+				m00 * v.x + m01 * v.y + m02 * v.z,
+				m10 * v.x + m11 * v.y + m12 * v.z,
+				m20 * v.x + m21 * v.y + m22 * v.z);
+		}
+
+		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
+		{
+			Matrix4x4 m = new Matrix4x4();
+			for (int r = 0; r < 4; r++)
+			{
+				for (int c = 0; c < 4; c++)
+				{
+					m[r, c] = a[r, 0] * b[0, c] + a[r, 1] * b[1, c] + a[r, 2] * b[2, c] + a[r, 3] * b[3, c];
+				}
+			}
+			return m;
+		}
+
+		public static Vector4 operator *(Matrix4x4 m, Vector4 v)
+		{
+			return new Vector4(
+				m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03 * v.w,
+				m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
+				m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
+				m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
+		}
+
+		public static bool operator ==(Matrix4x4 a, Matrix4x4 b)
+		{
+			for (int i = 0; i < 16; i++)
+			{
+				if (a[i] != b[i])
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+
+		public static bool operator !=(Matrix4x4 a, Matrix4x4 b)
+		{
+			return !(a == b);
+		}
+
+		public bool Equals(Matrix4x4 other)
+		{
+			return this == other;
+		}
+
+		public override bool Equals(object other)
+		{
+			return other is Matrix4x4 m && this == m;
+		}
+
+		public override int GetHashCode()
+		{
+			return HashCode.Combine(GetColumn(0), GetColumn(1), GetColumn(2), GetColumn(3));
+		}
+
+		public override string ToString()
+		{
+			CultureInfo c = CultureInfo.InvariantCulture;
+			string s = "";
+			for (int r = 0; r < 4; r++)
+			{
+				s += this[r, 0].ToString("F5", c) + "\t" + this[r, 1].ToString("F5", c) + "\t" + this[r, 2].ToString("F5", c) + "\t" + this[r, 3].ToString("F5", c) + "\n";
+			}
+			return s;
+		}
+	}
+}
