@@ -126,7 +126,8 @@ public static class Program
 	}
 
 	/// <summary>
-	/// The current GUI state id and every active, enabled label's text.
+	/// The current GUI state id and every active, enabled label's text (NGUI labels faded out to
+	/// nothing are not shown).
 	/// </summary>
 	public static List<string> Show()
 	{
@@ -147,7 +148,7 @@ public static class Program
 			}
 			foreach (UILabel label in go.GetComponents<UILabel>())
 			{
-				if (label.enabled && !string.IsNullOrEmpty(label.text))
+				if (label.enabled && label.alpha > 0.01f && !string.IsNullOrEmpty(label.text))
 				{
 					lines.Add("label " + go.name + ": " + label.text.Replace("\n", "\\n"));
 				}

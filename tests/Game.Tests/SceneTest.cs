@@ -36,3 +36,39 @@ public abstract class SceneTest : TestBase
 		return Program.Show().Exists(line => line.Contains(text));
 	}
 }
+
+public abstract class RunTest : SceneTest
+{
+	protected RunTest(string serverUrl = "http://127.0.0.1:9") : base(serverUrl)
+	{
+	}
+
+	/// <summary>
+	/// Past the first-play guide, from home into a run, ready to shoot.
+	/// </summary>
+	protected void StartRun()
+	{
+		PlayerPrefs.SetInt("first", 2);
+		LoadGame();
+		Click("spr_ui_buttonLarge_bkg");
+		EngineHost.RunSeconds(0.6f);
+	}
+
+	/// <summary>
+	/// Taps and runs until the ball lands on the next pad; false when it did not.
+	/// </summary>
+	protected bool ShootToNextPad()
+	{
+		int step = CmpBall.padLastTouched.idxStep;
+		Program.Run("tap", System.IO.TextWriter.Null);
+		return EngineHost.RunUntil(() => CmpBall.padLastTouched.idxStep > step || Main.ball.isKilled, 120) && !Main.ball.isKilled;
+	}
+
+	/// <summary>
+	/// Stays on the pad until its timer runs out and the revive prompt shows.
+	/// </summary>
+	protected void WaitForKill()
+	{
+		EngineHost.RunUntil(() => Main.ball.isKilled, 600);
+	}
+}
