@@ -68,8 +68,9 @@ public static class Program
 				EngineHost.RunFrames(2);
 				break;
 			case "click":
-				GameObject target = FindActive(words.Length > 1 ? words[1] : string.Empty);
-				output.WriteLine(target != null && UICamera.Tap(target) ? "clicked " + target.name : "nothing to click: " + (words.Length > 1 ? words[1] : string.Empty));
+				string name = string.Join(" ", words.Skip(1));
+				GameObject target = FindActive(name);
+				output.WriteLine(target != null && UICamera.Tap(target) ? "clicked " + target.name : "nothing to click: " + name);
 				EngineHost.RunFrames(1);
 				break;
 			case "send":
