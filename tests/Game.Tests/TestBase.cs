@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -17,6 +18,12 @@ public abstract class TestBase : IDisposable
 	{
 		dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		EngineHost.Reset(dataPath);
+		// The ad wrapper keeps its caching clocks in statics; a new run of the game starts them
+		// anew, and so does each test.
+		foreach (string clock in new[] { "cachingInterstitials", "cachingRewardVideos" })
+		{
+			typeof(CALVAVEX_Ads).GetField(clock, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, -1000f);
+		}
 	}
 
 	public virtual void Dispose()
