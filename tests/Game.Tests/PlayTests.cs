@@ -1,0 +1,120 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// What happens to the ball in a run: combos, pickups, walls, spikes and leaving a pad.
+/// </summary>
+public class PlayTests : RunTest
+{
+	static Rigidbody Body
+	{
+		get { return Main.ball.GetComponent<Rigidbody>(); }
+	}
+
+	[Fact]
+	public void CleanLandingsInARowMakeACombo()
+	{
+		StartRun();
+		Assert.True(ShootToNextPad());
+		Assert.True(ShootToNextPad());
+
+		Assert.Equal(2, Statistics.countCleanSequence);
+	}
+
+	[Fact]
+	public void APickupAddsACoinAndGoes()
+	{
+		StartRun();
+		CmpPad pad = CmpBall.padLastTouched;
+		pad.Setup_Pickup(pad.transform, Main.ball.transform.position, Color.white);
+		CmpPickup pickup = pad.GetComponentInChildren<CmpPickup>();
+		EngineHost.RunFrames(3);
+
+		Assert.Equal(1, Statistics.pickupsCurrent);
+		Assert.True(pickup == null);
+		Assert.True(Shows("1"));
+	}
+
+	[Fact]
+	public void HittingAWallBouncesTheBallAndCostsThePadAPoint()
+	{
+		StartRun();
+		CmpPad pad = LevelGenerator.listPads.Find(p => p.idxStep == 2);
+		int score = pad.score;
+		Vector3 block = pad.GetComponentsInChildren<BoxCollider>()[0].transform.position;
+		Vector3 outward = block - pad.transform.position;
+		outward.y = 0f;
+		outward.Normalize();
+		Body.position = block + outward * 1.5f;
+		Body.velocity = -outward * 20f;
+
+		EngineHost.RunUntil(() => Statistics.bounces > 0, 30);
+
+		Assert.Equal(1, Statistics.bounces);
+		Assert.Equal(score - 1, pad.score);
+		Assert.True(Vector3.Dot(Body.velocity, outward) > 0f);
+		Assert.Same(pad, CmpBall.padLastTouched);
+	}
+
+	[Fact]
+	public void SpikesTakeASafeguardAndKillWhenNoneIsLeft()
+	{
+		PlayerPrefs.SetInt("safeguard", 1);
+		StartRun();
+		CmpPad pad = LevelGenerator.listPads.Find(p => p.idxStep == 2);
+		pad.Setup_Walls(2, 1, 1, 1, 0.5f, true, false, 3);
+		EngineHost.RunFrames(1);
+		BoxCollider spike = System.Array.Find(pad.GetComponentsInChildren<BoxCollider>(), b => b.isTrigger);
+		Vector3 away = Main.ball.transform.position;
+
+		Body.position = spike.transform.position;
+		EngineHost.RunFrames(3);
+		Assert.Equal(0, PlayerPrefs.GetInt("safeguard"));
+		Assert.False(Main.ball.isKilled);
+
+		Body.position = away;
+		EngineHost.RunSeconds(0.2f);
+		Body.position = spike.transform.position;
+		EngineHost.RunFrames(3);
+		Assert.True(Main.ball.isKilled);
+	}
+
+	[Fact]
+	public void ShootingOffThePadsKillsAfterHalfASecond()
+	{
+		StartRun();
+		try
+		{
+			Main.controlType = Main.eControlTyle.touchForward;
+			Program.Run("tap 710 300", System.IO.TextWriter.Null);
+			Assert.True(Body.velocity.magnitude > 0f);
+
+			Assert.True(EngineHost.RunUntil(() => Main.ball.isKilled, 60));
+			Assert.Equal(0, CmpBall.padLastTouched.idxStep);
+		}
+		finally
+		{
+			Main.controlType = Main.eControlTyle.autoAimTouch;
+		}
+	}
+
+	[Fact]
+	public void InvertedControlShootsAwayFromTheTap()
+	{
+		StartRun();
+		try
+		{
+			Main.controlType = Main.eControlTyle.touchInverted;
+			Vector3 ball = Main.ball.transform.position;
+			Ray ray = Camera.main.ScreenPointToRay(new Vector3(600, 900, 0));
+			Vector3 tapped = ray.origin + ray.direction * Camera.main.transform.position.y;
+			Program.Run("tap 600 900", System.IO.TextWriter.Null);
+
+			Assert.True(Vector3.Dot(Body.velocity, ball - tapped) > 0f);
+		}
+		finally
+		{
+			Main.controlType = Main.eControlTyle.autoAimTouch;
+		}
+	}
+}
