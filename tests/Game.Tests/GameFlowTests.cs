@@ -149,4 +149,17 @@ public class GameFlowTests : RunTest
 		Assert.Equal("end", State);
 		Assert.Equal(2, Statistics.pickupsTotal);
 	}
+
+	[Fact]
+	public void TheGameShowsTheHeartsAndTheCountdownToTheNextOne()
+	{
+		PlayerPrefs.SetInt("Heart", 4);
+		StartRun();
+		Assert.True(Shows("label txt: 4"));
+		Assert.True(Program.Show().Exists(line => System.Text.RegularExpressions.Regex.IsMatch(line, @"txt: 2:5\d$")));
+
+		Hearttimer.instence.BuyHeart();
+		EngineHost.RunFrames(1);
+		Assert.True(Shows("无限"));
+	}
 }
