@@ -8,6 +8,5 @@ public static class NGUIText
 		Left,
 		Center,
 		Right,
-		Justified,
 	}
 }

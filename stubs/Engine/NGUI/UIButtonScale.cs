@@ -5,7 +5,6 @@ using UnityEngine;
 
 public class UIButtonScale : MonoBehaviour
 {
-	public Transform tweenTarget;
 	public Vector3 hover = Vector3.one;
 	public Vector3 pressed = new Vector3(0.95f, 0.95f, 0.95f);
 	public float duration = 0.2f;

@@ -10,7 +10,6 @@ public class UICamera : MonoBehaviour
 	{
 		World_3D,
 		UI_3D,
-		World_2D,
 		UI_2D,
 	}
 

@@ -5,8 +5,6 @@ public static class UIDrawCall
 	public enum Clipping
 	{
 		None,
-		TextureMask,
 		SoftClip,
-		ConstrainButDontClip,
 	}
 }

@@ -8,7 +8,6 @@ public class UILabel : UIWidget
 	public enum Overflow
 	{
 		ShrinkContent,
-		ClampContent,
 		ResizeFreely,
 		ResizeHeight,
 	}

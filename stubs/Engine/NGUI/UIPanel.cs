@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIPanel: a plain replacement written for this project from the game's scripts.
-// A panel keeps its alpha, depth and clipping (region and offset) and reports its size: the clip
+// A panel keeps its alpha and clipping (region and offset) and reports its size: the clip
 // region's size when it clips, else the screen's size in UI units. Nothing is drawn, so there is
 // nothing to rebuild when it is marked dirty or refreshed.
 using UnityEngine;
@@ -7,7 +7,6 @@ using UnityEngine;
 public class UIPanel : UIRect
 {
 	private float mAlpha = 1f;
-	private int mDepth = 0;
 	private UIDrawCall.Clipping mClipping = UIDrawCall.Clipping.None;
 	// Centre x, centre y, width, height, in the panel's local space.
 	private Vector4 mClipRange = Vector4.zero;
@@ -17,12 +16,6 @@ public class UIPanel : UIRect
 	{
 		get { return mAlpha; }
 		set { mAlpha = Mathf.Clamp01(value); }
-	}
-
-	public int depth
-	{
-		get { return mDepth; }
-		set { mDepth = value; }
 	}
 
 	public UIDrawCall.Clipping clipping

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIRect, the common base of widgets and panels: a plain replacement written for
-// this project from the game's scripts. It keeps an alpha and hands out its transform and object;
+// this project from the game's scripts. It keeps an alpha and hands out its transform;
 // nothing is drawn.
 using UnityEngine;
 
@@ -11,10 +11,5 @@ public abstract class UIRect : MonoBehaviour
 	public Transform cachedTransform
 	{
 		get { return transform; }
-	}
-
-	public GameObject cachedGameObject
-	{
-		get { return gameObject; }
 	}
 }

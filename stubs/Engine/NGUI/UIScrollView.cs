@@ -1,6 +1,6 @@
 // Stand-in for NGUI's UIScrollView: a plain replacement written for this project. It keeps the
-// direction the content may move in and the drag scale, and names the panel it scrolls. There is
-// no dragging in this headless host; UICenterOnChild moves the panel.
+// direction the content may move in and the drag scale. There is no dragging in this headless
+// host; UICenterOnChild moves the panel.
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
@@ -9,15 +9,8 @@ public class UIScrollView : MonoBehaviour
 	{
 		Horizontal,
 		Vertical,
-		Unrestricted,
-		Custom,
 	}
 
 	public Movement movement = Movement.Horizontal;
 	public float dragScale = 1f;
-
-	public UIPanel panel
-	{
-		get { return GetComponent<UIPanel>(); }
-	}
 }

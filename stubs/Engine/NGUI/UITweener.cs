@@ -11,17 +11,6 @@ public abstract class UITweener : MonoBehaviour
 
 	protected float mFactor = 0f;
 
-	// How far along the tween is, 0 to 1.
-	public float tweenFactor
-	{
-		get { return mFactor; }
-		set
-		{
-			mFactor = Mathf.Clamp01(value);
-			Sample(mFactor, mFactor >= 1f);
-		}
-	}
-
 	protected virtual void Update()
 	{
 		float dt = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;

@@ -10,7 +10,6 @@ namespace UnityEngine
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
 		public static readonly float Epsilon = float.Epsilon;
 
 		public static float Min(float a, float b)
@@ -21,40 +20,6 @@ namespace UnityEngine
 		public static int Min(int a, int b)
 		{
 			return a < b ? a : b;
-		}
-
-		public static float Min(params float[] values)
-		{
-			if (values == null || values.Length == 0)
-			{
-				return 0f;
-			}
-			float result = values[0];
-			for (int i = 1; i < values.Length; i++)
-			{
-				if (values[i] < result)
-				{
-					result = values[i];
-				}
-			}
-			return result;
-		}
-
-		public static int Min(params int[] values)
-		{
-			if (values == null || values.Length == 0)
-			{
-				return 0;
-			}
-			int result = values[0];
-			for (int i = 1; i < values.Length; i++)
-			{
-				if (values[i] < result)
-				{
-					result = values[i];
-				}
-			}
-			return result;
 		}
 
 		public static float Max(float a, float b)
@@ -74,23 +39,6 @@ namespace UnityEngine
 				return 0f;
 			}
 			float result = values[0];
-			for (int i = 1; i < values.Length; i++)
-			{
-				if (values[i] > result)
-				{
-					result = values[i];
-				}
-			}
-			return result;
-		}
-
-		public static int Max(params int[] values)
-		{
-			if (values == null || values.Length == 0)
-			{
-				return 0;
-			}
-			int result = values[0];
 			for (int i = 1; i < values.Length; i++)
 			{
 				if (values[i] > result)
@@ -137,59 +85,9 @@ namespace UnityEngine
 			return a + (b - a) * Clamp01(t);
 		}
 
-		public static float LerpUnclamped(float a, float b, float t)
-		{
-			return a + (b - a) * t;
-		}
-
-		public static float LerpAngle(float a, float b, float t)
-		{
-			return a + DeltaAngle(a, b) * Clamp01(t);
-		}
-
-		public static float InverseLerp(float a, float b, float value)
-		{
-			if (a == b)
-			{
-				return 0f;
-			}
-			return Clamp01((value - a) / (b - a));
-		}
-
-		public static float SmoothStep(float from, float to, float t)
-		{
-			t = Clamp01(t);
-			t = t * t * (3f - 2f * t);
-			return from + (to - from) * t;
-		}
-
-		public static float MoveTowards(float current, float target, float maxDelta)
-		{
-			if (Abs(target - current) <= maxDelta)
-			{
-				return target;
-			}
-			return current + Sign(target - current) * maxDelta;
-		}
-
-		public static float MoveTowardsAngle(float current, float target, float maxDelta)
-		{
-			float delta = DeltaAngle(current, target);
-			if (-maxDelta < delta && delta < maxDelta)
-			{
-				return target;
-			}
-			return MoveTowards(current, current + delta, maxDelta);
-		}
-
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
 		{
 			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-		}
-
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
 		}
 
 		// Critically damped spring (the closed-form approximation from "Game Programming Gems 4", 1.10).
@@ -223,16 +121,6 @@ namespace UnityEngine
 			return Math.Abs(f);
 		}
 
-		public static int Abs(int value)
-		{
-			return Math.Abs(value);
-		}
-
-		public static float Sign(float f)
-		{
-			return f >= 0f ? 1f : -1f;
-		}
-
 		public static float Sqrt(float f)
 		{
 			return (float)Math.Sqrt(f);
@@ -263,39 +151,14 @@ namespace UnityEngine
 			return (float)Math.Acos(f);
 		}
 
-		public static float Atan(float f)
-		{
-			return (float)Math.Atan(f);
-		}
-
 		public static float Atan2(float y, float x)
 		{
 			return (float)Math.Atan2(y, x);
 		}
 
-		public static float Pow(float f, float p)
-		{
-			return (float)Math.Pow(f, p);
-		}
-
 		public static float Exp(float power)
 		{
 			return (float)Math.Exp(power);
-		}
-
-		public static float Log(float f)
-		{
-			return (float)Math.Log(f);
-		}
-
-		public static float Log(float f, float p)
-		{
-			return (float)Math.Log(f, p);
-		}
-
-		public static float Log10(float f)
-		{
-			return (float)Math.Log10(f);
 		}
 
 		public static float Floor(float f)
@@ -328,45 +191,9 @@ namespace UnityEngine
 			return (int)Math.Round(f);
 		}
 
-		public static float Repeat(float t, float length)
-		{
-			return Clamp(t - Floor(t / length) * length, 0f, length);
-		}
-
-		public static float PingPong(float t, float length)
-		{
-			t = Repeat(t, length * 2f);
-			return length - Abs(t - length);
-		}
-
 		public static bool Approximately(float a, float b)
 		{
 			return Abs(b - a) < Max(0.000001f * Max(Abs(a), Abs(b)), Epsilon * 8f);
-		}
-
-		public static float DeltaAngle(float current, float target)
-		{
-			float delta = Repeat(target - current, 360f);
-			if (delta > 180f)
-			{
-				delta -= 360f;
-			}
-			return delta;
-		}
-
-		public static bool IsPowerOfTwo(int value)
-		{
-			return value > 0 && (value & (value - 1)) == 0;
-		}
-
-		public static int NextPowerOfTwo(int value)
-		{
-			int result = 1;
-			while (result < value)
-			{
-				result <<= 1;
-			}
-			return result;
 		}
 	}
 }

@@ -12,16 +12,6 @@ namespace UnityEngine
 		public float m02, m12, m22, m32;
 		public float m03, m13, m23, m33;
 
-		public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3)
-		{
-			m00 = column0.x; m10 = column0.y; m20 = column0.z; m30 = column0.w;
-			m01 = column1.x; m11 = column1.y; m21 = column1.z; m31 = column1.w;
-			m02 = column2.x; m12 = column2.y; m22 = column2.z; m32 = column2.w;
-			m03 = column3.x; m13 = column3.y; m23 = column3.z; m33 = column3.w;
-		}
-
-		public static Matrix4x4 zero { get { return new Matrix4x4(); } }
-
 		public static Matrix4x4 identity
 		{
 			get
@@ -103,27 +93,6 @@ namespace UnityEngine
 			return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
 		}
 
-		public Vector4 GetRow(int index)
-		{
-			return new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]);
-		}
-
-		public void SetColumn(int index, Vector4 column)
-		{
-			this[0, index] = column.x;
-			this[1, index] = column.y;
-			this[2, index] = column.z;
-			this[3, index] = column.w;
-		}
-
-		public void SetRow(int index, Vector4 row)
-		{
-			this[index, 0] = row.x;
-			this[index, 1] = row.y;
-			this[index, 2] = row.z;
-			this[index, 3] = row.w;
-		}
-
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
 			Matrix4x4 r = Rotate(q);
@@ -131,30 +100,6 @@ namespace UnityEngine
 			m.m00 = r.m00 * s.x; m.m01 = r.m01 * s.y; m.m02 = r.m02 * s.z; m.m03 = pos.x;
 			m.m10 = r.m10 * s.x; m.m11 = r.m11 * s.y; m.m12 = r.m12 * s.z; m.m13 = pos.y;
 			m.m20 = r.m20 * s.x; m.m21 = r.m21 * s.y; m.m22 = r.m22 * s.z; m.m23 = pos.z;
-			m.m33 = 1f;
-			return m;
-		}
-
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s)
-		{
-			this = TRS(pos, q, s);
-		}
-
-		public static Matrix4x4 Translate(Vector3 vector)
-		{
-			Matrix4x4 m = identity;
-			m.m03 = vector.x;
-			m.m13 = vector.y;
-			m.m23 = vector.z;
-			return m;
-		}
-
-		public static Matrix4x4 Scale(Vector3 vector)
-		{
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = vector.x;
-			m.m11 = vector.y;
-			m.m22 = vector.z;
 			m.m33 = 1f;
 			return m;
 		}
@@ -170,73 +115,6 @@ namespace UnityEngine
 			m.m20 = 2f * (xz - wy); m.m21 = 2f * (yz + wx); m.m22 = 1f - 2f * (xx + yy);
 			m.m33 = 1f;
 			return m;
-		}
-
-		public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)
-		{
-			Matrix4x4 m = identity;
-			m.m00 = 2f / (right - left);
-			m.m11 = 2f / (top - bottom);
-			m.m22 = -2f / (zFar - zNear);
-			m.m03 = -(right + left) / (right - left);
-			m.m13 = -(top + bottom) / (top - bottom);
-			m.m23 = -(zFar + zNear) / (zFar - zNear);
-			return m;
-		}
-
-		public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
-		{
-			float f = 1f / Mathf.Tan(fov * Mathf.Deg2Rad * 0.5f);
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = f / aspect;
-			m.m11 = f;
-			m.m22 = -(zFar + zNear) / (zFar - zNear);
-			m.m23 = -2f * zFar * zNear / (zFar - zNear);
-			m.m32 = -1f;
-			return m;
-		}
-
-		public Quaternion rotation
-		{
-			get
-			{
-				Vector3 f = GetColumn(2);
-				Vector3 u = GetColumn(1);
-				return Quaternion.LookRotation(f, u);
-			}
-		}
-
-		public Vector3 lossyScale
-		{
-			get
-			{
-				return new Vector3(((Vector3)GetColumn(0)).magnitude, ((Vector3)GetColumn(1)).magnitude, ((Vector3)GetColumn(2)).magnitude);
-			}
-		}
-
-		public bool isIdentity { get { return this == identity; } }
-
-		public Matrix4x4 transpose { get { return Transpose(this); } }
-
-		public static Matrix4x4 Transpose(Matrix4x4 m)
-		{
-			Matrix4x4 t = new Matrix4x4();
-			for (int r = 0; r < 4; r++)
-			{
-				for (int c = 0; c < 4; c++)
-				{
-					t[r, c] = m[c, r];
-				}
-			}
-			return t;
-		}
-
-		public float determinant { get { return Determinant(this); } }
-
-		public static float Determinant(Matrix4x4 m)
-		{
-			float[] a = m.ToArray();
-			return (float)DeterminantAndInverse(a, null);
 		}
 
 		public Matrix4x4 inverse { get { return Inverse(this); } }
@@ -344,19 +222,6 @@ namespace UnityEngine
 			return det;
 		}
 
-		public Vector3 MultiplyPoint(Vector3 p)
-		{
-			float x = m00 * p.x + m01 * p.y + m02 * p.z + m03;
-			float y = m10 * p.x + m11 * p.y + m12 * p.z + m13;
-			float z = m20 * p.x + m21 * p.y + m22 * p.z + m23;
-			float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-			if (w == 0f)
-			{
-				return new Vector3(x, y, z);
-			}
-			return new Vector3(x / w, y / w, z / w);
-		}
-
 		public Vector3 MultiplyPoint3x4(Vector3 p)
 		{
 			return new Vector3(
@@ -384,15 +249,6 @@ namespace UnityEngine
 				}
 			}
 			return m;
-		}
-
-		public static Vector4 operator *(Matrix4x4 m, Vector4 v)
-		{
-			return new Vector4(
-				m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03 * v.w,
-				m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
-				m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
-				m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
 		}
 
 		public static bool operator ==(Matrix4x4 a, Matrix4x4 b)

@@ -25,47 +25,6 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					case 2: return z;
-					case 3: return w;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
-					case 3: w = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-		}
-
-		public void Set(float newX, float newY, float newZ, float newW)
-		{
-			x = newX;
-			y = newY;
-			z = newZ;
-			w = newW;
-		}
-
-		public Quaternion normalized { get { return Normalize(this); } }
-
-		public void Normalize()
-		{
-			this = Normalize(this);
-		}
-
 		public static Quaternion Normalize(Quaternion q)
 		{
 			float mag = Mathf.Sqrt(Dot(q, q));
@@ -111,18 +70,6 @@ namespace UnityEngine
 			float half = angle * Mathf.Deg2Rad * 0.5f;
 			float s = Mathf.Sin(half);
 			return new Quaternion(n.x * s, n.y * s, n.z * s, Mathf.Cos(half));
-		}
-
-		public void ToAngleAxis(out float angle, out Vector3 axis)
-		{
-			Quaternion q = Normalize(this);
-			if (q.w < 0f)
-			{
-				q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-			}
-			angle = 2f * Mathf.Acos(Mathf.Clamp(q.w, -1f, 1f)) * Mathf.Rad2Deg;
-			float s = Mathf.Sqrt(Mathf.Max(0f, 1f - q.w * q.w));
-			axis = s < 0.0001f ? Vector3.right : new Vector3(q.x / s, q.y / s, q.z / s);
 		}
 
 		public static Quaternion Euler(float x, float y, float z)
@@ -207,16 +154,6 @@ namespace UnityEngine
 			return FromBasis(r, u, f);
 		}
 
-		public void SetLookRotation(Vector3 view)
-		{
-			this = LookRotation(view);
-		}
-
-		public void SetLookRotation(Vector3 view, Vector3 up)
-		{
-			this = LookRotation(view, up);
-		}
-
 		// Quaternion of the rotation matrix whose columns are the orthonormal axes r, u, f.
 		internal static Quaternion FromBasis(Vector3 r, Vector3 u, Vector3 f)
 		{
@@ -275,16 +212,6 @@ namespace UnityEngine
 			return AngleAxis(Mathf.Acos(dot) * Mathf.Rad2Deg, axis);
 		}
 
-		public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection)
-		{
-			this = FromToRotation(fromDirection, toDirection);
-		}
-
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			return SlerpUnclamped(a, b, Mathf.Clamp01(t));
-		}
-
 		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
 		{
 			a = Normalize(a);
@@ -304,11 +231,6 @@ namespace UnityEngine
 			float wa = Mathf.Sin((1f - t) * theta) / sinTheta;
 			float wb = Mathf.Sin(t * theta) / sinTheta;
 			return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
-		}
-
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-		{
-			return LerpUnclamped(a, b, Mathf.Clamp01(t));
 		}
 
 		public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
@@ -346,16 +268,6 @@ namespace UnityEngine
 			Vector3 u = new Vector3(q.x, q.y, q.z);
 			Vector3 t = 2f * Vector3.Cross(u, v);
 			return v + q.w * t + Vector3.Cross(u, t);
-		}
-
-		public static bool operator ==(Quaternion a, Quaternion b)
-		{
-			return Dot(a, b) > 1f - kEpsilon;
-		}
-
-		public static bool operator !=(Quaternion a, Quaternion b)
-		{
-			return !(a == b);
 		}
 
 		public bool Equals(Quaternion other)

@@ -19,137 +19,9 @@ namespace UnityEngine
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
 		public static Vector2 one { get { return new Vector2(1f, 1f); } }
 		public static Vector2 up { get { return new Vector2(0f, 1f); } }
-		public static Vector2 down { get { return new Vector2(0f, -1f); } }
-		public static Vector2 left { get { return new Vector2(-1f, 0f); } }
 		public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-				}
-			}
-		}
-
-		public float sqrMagnitude { get { return x * x + y * y; } }
 		public float magnitude { get { return Mathf.Sqrt(x * x + y * y); } }
-
-		public Vector2 normalized
-		{
-			get
-			{
-				Vector2 v = this;
-				v.Normalize();
-				return v;
-			}
-		}
-
-		public void Normalize()
-		{
-			float mag = magnitude;
-			if (mag > 0.00001f)
-			{
-				x /= mag;
-				y /= mag;
-			}
-			else
-			{
-				x = 0f;
-				y = 0f;
-			}
-		}
-
-		public void Set(float newX, float newY)
-		{
-			x = newX;
-			y = newY;
-		}
-
-		public void Scale(Vector2 scale)
-		{
-			x *= scale.x;
-			y *= scale.y;
-		}
-
-		public static Vector2 Scale(Vector2 a, Vector2 b)
-		{
-			return new Vector2(a.x * b.x, a.y * b.y);
-		}
-
-		public static float Distance(Vector2 a, Vector2 b)
-		{
-			return (a - b).magnitude;
-		}
-
-		public static float Dot(Vector2 a, Vector2 b)
-		{
-			return a.x * b.x + a.y * b.y;
-		}
-
-		public static float Angle(Vector2 from, Vector2 to)
-		{
-			float denominator = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-			if (denominator < 1e-15f)
-			{
-				return 0f;
-			}
-			return Mathf.Acos(Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f)) * Mathf.Rad2Deg;
-		}
-
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-		}
-
-		public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t)
-		{
-			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-		}
-
-		public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
-		{
-			Vector2 toTarget = target - current;
-			float sqrDistance = toTarget.sqrMagnitude;
-			if (sqrDistance == 0f || (maxDistanceDelta >= 0f && sqrDistance <= maxDistanceDelta * maxDistanceDelta))
-			{
-				return target;
-			}
-			return current + toTarget / Mathf.Sqrt(sqrDistance) * maxDistanceDelta;
-		}
-
-		public static Vector2 ClampMagnitude(Vector2 vector, float maxLength)
-		{
-			if (vector.sqrMagnitude > maxLength * maxLength)
-			{
-				return vector.normalized * maxLength;
-			}
-			return vector;
-		}
-
-		public static Vector2 Min(Vector2 a, Vector2 b)
-		{
-			return new Vector2(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y));
-		}
-
-		public static Vector2 Max(Vector2 a, Vector2 b)
-		{
-			return new Vector2(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y));
-		}
 
 		public static Vector2 operator +(Vector2 a, Vector2 b)
 		{
@@ -161,49 +33,9 @@ namespace UnityEngine
 			return new Vector2(a.x - b.x, a.y - b.y);
 		}
 
-		public static Vector2 operator -(Vector2 a)
-		{
-			return new Vector2(-a.x, -a.y);
-		}
-
-		public static Vector2 operator *(Vector2 a, Vector2 b)
-		{
-			return new Vector2(a.x * b.x, a.y * b.y);
-		}
-
-		public static Vector2 operator /(Vector2 a, Vector2 b)
-		{
-			return new Vector2(a.x / b.x, a.y / b.y);
-		}
-
 		public static Vector2 operator *(Vector2 a, float d)
 		{
 			return new Vector2(a.x * d, a.y * d);
-		}
-
-		public static Vector2 operator *(float d, Vector2 a)
-		{
-			return new Vector2(a.x * d, a.y * d);
-		}
-
-		public static Vector2 operator /(Vector2 a, float d)
-		{
-			return new Vector2(a.x / d, a.y / d);
-		}
-
-		public static bool operator ==(Vector2 a, Vector2 b)
-		{
-			return (a - b).sqrMagnitude < 9.99999944E-11f;
-		}
-
-		public static bool operator !=(Vector2 a, Vector2 b)
-		{
-			return !(a == b);
-		}
-
-		public static implicit operator Vector2(Vector3 v)
-		{
-			return new Vector2(v.x, v.y);
 		}
 
 		public static implicit operator Vector3(Vector2 v)
@@ -264,10 +96,8 @@ namespace UnityEngine
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
 		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
-		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 
 		public float this[int index]
 		{
@@ -313,30 +143,6 @@ namespace UnityEngine
 			return zero;
 		}
 
-		public static float Magnitude(Vector3 v)
-		{
-			return v.magnitude;
-		}
-
-		public static float SqrMagnitude(Vector3 v)
-		{
-			return v.sqrMagnitude;
-		}
-
-		public void Set(float newX, float newY, float newZ)
-		{
-			x = newX;
-			y = newY;
-			z = newZ;
-		}
-
-		public void Scale(Vector3 scale)
-		{
-			x *= scale.x;
-			y *= scale.y;
-			z *= scale.z;
-		}
-
 		public static Vector3 Scale(Vector3 a, Vector3 b)
 		{
 			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
@@ -357,16 +163,6 @@ namespace UnityEngine
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
 
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-		{
-			return LerpUnclamped(a, b, Mathf.Clamp01(t));
-		}
-
-		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
-		{
-			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-		}
-
 		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
 		{
 			Vector3 toTarget = target - current;
@@ -381,11 +177,6 @@ namespace UnityEngine
 		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
 		{
 			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-		}
-
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
 		}
 
 		// Same critically damped spring as Mathf.SmoothDamp, with the speed limit on the vector's length.
@@ -411,42 +202,6 @@ namespace UnityEngine
 				currentVelocity = zero;
 			}
 			return output;
-		}
-
-		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-		{
-			float sqrMag = Dot(onNormal, onNormal);
-			if (sqrMag < Mathf.Epsilon)
-			{
-				return zero;
-			}
-			return onNormal * (Dot(vector, onNormal) / sqrMag);
-		}
-
-		public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
-		{
-			return vector - Project(vector, planeNormal);
-		}
-
-		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
-		{
-			return inDirection - 2f * Dot(inNormal, inDirection) * inNormal;
-		}
-
-		public static float Angle(Vector3 from, Vector3 to)
-		{
-			float denominator = Mathf.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-			if (denominator < 1e-15f)
-			{
-				return 0f;
-			}
-			return Mathf.Acos(Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f)) * Mathf.Rad2Deg;
-		}
-
-		public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
-		{
-			float angle = Angle(from, to);
-			return Dot(axis, Cross(from, to)) < 0f ? -angle : angle;
 		}
 
 		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
@@ -550,93 +305,13 @@ namespace UnityEngine
 			this.w = w;
 		}
 
-		public Vector4(float x, float y, float z)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = z;
-			this.w = 0f;
-		}
-
-		public Vector4(float x, float y)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = 0f;
-			this.w = 0f;
-		}
-
 		public static Vector4 zero { get { return new Vector4(0f, 0f, 0f, 0f); } }
-		public static Vector4 one { get { return new Vector4(1f, 1f, 1f, 1f); } }
-
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					case 2: return z;
-					case 3: return w;
-					default: throw new IndexOutOfRangeException("Invalid Vector4 index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
-					case 3: w = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Vector4 index!");
-				}
-			}
-		}
 
 		public float sqrMagnitude { get { return x * x + y * y + z * z + w * w; } }
-		public float magnitude { get { return Mathf.Sqrt(sqrMagnitude); } }
-
-		public static float Dot(Vector4 a, Vector4 b)
-		{
-			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-		}
-
-		public static Vector4 Lerp(Vector4 a, Vector4 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return a + (b - a) * t;
-		}
-
-		public static Vector4 operator +(Vector4 a, Vector4 b)
-		{
-			return new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w);
-		}
 
 		public static Vector4 operator -(Vector4 a, Vector4 b)
 		{
 			return new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
-		}
-
-		public static Vector4 operator -(Vector4 a)
-		{
-			return new Vector4(-a.x, -a.y, -a.z, -a.w);
-		}
-
-		public static Vector4 operator *(Vector4 a, float d)
-		{
-			return new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
-		}
-
-		public static Vector4 operator *(float d, Vector4 a)
-		{
-			return new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
-		}
-
-		public static Vector4 operator /(Vector4 a, float d)
-		{
-			return new Vector4(a.x / d, a.y / d, a.z / d, a.w / d);
 		}
 
 		public static bool operator ==(Vector4 a, Vector4 b)
@@ -647,26 +322,6 @@ namespace UnityEngine
 		public static bool operator !=(Vector4 a, Vector4 b)
 		{
 			return !(a == b);
-		}
-
-		public static implicit operator Vector4(Vector3 v)
-		{
-			return new Vector4(v.x, v.y, v.z, 0f);
-		}
-
-		public static implicit operator Vector3(Vector4 v)
-		{
-			return new Vector3(v.x, v.y, v.z);
-		}
-
-		public static implicit operator Vector4(Vector2 v)
-		{
-			return new Vector4(v.x, v.y, 0f, 0f);
-		}
-
-		public static implicit operator Vector2(Vector4 v)
-		{
-			return new Vector2(v.x, v.y);
 		}
 
 		public bool Equals(Vector4 other)
