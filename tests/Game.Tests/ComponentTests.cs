@@ -180,8 +180,7 @@ public class ComponentTests : TestBase
 		wall.AddComponent<CmpTouchEffect>().SetTarget(target);
 
 		Rigidbody plain = Body("Rock", new Vector3(-2f, 0f, 0f), new Vector3(10f, 0f, 0f), false);
-		EngineHost.RunFrames(30);
-		Assert.Equal(Vector3.zero, plain.velocity);
+		Assert.True(EngineHost.RunUntil(() => plain.velocity == Vector3.zero, 30));
 		Assert.Equal(new Vector3(2f, 2f, 2f), target.localScale);
 
 		Body("Ball", new Vector3(0f, 0f, -2f), new Vector3(0f, 0f, 10f), true);

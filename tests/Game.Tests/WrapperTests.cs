@@ -85,9 +85,6 @@ public class WrapperTests : TestBase
 
 		bool[] shown = Enumerable.Range(0, 7).Select(i => Passes()).ToArray();
 		Assert.Equal(new[] { false, false, false, false, false, true, false }, shown);
-		// Admob (weight 3) is shown, never chartboost (weight 0), whose close would answer later.
-		EngineHost.RunFrames(1);
-		Assert.Equal(6, answers.Count);
 
 		CALVAVEX_Ads.ShowInterstitialFrequency = 0;
 		CALVAVEX_Ads.ShowInterstitialTimeLimit = 1;
@@ -102,6 +99,26 @@ public class WrapperTests : TestBase
 	}
 
 	[Fact]
+	public void OnlyProvidersWithAWeightAreDrawn()
+	{
+		InitAds(AdsUrl());
+		int completed = 0;
+		var closed = new List<bool>();
+		for (int i = 0; i < 10; i++)
+		{
+			CALVAVEX_Ads.ShowInterstitial(false, -1, answers.Add);
+			CALVAVEX_Ads.ShowRewardVideo(false, () => completed++, closed.Add);
+			EngineHost.RunFrames(1);
+		}
+
+		// Admob and InMobi (weight 3) answer nothing on close; chartboost (weight 0) would
+		// answer closed on the next frame.
+		Assert.Empty(answers);
+		Assert.Empty(closed);
+		Assert.Equal(10, completed);
+	}
+
+	[Fact]
 	public void ARewardVideoCompletesOnTheNextFrameThenCoolsDownAcrossARestart()
 	{
 		Assert.True(InitAds(AdsUrl()));
@@ -111,7 +128,6 @@ public class WrapperTests : TestBase
 		CALVAVEX_Ads.ShowRewardVideo(true, () => completed++, closed.Add);
 		Assert.Equal(0, completed);
 		EngineHost.RunFrames(1);
-		// InMobi (weight 3, never chartboost) reports completion only.
 		Assert.Equal(1, completed);
 		Assert.Empty(closed);
 
