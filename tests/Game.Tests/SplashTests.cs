@@ -36,6 +36,7 @@ public class SplashTests : SceneTest
 		Server_Miririo.IsServerGoing = false;
 		Server_Miririo.reward_type = "-1";
 		Server_Miririo.reward_num = "-1";
+		Server_Miririo.isOnlineTime = false;
 		Plugin_Miririo._plugin = null;
 		Plugin_Miririo.isLoginSuccessful = false;
 		Plugin_Miririo.isQQlogin = false;
@@ -67,9 +68,25 @@ public class SplashTests : SceneTest
 		return UnityEngine.Object.FindObjectOfType<DebugCanvas>();
 	}
 
+	/// <summary>
+	/// Runs until the start button shows at 100 % and the loader has finished: the time read and
+	/// the UpdateCode kept.
+	/// </summary>
 	static bool LoadToFull(DebugCanvas canvas)
 	{
-		return EngineHost.RunUntil(() => Server_Miririo.ServerProgress == 100 && canvas.TouchToStartButton.activeSelf, 600);
+		return EngineHost.RunUntil(() => Server_Miririo.ServerProgress == 100 && canvas.TouchToStartButton.activeSelf
+			&& Server_Miririo.isOnlineTime && PlayerPrefs.HasKey("UpdateCode"), 600);
+	}
+
+	/// <summary>
+	/// The game quits (PlayerPrefs saved) and starts again with the same data folder.
+	/// </summary>
+	DebugCanvas Relaunch(string url, string version = null)
+	{
+		PlayerPrefs.Save();
+		EngineHost.Reset(dataPath);
+		ResetStatics();
+		return StartSplash(url, version);
 	}
 
 	[Fact]
@@ -131,10 +148,7 @@ public class SplashTests : SceneTest
 		PlayerPrefs.SetString("Signed", "0");
 		PlayerPrefs.SetInt("DailyPopShow", 0);
 		File.Delete(background);
-		PlayerPrefs.Save();
-		EngineHost.Reset(dataPath);
-		ResetStatics();
-		canvas = StartSplash(server.BaseUrl);
+		canvas = Relaunch(server.BaseUrl);
 		Assert.True(LoadToFull(canvas));
 		Assert.False(Server_Miririo.Instance.ReloadresouceNeed);
 		Assert.False(Server_Miririo.LoadFailed);
@@ -147,10 +161,9 @@ public class SplashTests : SceneTest
 	}
 
 	[Theory]
-	[InlineData(false, null, NetworkError, "Progress:网络错误:1:", "GameDataLoad.json error")]
-	[InlineData(true, "9.9.9", NetworkError, "Progress:网络错误:1:", "1:Don't Have The Setting Of Version:9.9.9")]
-	[InlineData(true, "1.0.0", OldVersion, "Progress:网络错误:2:", "")]
-	public void AFailedLoadShowsItsMessageAndNoStartButton(bool serverUp, string version, string message, string result, string word)
+	[InlineData(false, null, NetworkError, "Progress:网络错误:1:1:Never Load Data,Load Failed")]
+	[InlineData(true, "1.0.0", OldVersion, "Progress:网络错误:2:")]
+	public void AFirstRunThatCannotLoadShowsItsMessageAndNoStartButton(bool serverUp, string version, string message, string result)
 	{
 		using ConfigServer server = serverUp ? ConfigServer.Start() : null;
 		DebugCanvas canvas = StartSplash(serverUp ? server.BaseUrl : ClosedPort, version);
@@ -158,12 +171,27 @@ public class SplashTests : SceneTest
 		EngineHost.RunSeconds(3);
 
 		Assert.Equal(message, canvas.WaitBlockerText.text);
-		Assert.StartsWith(result, canvas.ResultText2.text);
-		Assert.Contains(word, Server_Miririo.LoadFailedWord);
+		Assert.Equal(result, canvas.ResultText2.text);
 		Assert.NotEqual(100, Server_Miririo.ServerProgress);
 		Assert.True(canvas.WaitBlocker.activeSelf);
 		Assert.False(canvas.TouchToStartButton.activeSelf);
 		Assert.Equal(string.Empty, PlayerPrefs.GetString("UpdateCode"));
+	}
+
+	[Fact]
+	public void AVersionTheServerDoesNotKnowFailsWithItsWordButCachedDataStillStarts()
+	{
+		using ConfigServer server = ConfigServer.Start();
+		Assert.True(LoadToFull(StartSplash(server.BaseUrl)));
+
+		DebugCanvas canvas = Relaunch(server.BaseUrl, "9.9.9");
+		Assert.True(EngineHost.RunUntil(() => Server_Miririo.ServerProgress == 100 && canvas.TouchToStartButton.activeSelf, 300));
+		EngineHost.RunSeconds(1);
+		Assert.True(Server_Miririo.LoadFailed);
+		Assert.Equal("1:Don't Have The Setting Of Version:9.9.9", Server_Miririo.LoadFailedWord);
+		Assert.Equal("Progress:网络错误:1:1:Don't Have The Setting Of Version:9.9.9", canvas.ResultText2.text);
+		Assert.Equal(NetworkError, canvas.WaitBlockerText.text);
+		Assert.Equal("1", PlayerPrefs.GetString("UpdateCode"));
 	}
 
 	[Fact]

@@ -481,7 +481,7 @@ namespace UnityEngine
 		internal static void Instantiated(GameObject root)
 		{
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
-			CollectBehaviours(root, list);
+			CollectBehaviours(root, list, false);
 			foreach (MonoBehaviour mb in list)
 			{
 				behaviours.Add(mb);
@@ -499,7 +499,11 @@ namespace UnityEngine
 			}
 		}
 
-		static void CollectBehaviours(GameObject go, List<MonoBehaviour> list)
+		/// <summary>
+		/// The scripts of an object and its children; with activeOnly, inactive children are left
+		/// out.
+		/// </summary>
+		static void CollectBehaviours(GameObject go, List<MonoBehaviour> list, bool activeOnly)
 		{
 			foreach (Component c in go.components)
 			{
@@ -510,7 +514,10 @@ namespace UnityEngine
 			}
 			foreach (Transform child in go.transform.children)
 			{
-				CollectBehaviours(child.gameObject, list);
+				if (!activeOnly || child.gameObject.activeSelf)
+				{
+					CollectBehaviours(child.gameObject, list, activeOnly);
+				}
 			}
 		}
 
@@ -522,7 +529,7 @@ namespace UnityEngine
 				return;
 			}
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
-			CollectActiveBehaviours(go, list);
+			CollectBehaviours(go, list, true);
 			foreach (MonoBehaviour mb in list)
 			{
 				if (mb.destroyed)
@@ -541,24 +548,6 @@ namespace UnityEngine
 						Call(mb, "OnDisable");
 					}
 					StopAllCoroutines(mb);
-				}
-			}
-		}
-
-		static void CollectActiveBehaviours(GameObject go, List<MonoBehaviour> list)
-		{
-			foreach (Component c in go.components)
-			{
-				if (c is MonoBehaviour mb)
-				{
-					list.Add(mb);
-				}
-			}
-			foreach (Transform child in go.transform.children)
-			{
-				if (child.gameObject.activeSelf)
-				{
-					CollectActiveBehaviours(child.gameObject, list);
 				}
 			}
 		}
