@@ -80,6 +80,12 @@ public static class Program
 					output.WriteLine("no object " + (words.Length > 1 ? words[1] : string.Empty));
 					break;
 				}
+				if (words[2] == "buysuccess")
+				{
+					// Only the payment side may say a purchase was paid, and it never does here.
+					output.WriteLine("refused: purchases are answered by the payment side");
+					break;
+				}
 				receiver.SendMessage(words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
 				EngineHost.RunFrames(1);
 				break;

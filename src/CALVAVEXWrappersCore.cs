@@ -6,16 +6,16 @@ using UnityEngine;
 /// </summary>
 public class CALVAVEXWrappersCore
 {
-	public static LogLevel LogLevel;
+    public static LogLevel LogLevel;
 
-	/// <summary>
-	/// Creates a GameObject named after T that survives scene loads and returns the new T on it.
-	/// </summary>
-	public static T CreateComponentInstance<T>() where T : Component
-	{
-		GameObject go = new GameObject(typeof(T).Name);
-		UnityEngine.Object.DontDestroyOnLoad(go);
+    /// <summary>
+    /// Creates a GameObject named after T that survives scene loads and returns the new T on it.
+    /// </summary>
+    public static T CreateComponentInstance<T>() where T : Component
+    {
+        GameObject go = new GameObject(typeof(T).Name);
+        UnityEngine.Object.DontDestroyOnLoad(go);
 
-		return go.AddComponent<T>();
-	}
+        return go.AddComponent<T>();
+    }
 }

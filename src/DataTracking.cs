@@ -13,19 +13,24 @@ public class DataTracking
 
 	private float timeStarted = 0f;
 
+	/// <summary>
+	/// A timed event only starts counting here; any other is sent at once.
+	/// </summary>
 	public void Track(params string[] values)
 	{
-		Umeng.GA.Event(eventLabel, Attributes(values));
-
 		if (isTimed)
 		{
 			timeStarted = Time.realtimeSinceStartup;
 		}
+		else
+		{
+			Umeng.GA.Event(eventLabel, Attributes(values));
+		}
 	}
 
 	/// <summary>
-	/// A timed event is sent again with the whole seconds since its Track; any other is sent as
-	/// Track sends it.
+	/// A timed event is sent with the whole seconds since its Track; any other is sent as Track
+	/// sends it.
 	/// </summary>
 	public void TrackEnd(params string[] values)
 	{

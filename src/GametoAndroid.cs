@@ -76,6 +76,7 @@ public class GametoAndroid : MonoBehaviour
 		{
 			PlayerPrefs.SetInt("dianjicishu", PlayerPrefs.GetInt("dianjicishu") + 1);
 			Statistics.pickupsTotal += 3;
+			Statistics.pickupsAllTime += 3;
 			Shopping.instance.huodejinbi();
 		}
 	}

@@ -33,10 +33,13 @@ public class Plugin_Miririo
 		}
 	}
 
-	public static Plugin_Miririo Instance {
-		get {
-			if (sInstance == null) {
-				sInstance = new Plugin_Miririo ();
+	public static Plugin_Miririo Instance
+	{
+		get
+		{
+			if (sInstance == null)
+			{
+				sInstance = new Plugin_Miririo();
 			}
 			return sInstance;
 		}

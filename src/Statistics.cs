@@ -1,7 +1,8 @@
 /*
  * Player statistics. The totals, purchases and selections are read from and written to PlayerPrefs
- * on every use, under keys that start with the save name given to the constructor; the fields for
- * the run in progress are kept in memory only. Reaching some of these values unlocks achievements.
+ * on every use, under keys that start with the save name given to the constructor (the selected
+ * character under the plain key that Main writes); the fields for the run in progress are kept in
+ * memory only. Reaching some of these values unlocks achievements.
  */
 using UnityEngine;
 using System;

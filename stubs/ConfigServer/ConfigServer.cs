@@ -1,7 +1,8 @@
 // Stand-in for the game's config, time and gift-code web server: a plain replacement written for
 // this project from its callers (Server_Miririo, CALVAVEX_Ads.CheckAdConfigServer). It serves the
-// files under data/www next to this assembly on 127.0.0.1, the current time at /datetime.php and
-// gift-code checks at /op/index.php/Api/Excode/verify from data/giftcodes.json.
+// files of its data/www folder (copied next to this assembly as ConfigServerData/www) on 127.0.0.1,
+// the current time at /datetime.php and gift-code checks at /op/index.php/Api/Excode/verify from
+// data/giftcodes.json.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

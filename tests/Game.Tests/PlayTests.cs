@@ -99,6 +99,31 @@ public class PlayTests : RunTest
 	}
 
 	[Fact]
+	public void SwipeControlShootsAlongTheSwipe()
+	{
+		StartRun();
+		try
+		{
+			Main.controlType = Main.eControlTyle.swipe;
+			Vector2 from = new Vector2(360, 400);
+			Vector2 to = new Vector2(600, 900);
+			Input.Swipe(from, to);
+			EngineHost.RunFrames(1);
+			Assert.Equal(0f, Body.velocity.magnitude);
+			EngineHost.RunFrames(2);
+
+			Ray a = Camera.main.ScreenPointToRay(from);
+			Ray b = Camera.main.ScreenPointToRay(to);
+			Vector3 along = (b.origin + b.direction * Camera.main.transform.position.y) - (a.origin + a.direction * Camera.main.transform.position.y);
+			Assert.True(Vector3.Dot(Body.velocity.normalized, along.normalized) > 0.99f);
+		}
+		finally
+		{
+			Main.controlType = Main.eControlTyle.autoAimTouch;
+		}
+	}
+
+	[Fact]
 	public void InvertedControlShootsAwayFromTheTap()
 	{
 		StartRun();

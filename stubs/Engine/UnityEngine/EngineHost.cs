@@ -327,6 +327,11 @@ namespace UnityEngine
 				Debug.LogException(e.InnerException ?? e);
 				return null;
 			}
+			catch (ArgumentException e)
+			{
+				Debug.LogException(e);
+				return null;
+			}
 		}
 
 		static object[] Convert(MethodInfo m, object[] args)
@@ -694,6 +699,11 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
+			if (!owner.gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+				return null;
+			}
 			Coroutine co = new Coroutine(owner, routine);
 			Step(co);
 			if (!co.done)
@@ -746,7 +756,7 @@ namespace UnityEngine
 			}
 			if (wait is WaitForSeconds)
 			{
-				return Time.time >= co.readyTime;
+				return Time.frameCount >= co.readyFrame && Time.time >= co.readyTime;
 			}
 			if (wait is Coroutine other)
 			{

@@ -667,7 +667,7 @@ namespace UnityEngine
 							f.SetValue(c, mapped);
 						}
 					}
-					else if (value is Array array && !f.FieldType.GetElementType().IsValueType)
+					else if (value is Array array)
 					{
 						Array copyArray = (Array)array.Clone();
 						for (int i = 0; i < copyArray.Length; i++)

@@ -459,6 +459,9 @@ namespace UnityEngine
 			return found;
 		}
 
+		/// <summary>
+		/// A ray that starts inside a collider does not hit it, as in Unity.
+		/// </summary>
 		static bool RayHit(Ray ray, Collider c, out float dist, out Vector3 normal)
 		{
 			dist = 0f;
@@ -470,17 +473,9 @@ namespace UnityEngine
 				float bq = Vector3.Dot(oc, ray.direction);
 				float cq = oc.sqrMagnitude - r * r;
 				float disc = bq * bq - cq;
-				if (disc < 0f)
-				{
-					return false;
-				}
-				float sq = Mathf.Sqrt(disc);
+				float sq = disc < 0f ? 0f : Mathf.Sqrt(disc);
 				dist = -bq - sq;
-				if (dist < 0f)
-				{
-					dist = -bq + sq;
-				}
-				if (dist < 0f)
+				if (disc < 0f || dist < 0f)
 				{
 					return false;
 				}
@@ -525,7 +520,7 @@ namespace UnityEngine
 						return false;
 					}
 				}
-				float tLocal = tMin >= 0f ? tMin : tMax;
+				float tLocal = tMin;
 				if (tLocal < 0f)
 				{
 					return false;

@@ -602,15 +602,20 @@ namespace UnityEngine
 		public float maxDistance = 500f;
 		public float dopplerLevel = 1f;
 		bool playing;
+		float started;
 
+		/// <summary>
+		/// A clip that does not loop stops at its end (real time).
+		/// </summary>
 		public bool isPlaying
 		{
-			get { return playing && clip != null; }
+			get { return playing && clip != null && (loop || Time.unscaledTime - started < clip.length); }
 		}
 
 		public void Play()
 		{
 			playing = true;
+			started = Time.unscaledTime;
 		}
 
 		public void Stop()

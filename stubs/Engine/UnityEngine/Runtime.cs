@@ -89,11 +89,12 @@ namespace UnityEngine
 
 	/// <summary>
 	/// Input fed by the host: a tap is a touch that begins on one frame and ends on the next (the
-	/// mouse button goes down and up with it); a key goes down for one frame.
+	/// mouse button goes down and up with it), a swipe the same ending elsewhere; a key goes down
+	/// for one frame.
 	/// </summary>
 	public static class Input
 	{
-		static readonly Queue<Vector2> pendingTaps = new Queue<Vector2>();
+		static readonly Queue<KeyValuePair<Vector2, Vector2>> pendingTaps = new Queue<KeyValuePair<Vector2, Vector2>>();
 		static readonly Queue<KeyCode> pendingKeys = new Queue<KeyCode>();
 		static readonly List<Touch> current = new List<Touch>();
 		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
@@ -103,7 +104,12 @@ namespace UnityEngine
 
 		public static void Tap(Vector2 screenPosition)
 		{
-			pendingTaps.Enqueue(screenPosition);
+			Swipe(screenPosition, screenPosition);
+		}
+
+		public static void Swipe(Vector2 from, Vector2 to)
+		{
+			pendingTaps.Enqueue(new KeyValuePair<Vector2, Vector2>(from, to));
 		}
 
 		public static void PressKey(KeyCode key)
@@ -134,11 +140,11 @@ namespace UnityEngine
 			}
 			else if (pendingTaps.Count > 0)
 			{
-				Vector2 p = pendingTaps.Dequeue();
-				current.Add(new Touch { position = p, phase = TouchPhase.Began, tapCount = 1 });
-				mouse = p;
+				KeyValuePair<Vector2, Vector2> p = pendingTaps.Dequeue();
+				current.Add(new Touch { position = p.Key, phase = TouchPhase.Began, tapCount = 1 });
+				mouse = p.Key;
 				mouseDown = true;
-				endingTouch = p;
+				endingTouch = p.Value;
 			}
 			if (pendingKeys.Count > 0)
 			{
