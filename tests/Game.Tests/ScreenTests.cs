@@ -19,7 +19,7 @@ public class ScreenTests : RunTest
 		Assert.True(Statistics.GetColorAquired(1));
 		Assert.Equal(DB.colors[1].bkg, Main.instance.renderBackground.sharedMaterial.color);
 		Assert.Equal(DB.colors[1].ball, Main.ball.meshRenderBall.sharedMaterial.color);
-		Assert.Equal(new[] { "ffb01b", "83b5b4", "5f8055", "bb82a5", "f7593e" }, System.Array.ConvertAll(Config.color_walls, c => ((Color32)c).r.ToString("x2") + ((Color32)c).g.ToString("x2") + ((Color32)c).b.ToString("x2")));
+		Assert.Equal(System.Array.ConvertAll(new[] { "ffb01b", "83b5b4", "5f8055", "bb82a5", "f7593e" }, ToolsColor.HexToColor_24bit), Config.color_walls);
 		Assert.Equal(1, PlayerPrefs.GetInt("achievement_buyTheme1"));
 
 		Click("Page 0/C2");
