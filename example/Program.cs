@@ -134,7 +134,7 @@ public static class Program
 
 	/// <summary>
 	/// The current GUI state id and every active, enabled label's text (NGUI labels faded out to
-	/// nothing are not shown).
+	/// nothing, or on a panel that is off, are not shown).
 	/// </summary>
 	public static List<string> Show()
 	{
@@ -155,7 +155,9 @@ public static class Program
 			}
 			foreach (UILabel label in go.GetComponents<UILabel>())
 			{
-				if (label.enabled && label.alpha > 0.01f && !string.IsNullOrEmpty(label.text))
+				UIPanel panel = go.GetComponentInParent<UIPanel>();
+				bool drawn = panel == null || (panel.enabled && panel.alpha > 0.01f);
+				if (drawn && label.enabled && label.alpha > 0.01f && !string.IsNullOrEmpty(label.text))
 				{
 					lines.Add("label " + go.name + ": " + label.text.Replace("\n", "\\n"));
 				}

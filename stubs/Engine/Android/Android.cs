@@ -14,7 +14,7 @@ using System.Security.Cryptography;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		internal readonly string className;
 
@@ -33,23 +33,9 @@ namespace UnityEngine
 			return (T)AndroidActivity.Invoke(className, methodName, args);
 		}
 
-		public void CallStatic(string methodName, params object[] args)
-		{
-			AndroidActivity.Invoke(className, methodName, args);
-		}
-
-		public T CallStatic<T>(string methodName, params object[] args)
-		{
-			return (T)AndroidActivity.Invoke(className, methodName, args);
-		}
-
 		public T GetStatic<T>(string fieldName)
 		{
 			return (T)AndroidActivity.Invoke(className, fieldName, new object[0]);
-		}
-
-		public void Dispose()
-		{
 		}
 	}
 

@@ -1,6 +1,6 @@
 // Stand-in for DOTween's easing (DG.Tweening.Ease and DOVirtual.EasedValue).
 // A plain replacement written for this project from the callers and the documented behaviour:
-// the usual Penner easing curves over a normalised time of 0..1.
+// the Penner easing curves that the game's tweens name, over a normalised time of 0..1.
 using System;
 
 namespace DG.Tweening
@@ -13,35 +13,12 @@ namespace DG.Tweening
 		Unset,
 		Linear,
 		InSine,
-		OutSine,
-		InOutSine,
-		InQuad,
 		OutQuad,
-		InOutQuad,
-		InCubic,
 		OutCubic,
 		InOutCubic,
-		InQuart,
-		OutQuart,
-		InOutQuart,
-		InQuint,
-		OutQuint,
-		InOutQuint,
-		InExpo,
-		OutExpo,
-		InOutExpo,
-		InCirc,
-		OutCirc,
-		InOutCirc,
-		InElastic,
 		OutElastic,
-		InOutElastic,
-		InBack,
 		OutBack,
-		InOutBack,
-		InBounce,
-		OutBounce,
-		InOutBounce
+		OutBounce
 	}
 
 	/// <summary>
@@ -88,89 +65,21 @@ namespace DG.Tweening
 					return t;
 				case Ease.InSine:
 					return 1f - MathF.Cos(t * HalfPi);
-				case Ease.OutSine:
-					return MathF.Sin(t * HalfPi);
-				case Ease.InOutSine:
-					return -(MathF.Cos(MathF.PI * t) - 1f) / 2f;
-				case Ease.InQuad:
-					return In(t, 2);
 				case Ease.OutQuad:
 					return Out(t, 2);
-				case Ease.InOutQuad:
-					return InOut(t, 2);
-				case Ease.InCubic:
-					return In(t, 3);
 				case Ease.OutCubic:
 					return Out(t, 3);
 				case Ease.InOutCubic:
 					return InOut(t, 3);
-				case Ease.InQuart:
-					return In(t, 4);
-				case Ease.OutQuart:
-					return Out(t, 4);
-				case Ease.InOutQuart:
-					return InOut(t, 4);
-				case Ease.InQuint:
-					return In(t, 5);
-				case Ease.OutQuint:
-					return Out(t, 5);
-				case Ease.InOutQuint:
-					return InOut(t, 5);
-				case Ease.InExpo:
-					return MathF.Pow(2f, 10f * t - 10f);
-				case Ease.OutExpo:
-					return 1f - MathF.Pow(2f, -10f * t);
-				case Ease.InOutExpo:
-					return t < 0.5f
-						? MathF.Pow(2f, 20f * t - 10f) / 2f
-						: (2f - MathF.Pow(2f, -20f * t + 10f)) / 2f;
-				case Ease.InCirc:
-					return 1f - MathF.Sqrt(1f - t * t);
-				case Ease.OutCirc:
-					return MathF.Sqrt(1f - (t - 1f) * (t - 1f));
-				case Ease.InOutCirc:
-					return t < 0.5f
-						? (1f - MathF.Sqrt(1f - 4f * t * t)) / 2f
-						: (MathF.Sqrt(1f - (2f - 2f * t) * (2f - 2f * t)) + 1f) / 2f;
-				case Ease.InElastic:
-					return InElastic(t, ElasticPeriod);
 				case Ease.OutElastic:
 					return 1f - InElastic(1f - t, ElasticPeriod);
-				case Ease.InOutElastic:
-					{
-						// The in-out form uses a period half as long again.
-						float period = ElasticPeriod * 1.5f;
-						return t < 0.5f
-							? InElastic(2f * t, period) / 2f
-							: 1f - InElastic(2f - 2f * t, period) / 2f;
-					}
-				case Ease.InBack:
-					return InBack(t, BackOvershoot);
 				case Ease.OutBack:
 					return 1f - InBack(1f - t, BackOvershoot);
-				case Ease.InOutBack:
-					{
-						float s = BackOvershoot * 1.525f;
-						return t < 0.5f
-							? InBack(2f * t, s) / 2f
-							: 1f - InBack(2f - 2f * t, s) / 2f;
-					}
-				case Ease.InBounce:
-					return 1f - OutBounce(1f - t);
 				case Ease.OutBounce:
 					return OutBounce(t);
-				case Ease.InOutBounce:
-					return t < 0.5f
-						? (1f - OutBounce(1f - 2f * t)) / 2f
-						: (1f + OutBounce(2f * t - 1f)) / 2f;
 				default:
 					return Out(t, 2);
 			}
-		}
-
-		static float In(float t, int power)
-		{
-			return MathF.Pow(t, power);
 		}
 
 		static float Out(float t, int power)

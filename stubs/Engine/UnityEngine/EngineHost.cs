@@ -12,7 +12,7 @@ namespace UnityEngine
 {
 	public static class EngineHost
 	{
-		public const float FrameTime = 1f / 60f;
+		internal const float FrameTime = 1f / 60f;
 
 		internal static bool buildingAsset;
 		static readonly List<GameObject> objects = new List<GameObject>();
@@ -21,13 +21,11 @@ namespace UnityEngine
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 		static readonly List<Object> pendingDestroy = new List<Object>();
-		static readonly List<KeyValuePair<float, Object>> timedDestroy = new List<KeyValuePair<float, Object>>();
 		static readonly List<Action> nextFrameActions = new List<Action>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly List<KeyValuePair<string, AsyncOperation>> sceneRequests = new List<KeyValuePair<string, AsyncOperation>>();
 		static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
 		static float fixedAccumulator;
-		static bool endOfFramePhase;
 
 		public static bool QuitRequested { get; internal set; }
 		public static string CurrentScene { get; private set; } = string.Empty;
@@ -60,7 +58,6 @@ namespace UnityEngine
 			coroutines.Clear();
 			invokes.Clear();
 			pendingDestroy.Clear();
-			timedDestroy.Clear();
 			nextFrameActions.Clear();
 			sceneRequests.Clear();
 			deferredAwake = null;
@@ -146,12 +143,12 @@ namespace UnityEngine
 			}
 		}
 
-		public static void BeginLoad()
+		static void BeginLoad()
 		{
 			deferredAwake = new List<MonoBehaviour>();
 		}
 
-		public static void EndLoad()
+		static void EndLoad()
 		{
 			List<MonoBehaviour> list = deferredAwake;
 			deferredAwake = null;
@@ -198,10 +195,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Runs the action at the start of the next frame, before any script (used by the Android
-		/// stand-in to answer a call, as UnitySendMessage does).
+		/// Runs the action at the start of the next frame, before any script.
 		/// </summary>
-		public static void NextFrame(Action action)
+		static void NextFrame(Action action)
 		{
 			nextFrameActions.Add(action);
 		}
@@ -355,7 +351,7 @@ namespace UnityEngine
 		/// Finds an instance method by name on a type or its bases, private ones included. With
 		/// argCount it prefers a method taking that many arguments, else one taking none.
 		/// </summary>
-		public static MethodInfo FindMethod(Type type, string name, int argCount)
+		internal static MethodInfo FindMethod(Type type, string name, int argCount)
 		{
 			string key = type.FullName + "." + name + "/" + argCount;
 			MethodInfo found;
@@ -575,17 +571,13 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void ScheduleDestroy(Object obj, float delay)
+		internal static void ScheduleDestroy(Object obj)
 		{
 			if (ReferenceEquals(obj, null))
 			{
 				return;
 			}
-			if (delay > 0f)
-			{
-				timedDestroy.Add(new KeyValuePair<float, Object>(Time.time + delay, obj));
-			}
-			else if (!pendingDestroy.Contains(obj))
+			if (!pendingDestroy.Contains(obj))
 			{
 				pendingDestroy.Add(obj);
 			}
@@ -593,14 +585,6 @@ namespace UnityEngine
 
 		static void RunDestroys()
 		{
-			for (int i = timedDestroy.Count - 1; i >= 0; i--)
-			{
-				if (timedDestroy[i].Key <= Time.time)
-				{
-					pendingDestroy.Add(timedDestroy[i].Value);
-					timedDestroy.RemoveAt(i);
-				}
-			}
 			while (pendingDestroy.Count > 0)
 			{
 				Object[] list = pendingDestroy.ToArray();
@@ -669,7 +653,7 @@ namespace UnityEngine
 					Call(mb, "OnDestroy");
 				}
 				StopAllCoroutines(mb);
-				CancelInvoke(mb, null);
+				CancelInvoke(mb);
 				behaviours.Remove(mb);
 			}
 			c.destroyed = true;
@@ -795,25 +779,6 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 		}
 
-		internal static void StopCoroutine(Coroutine co)
-		{
-			if (co != null)
-			{
-				co.done = true;
-			}
-		}
-
-		internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine co in coroutines)
-			{
-				if (co.owner == owner && co.routine == routine)
-				{
-					co.done = true;
-				}
-			}
-		}
-
 		internal static void StopAllCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in coroutines)
@@ -832,14 +797,9 @@ namespace UnityEngine
 			invokes.Add(new InvokeEntry { target = target, method = method, due = Time.time + delay, repeat = repeat });
 		}
 
-		internal static void CancelInvoke(MonoBehaviour target, string method)
+		static void CancelInvoke(MonoBehaviour target)
 		{
-			invokes.RemoveAll(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return invokes.Any(i => ReferenceEquals(i.target, target) && i.method == method);
+			invokes.RemoveAll(i => ReferenceEquals(i.target, target));
 		}
 
 		static void RunInvokes()
@@ -905,13 +865,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; private set; }
-
-		public float progress
-		{
-			get { return isDone ? 1f : 0f; }
-		}
-
-		public bool allowSceneActivation = true;
 
 		internal void Complete()
 		{

@@ -8,9 +8,7 @@ namespace UnityEngine
 	public enum FontStyle
 	{
 		Normal,
-		Bold,
-		Italic,
-		BoldAndItalic
+		Bold
 	}
 
 	public class GUIStyleState
@@ -91,16 +89,6 @@ namespace UnityEngine
 			textures++;
 		}
 
-		public static void Label(Rect position, string text)
-		{
-			Text(text);
-		}
-
-		public static void Label(Rect position, string text, GUIStyle style)
-		{
-			Text(text);
-		}
-
 		public static bool Button(Rect position, string text)
 		{
 			Text(text);
@@ -119,16 +107,6 @@ namespace UnityEngine
 			GUI.Text(text);
 			return text;
 		}
-
-		public static void Label(string text)
-		{
-			GUI.Text(text);
-		}
-
-		public static bool Button(string text)
-		{
-			return GUI.Button(new Rect(), text);
-		}
 	}
 }
 
@@ -137,7 +115,5 @@ namespace UnityEngine.UI
 	public class Text : MonoBehaviour
 	{
 		public string text = string.Empty;
-		public Color color = Color.black;
-		public int fontSize = 14;
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Color and Color32, the engine's colour value types.
+// Stand-in for UnityEngine.Color, the engine's colour value type.
 // A plain replacement written for this project from the callers and the documented behaviour.
 using System;
 using System.Globalization;
@@ -87,52 +87,6 @@ namespace UnityEngine
 		{
 			CultureInfo c = CultureInfo.InvariantCulture;
 			return "RGBA(" + r.ToString(format, c) + ", " + g.ToString(format, c) + ", " + b.ToString(format, c) + ", " + a.ToString(format, c) + ")";
-		}
-	}
-
-	public struct Color32 : IEquatable<Color32>
-	{
-		public byte r;
-		public byte g;
-		public byte b;
-		public byte a;
-
-		public Color32(byte r, byte g, byte b, byte a)
-		{
-			this.r = r;
-			this.g = g;
-			this.b = b;
-			this.a = a;
-		}
-
-		public static implicit operator Color32(Color c)
-		{
-			return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-		}
-
-		static byte ToByte(float value)
-		{
-			return (byte)Mathf.Round(Mathf.Clamp01(value) * 255f);
-		}
-
-		public bool Equals(Color32 other)
-		{
-			return r == other.r && g == other.g && b == other.b && a == other.a;
-		}
-
-		public override bool Equals(object other)
-		{
-			return other is Color32 c && Equals(c);
-		}
-
-		public override int GetHashCode()
-		{
-			return HashCode.Combine(r, g, b, a);
-		}
-
-		public override string ToString()
-		{
-			return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")";
 		}
 	}
 }

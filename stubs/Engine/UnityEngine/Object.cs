@@ -22,11 +22,6 @@ namespace UnityEngine
 			set { objectName = value; }
 		}
 
-		public int GetInstanceID()
-		{
-			return instanceId;
-		}
-
 		public static implicit operator bool(Object o)
 		{
 			return !IsNull(o);
@@ -77,17 +72,7 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj)
 		{
-			EngineHost.ScheduleDestroy(obj, 0f);
-		}
-
-		public static void Destroy(Object obj, float delay)
-		{
-			EngineHost.ScheduleDestroy(obj, delay);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			EngineHost.DestroyNow(obj);
+			EngineHost.ScheduleDestroy(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)
@@ -102,18 +87,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Instantiate((Object)original);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			T copy = Instantiate(original);
-			Transform t = (copy as GameObject)?.transform ?? (copy as Component)?.transform;
-			if (t != null)
-			{
-				t.position = position;
-				t.rotation = rotation;
-			}
-			return copy;
 		}
 
 		public static Object Instantiate(Object original)
@@ -190,14 +163,6 @@ namespace UnityEngine
 			EngineHost.Register(this);
 		}
 
-		public GameObject(string name, params Type[] componentTypes) : this(name)
-		{
-			foreach (Type t in componentTypes)
-			{
-				AddComponent(t);
-			}
-		}
-
 		public Transform transform
 		{
 			get { return (Transform)components[0]; }
@@ -248,11 +213,6 @@ namespace UnityEngine
 			active = value;
 		}
 
-		public bool CompareTag(string other)
-		{
-			return tag == other;
-		}
-
 		public T AddComponent<T>() where T : Component
 		{
 			return (T)AddComponent(typeof(T));
@@ -277,30 +237,6 @@ namespace UnityEngine
 				}
 			}
 			return default(T);
-		}
-
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in components)
-			{
-				if (type.IsInstanceOfType(c) && !c.destroyed)
-				{
-					return c;
-				}
-			}
-			return null;
-		}
-
-		public Component GetComponent(string typeName)
-		{
-			foreach (Component c in components)
-			{
-				if (c.GetType().Name == typeName && !c.destroyed)
-				{
-					return c;
-				}
-			}
-			return null;
 		}
 
 		public T[] GetComponents<T>()
@@ -406,23 +342,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in EngineHost.SceneObjects())
-			{
-				if (go.tag == tag && go.activeInHierarchy)
-				{
-					return go;
-				}
-			}
-			return null;
-		}
 	}
 
 	public class Component : Object
@@ -446,30 +365,9 @@ namespace UnityEngine
 			set { owner.name = value; }
 		}
 
-		public string tag
-		{
-			get { return owner.tag; }
-			set { owner.tag = value; }
-		}
-
-		public bool CompareTag(string other)
-		{
-			return owner.tag == other;
-		}
-
 		public T GetComponent<T>()
 		{
 			return owner.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return owner.GetComponent(type);
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return owner.GetComponents<T>();
 		}
 
 		public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -485,11 +383,6 @@ namespace UnityEngine
 		public T GetComponentInParent<T>()
 		{
 			return owner.GetComponentInParent<T>();
-		}
-
-		public void SendMessage(string methodName, object value = null)
-		{
-			owner.SendMessage(methodName, value);
 		}
 	}
 
@@ -510,11 +403,6 @@ namespace UnityEngine
 				EngineHost.EnabledChanged(this);
 			}
 		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return enabledValue && !destroyed && owner.activeInHierarchy; }
-		}
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -534,16 +422,6 @@ namespace UnityEngine
 			return StartCoroutine((IEnumerator)method.Invoke(this, null));
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			EngineHost.StopCoroutine(routine);
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			EngineHost.StopCoroutine(this, routine);
-		}
-
 		public void StopAllCoroutines()
 		{
 			EngineHost.StopAllCoroutines(this);
@@ -557,21 +435,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
 			EngineHost.Invoke(this, methodName, time, repeatRate);
-		}
-
-		public void CancelInvoke()
-		{
-			EngineHost.CancelInvoke(this, null);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			EngineHost.CancelInvoke(this, methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return EngineHost.IsInvoking(this, methodName);
 		}
 
 		public static void print(object message)

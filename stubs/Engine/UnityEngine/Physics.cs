@@ -9,21 +9,12 @@ namespace UnityEngine
 {
 	public enum ForceMode
 	{
-		Force = 0,
-		Acceleration = 5,
-		Impulse = 1,
-		VelocityChange = 2
+		Force = 0
 	}
 
 	public class PhysicMaterial : Object
 	{
 		public float bounciness;
-		public float dynamicFriction = 0.6f;
-		public float staticFriction = 0.6f;
-
-		public PhysicMaterial()
-		{
-		}
 
 		public PhysicMaterial(string name)
 		{
@@ -34,10 +25,8 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
 		public float mass = 1f;
 		public float drag;
-		public float angularDrag = 0.05f;
 		public bool useGravity = true;
 		public bool isKinematic;
 		internal Vector3 force;
@@ -48,39 +37,9 @@ namespace UnityEngine
 			set { transform.position = value; }
 		}
 
-		public Quaternion rotation
-		{
-			get { return transform.rotation; }
-			set { transform.rotation = value; }
-		}
-
 		public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
 		{
-			switch (mode)
-			{
-				case ForceMode.Force:
-					force += f;
-					break;
-				case ForceMode.Acceleration:
-					force += f * mass;
-					break;
-				case ForceMode.Impulse:
-					velocity += f / mass;
-					break;
-				default:
-					velocity += f;
-					break;
-			}
-		}
-
-		public void MovePosition(Vector3 p)
-		{
-			position = p;
-		}
-
-		public void Sleep()
-		{
-			velocity = Vector3.zero;
+			force += f;
 		}
 	}
 
@@ -89,12 +48,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 		public PhysicMaterial material;
-
-		public PhysicMaterial sharedMaterial
-		{
-			get { return material; }
-			set { material = value; }
-		}
 
 		public Rigidbody attachedRigidbody
 		{
@@ -166,21 +119,11 @@ namespace UnityEngine
 
 	public class MeshCollider : Collider
 	{
-		public bool convex;
-	}
-
-	public struct ContactPoint
-	{
-		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
 	}
 
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
-		public Rigidbody rigidbody { get; internal set; }
-		public Vector3 relativeVelocity { get; internal set; }
-		public ContactPoint[] contacts { get; internal set; }
 
 		public GameObject gameObject
 		{
@@ -196,19 +139,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point { get; internal set; }
-		public Vector3 normal { get; internal set; }
-		public float distance { get; internal set; }
-		public Collider collider { get; internal set; }
-
-		public Transform transform
-		{
-			get { return collider != null ? collider.transform : null; }
-		}
-
-		public Rigidbody rigidbody
-		{
-			get { return collider != null ? collider.attachedRigidbody : null; }
-		}
 	}
 
 	public static class Physics
@@ -292,7 +222,6 @@ namespace UnityEngine
 						}
 						else
 						{
-							Vector3 relative = rb.velocity;
 							rb.position += normal * depth;
 							float along = Vector3.Dot(rb.velocity, normal);
 							if (along < 0f)
@@ -303,9 +232,8 @@ namespace UnityEngine
 							collisionsNow.Add((sphere, other));
 							if (!collisionPairs.Contains((sphere, other)))
 							{
-								ContactPoint[] contacts = { new ContactPoint { point = sphere.WorldCenter - normal * sphere.WorldRadius, normal = normal } };
-								Collision toBody = new Collision { collider = other, rigidbody = other.attachedRigidbody, relativeVelocity = relative, contacts = contacts };
-								Collision toOther = new Collision { collider = sphere, rigidbody = rb, relativeVelocity = relative, contacts = contacts };
+								Collision toBody = new Collision { collider = other };
+								Collision toOther = new Collision { collider = sphere };
 								Send(sphere, other, "OnCollisionEnter", toBody, toOther);
 							}
 						}
@@ -323,8 +251,8 @@ namespace UnityEngine
 			{
 				if (!collisionsNow.Contains(pair) && Live(pair.Item1) && Live(pair.Item2))
 				{
-					Collision toBody = new Collision { collider = pair.Item2, rigidbody = pair.Item2.attachedRigidbody, contacts = new ContactPoint[0] };
-					Collision toOther = new Collision { collider = pair.Item1, rigidbody = pair.Item1.attachedRigidbody, contacts = new ContactPoint[0] };
+					Collision toBody = new Collision { collider = pair.Item2 };
+					Collision toOther = new Collision { collider = pair.Item1 };
 					Send(pair.Item1, pair.Item2, "OnCollisionExit", toBody, toOther);
 				}
 			}
@@ -417,12 +345,6 @@ namespace UnityEngine
 			return false;
 		}
 
-		public static bool Raycast(Vector3 origin, Vector3 direction)
-		{
-			RaycastHit hit;
-			return Raycast(new Ray(origin, direction), out hit, float.PositiveInfinity, DefaultRaycastLayers);
-		}
-
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
@@ -447,12 +369,11 @@ namespace UnityEngine
 						continue;
 					}
 					float dist;
-					Vector3 normal;
-					if (RayHit(ray, c, out dist, out normal) && dist <= best)
+					if (RayHit(ray, c, out dist) && dist <= best)
 					{
 						best = dist;
 						found = true;
-						hitInfo = new RaycastHit { point = ray.GetPoint(dist), normal = normal, distance = dist, collider = c };
+						hitInfo = new RaycastHit { point = ray.GetPoint(dist) };
 					}
 				}
 			}
@@ -462,10 +383,9 @@ namespace UnityEngine
 		/// <summary>
 		/// A ray that starts inside a collider does not hit it, as in Unity.
 		/// </summary>
-		static bool RayHit(Ray ray, Collider c, out float dist, out Vector3 normal)
+		static bool RayHit(Ray ray, Collider c, out float dist)
 		{
 			dist = 0f;
-			normal = Vector3.up;
 			if (c is SphereCollider s)
 			{
 				Vector3 oc = ray.origin - s.WorldCenter;
@@ -479,7 +399,6 @@ namespace UnityEngine
 				{
 					return false;
 				}
-				normal = (ray.GetPoint(dist) - s.WorldCenter).normalized;
 				return true;
 			}
 			if (c is BoxCollider b)
@@ -490,7 +409,6 @@ namespace UnityEngine
 				Vector3 d = toLocal.MultiplyVector(ray.direction);
 				Vector3 h = b.size * 0.5f;
 				float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
-				int axisHit = 0;
 				for (int i = 0; i < 3; i++)
 				{
 					if (Mathf.Abs(d[i]) < 1e-8f)
@@ -512,7 +430,6 @@ namespace UnityEngine
 					if (t1 > tMin)
 					{
 						tMin = t1;
-						axisHit = i;
 					}
 					tMax = Mathf.Min(tMax, t2);
 					if (tMin > tMax)
@@ -527,9 +444,6 @@ namespace UnityEngine
 				}
 				Vector3 hitWorld = toWorld.MultiplyPoint3x4(o + d * tLocal + b.center);
 				dist = Vector3.Distance(ray.origin, hitWorld);
-				Vector3 n = Vector3.zero;
-				n[axisHit] = d[axisHit] > 0f ? -1f : 1f;
-				normal = toWorld.MultiplyVector(n).normalized;
 				return true;
 			}
 			return false;

@@ -26,12 +26,6 @@ namespace UnityEngine
 		{
 			globals[propertyName] = value;
 		}
-
-		public static float GetGlobalFloat(string propertyName)
-		{
-			object v;
-			return globals.TryGetValue(propertyName, out v) && v is float f ? f : 0f;
-		}
 	}
 
 	public class Material : Object
@@ -61,12 +55,6 @@ namespace UnityEngine
 			set { SetColor("_Color", value); }
 		}
 
-		public Texture mainTexture
-		{
-			get { return GetTexture("_MainTex"); }
-			set { SetTexture("_MainTex", value); }
-		}
-
 		public void SetColor(string propertyName, Color value)
 		{
 			properties[propertyName] = value;
@@ -76,17 +64,6 @@ namespace UnityEngine
 		{
 			object v;
 			return properties.TryGetValue(propertyName, out v) && v is Color c ? c : Color.white;
-		}
-
-		public void SetFloat(string propertyName, float value)
-		{
-			properties[propertyName] = value;
-		}
-
-		public float GetFloat(string propertyName)
-		{
-			object v;
-			return properties.TryGetValue(propertyName, out v) && v is float f ? f : 0f;
 		}
 
 		public void SetTexture(string propertyName, Texture value)
@@ -139,12 +116,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])shared.Clone(); }
-			set { shared = (Material[])value.Clone(); }
-		}
-
 		/// <summary>
 		/// As in Unity, the first read makes this renderer its own copy of the shared material.
 		/// </summary>
@@ -165,21 +136,6 @@ namespace UnityEngine
 				instanced = true;
 			}
 		}
-
-		public Material[] materials
-		{
-			get
-			{
-				Material unused = material;
-				return (Material[])shared.Clone();
-			}
-			set { shared = (Material[])value.Clone(); }
-		}
-
-		public bool isVisible
-		{
-			get { return enabled && gameObject.activeInHierarchy; }
-		}
 	}
 
 	public class MeshRenderer : Renderer
@@ -191,14 +147,6 @@ namespace UnityEngine
 		public float time = 5f;
 		public float startWidth = 1f;
 		public float endWidth = 1f;
-
-		public void Clear()
-		{
-		}
-	}
-
-	public class LineRenderer : Renderer
-	{
 	}
 
 	public class Mesh : Object
@@ -231,27 +179,12 @@ namespace UnityEngine
 			}
 			bounds = b;
 		}
-
-		public void RecalculateNormals()
-		{
-			normals = new Vector3[vertices.Length];
-		}
 	}
 
 	public class MeshFilter : Component
 	{
 		Mesh meshValue;
 		bool instanced;
-
-		public Mesh sharedMesh
-		{
-			get { return meshValue; }
-			set
-			{
-				meshValue = value;
-				instanced = false;
-			}
-		}
 
 		/// <summary>
 		/// Reading mesh gives this filter its own copy, as in Unity (a new empty mesh when none).
@@ -285,9 +218,6 @@ namespace UnityEngine
 
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		RGB24 = 3,
-		RGBA32 = 4,
 		ARGB32 = 5
 	}
 
@@ -412,22 +342,12 @@ namespace UnityEngine
 	public class RenderTexture : Texture
 	{
 		public static RenderTexture active;
-		public int depth;
 
 		public RenderTexture(int width, int height, int depth)
 		{
 			this.width = width;
 			this.height = height;
-			this.depth = depth;
 		}
-	}
-
-	public enum CameraClearFlags
-	{
-		Skybox = 1,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
 	}
 
 	public class Camera : Behaviour
@@ -436,13 +356,8 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public float depth;
 		public int cullingMask = -1;
-		public Color backgroundColor = Color.black;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public RenderTexture targetTexture;
-		public int renderCount;
 
 		public static Camera main
 		{
@@ -473,22 +388,11 @@ namespace UnityEngine
 			get { return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height; }
 		}
 
-		public int pixelWidth
-		{
-			get { return Screen.width; }
-		}
-
-		public int pixelHeight
-		{
-			get { return Screen.height; }
-		}
-
 		/// <summary>
-		/// Nothing is drawn; the call is only counted.
+		/// Nothing is drawn here.
 		/// </summary>
 		public void Render()
 		{
-			renderCount++;
 		}
 
 		Vector3 ToView(Vector3 world)
@@ -516,12 +420,6 @@ namespace UnityEngine
 			return new Vector3(v.x / (h * aspect) * 0.5f + 0.5f, v.y / h * 0.5f + 0.5f, v.z);
 		}
 
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 v = WorldToViewportPoint(position);
-			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-		}
-
 		public Vector3 ViewportToWorldPoint(Vector3 position)
 		{
 			float x = (position.x - 0.5f) * 2f;
@@ -532,11 +430,6 @@ namespace UnityEngine
 			}
 			float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * position.z;
 			return FromView(new Vector3(x * h * aspect, y * h, position.z));
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			return ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, position.z));
 		}
 
 		public Ray ViewportPointToRay(Vector3 position)
@@ -559,8 +452,6 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length { get; private set; }
-		public int frequency { get; private set; }
-		public int channels { get; private set; }
 
 		/// <summary>
 		/// Reads the length from a WAV file's header (format and data chunks).
@@ -576,8 +467,6 @@ namespace UnityEngine
 				int size = BitConverter.ToInt32(data, pos + 4);
 				if (id == "fmt ")
 				{
-					clip.channels = BitConverter.ToInt16(data, pos + 10);
-					clip.frequency = BitConverter.ToInt32(data, pos + 12);
 					byteRate = BitConverter.ToInt32(data, pos + 16);
 				}
 				else if (id == "data" && byteRate > 0)
@@ -594,10 +483,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
 		public float minDistance = 1f;
 		public float maxDistance = 500f;
 		public float dopplerLevel = 1f;
@@ -622,54 +508,24 @@ namespace UnityEngine
 		{
 			playing = false;
 		}
-
-		public void Pause()
-		{
-			playing = false;
-		}
-
-		public void PlayOneShot(AudioClip clip)
-		{
-		}
 	}
 
 	public static class AudioListener
 	{
 		public static float volume = 1f;
-		public static bool pause;
 	}
 
+	/// <summary>
+	/// Nothing is emitted here; Play and Stop do nothing.
+	/// </summary>
 	public class ParticleSystem : Component
 	{
-		bool playing;
-
-		public bool isPlaying
-		{
-			get { return playing; }
-		}
-
 		public void Play(bool withChildren = true)
 		{
-			playing = true;
-			if (withChildren)
-			{
-				foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>())
-				{
-					p.playing = true;
-				}
-			}
 		}
 
 		public void Stop(bool withChildren = true)
 		{
-			playing = false;
-			if (withChildren)
-			{
-				foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>())
-				{
-					p.playing = false;
-				}
-			}
 		}
 	}
 
@@ -705,11 +561,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public bool Play()
-		{
-			return clip != null && Play(clip.name);
-		}
-
 		public bool isPlaying
 		{
 			get { return clip != null && playStarted >= 0f && Time.time - playStarted < clip.length; }
@@ -725,11 +576,6 @@ namespace UnityEngine
 			triggers.Add(name);
 		}
 
-		public void ResetTrigger(string name)
-		{
-			triggers.Remove(name);
-		}
-
 		public bool IsTriggerSet(string name)
 		{
 			return triggers.Contains(name);
@@ -739,7 +585,6 @@ namespace UnityEngine
 	public static class Gizmos
 	{
 		public static Color color;
-		public static Matrix4x4 matrix = Matrix4x4.identity;
 
 		public static void DrawLine(Vector3 from, Vector3 to)
 		{
@@ -750,10 +595,6 @@ namespace UnityEngine
 		}
 
 		public static void DrawSphere(Vector3 center, float radius)
-		{
-		}
-
-		public static void DrawWireSphere(Vector3 center, float radius)
 		{
 		}
 	}

@@ -34,11 +34,6 @@ namespace UnityEngine
 			get { return EngineHost.FrameTime; }
 		}
 
-		public static float fixedTime
-		{
-			get { return time; }
-		}
-
 		internal static void BeginFrame()
 		{
 			frameCount++;
@@ -59,19 +54,14 @@ namespace UnityEngine
 	public enum TouchPhase
 	{
 		Began,
-		Moved,
 		Stationary,
-		Ended,
-		Canceled
+		Ended
 	}
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	public enum KeyCode
@@ -89,8 +79,8 @@ namespace UnityEngine
 
 	/// <summary>
 	/// Input fed by the host: a tap is a touch that begins on one frame and ends on the next (the
-	/// mouse button goes down and up with it), a swipe the same ending elsewhere; a key goes down
-	/// for one frame.
+	/// mouse button comes up as it ends), a swipe the same ending elsewhere; a key goes down for one
+	/// frame.
 	/// </summary>
 	public static class Input
 	{
@@ -99,8 +89,7 @@ namespace UnityEngine
 		static readonly List<Touch> current = new List<Touch>();
 		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		static Vector2? endingTouch;
-		static bool mouseDown, mouseUp;
-		static Vector3 mouse;
+		static bool mouseUp;
 
 		public static void Tap(Vector2 screenPosition)
 		{
@@ -124,26 +113,23 @@ namespace UnityEngine
 			current.Clear();
 			keysDown.Clear();
 			endingTouch = null;
-			mouseDown = mouseUp = false;
+			mouseUp = false;
 		}
 
 		internal static void BeginFrame()
 		{
 			current.Clear();
-			mouseDown = mouseUp = false;
+			mouseUp = false;
 			if (endingTouch.HasValue)
 			{
-				current.Add(new Touch { position = endingTouch.Value, phase = TouchPhase.Ended, tapCount = 1 });
-				mouse = endingTouch.Value;
+				current.Add(new Touch { position = endingTouch.Value, phase = TouchPhase.Ended });
 				mouseUp = true;
 				endingTouch = null;
 			}
 			else if (pendingTaps.Count > 0)
 			{
 				KeyValuePair<Vector2, Vector2> p = pendingTaps.Dequeue();
-				current.Add(new Touch { position = p.Key, phase = TouchPhase.Began, tapCount = 1 });
-				mouse = p.Key;
-				mouseDown = true;
+				current.Add(new Touch { position = p.Key, phase = TouchPhase.Began });
 				endingTouch = p.Value;
 			}
 			if (pendingKeys.Count > 0)
@@ -162,11 +148,6 @@ namespace UnityEngine
 			get { return current.Count; }
 		}
 
-		public static Touch[] touches
-		{
-			get { return current.ToArray(); }
-		}
-
 		public static Touch GetTouch(int index)
 		{
 			return current[index];
@@ -177,34 +158,9 @@ namespace UnityEngine
 			return keysDown.Contains(key);
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			return keysDown.Contains(key);
-		}
-
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return false;
-		}
-
-		public static bool GetMouseButtonDown(int button)
-		{
-			return button == 0 && mouseDown;
-		}
-
 		public static bool GetMouseButtonUp(int button)
 		{
 			return button == 0 && mouseUp;
-		}
-
-		public static bool GetMouseButton(int button)
-		{
-			return button == 0 && (mouseDown || mouseUp);
-		}
-
-		public static Vector3 mousePosition
-		{
-			get { return mouse; }
 		}
 	}
 
@@ -212,24 +168,19 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 720;
 		public static int height { get; set; } = 1280;
-		public static float dpi { get; set; } = 320f;
 	}
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
 		WindowsPlayer = 2,
 		WindowsEditor = 7,
 		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13
+		Android = 11
 	}
 
 	public enum LogType
 	{
 		Error = 0,
-		Assert = 1,
 		Warning = 2,
 		Log = 3,
 		Exception = 4
@@ -253,22 +204,7 @@ namespace UnityEngine
 			get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); }
 		}
 
-		public static string streamingAssetsPath
-		{
-			get { return Path.Combine(dataPath, "StreamingAssets"); }
-		}
-
 		public static int targetFrameRate { get; set; } = -1;
-
-		public static bool isPlaying
-		{
-			get { return true; }
-		}
-
-		public static string version
-		{
-			get { return "1.0.1"; }
-		}
 
 		public static void SetDataPath(string path)
 		{
@@ -280,11 +216,6 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
 			return EngineHost.RequestScene(name);
-		}
-
-		public static void LoadLevel(string name)
-		{
-			EngineHost.RequestScene(name);
 		}
 
 		public static void Quit()
@@ -303,11 +234,6 @@ namespace UnityEngine
 			Texture2D blank = new Texture2D(Screen.width, Screen.height);
 			string path = Path.IsPathRooted(filename) ? filename : Path.Combine(persistentDataPath, filename);
 			File.WriteAllBytes(path, blank.EncodeToPNG());
-		}
-
-		public static void OpenURL(string url)
-		{
-			Debug.Log("Application.OpenURL " + url);
 		}
 
 		internal static void Report(string message, LogType type)
@@ -336,11 +262,6 @@ namespace UnityEngine
 		public static void LogException(Exception exception)
 		{
 			Write(exception.ToString(), LogType.Exception);
-		}
-
-		public static void LogFormat(string format, params object[] args)
-		{
-			Write(string.Format(format, args), LogType.Log);
 		}
 
 		static void Write(object message, LogType type)
@@ -425,11 +346,6 @@ namespace UnityEngine
 			Set(key, value);
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			Set(key, value);
-		}
-
 		public static void SetString(string key, string value)
 		{
 			Set(key, value ?? string.Empty);
@@ -441,12 +357,6 @@ namespace UnityEngine
 			return values.TryGetValue(key, out v) && v is int i ? i : defaultValue;
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			object v;
-			return values.TryGetValue(key, out v) && v is float f ? f : defaultValue;
-		}
-
 		public static string GetString(string key, string defaultValue = "")
 		{
 			object v;
@@ -456,14 +366,6 @@ namespace UnityEngine
 		public static bool HasKey(string key)
 		{
 			return values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			if (values.Remove(key))
-			{
-				dirty = true;
-			}
 		}
 
 		public static void DeleteAll()
@@ -489,11 +391,6 @@ namespace UnityEngine
 		public static Object Load(string path)
 		{
 			return Load(path, typeof(Object));
-		}
-
-		public static T Load<T>(string path) where T : Object
-		{
-			return Load(path, typeof(T)) as T;
 		}
 
 		public static Object Load(string path, Type type)
@@ -554,7 +451,7 @@ namespace UnityEngine
 					asset = tex;
 					break;
 				default:
-					asset = new TextAsset(File.ReadAllText(file)) { name = name };
+					asset = new TextAsset { name = name };
 					break;
 			}
 			cache[file] = asset;
@@ -571,19 +468,11 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
-		public string text { get; private set; }
-
-		public TextAsset(string text)
-		{
-			this.text = text;
-		}
 	}
 
 	public struct LayerMask
 	{
 		static readonly Dictionary<string, int> layers = new Dictionary<string, int> { { "Default", 0 }, { "UI", 5 } };
-
-		public int value;
 
 		/// <summary>
 		/// The host fills the table of layer names, as the project's tag manager would.
@@ -598,28 +487,6 @@ namespace UnityEngine
 			int layer;
 			return layerName != null && layers.TryGetValue(layerName, out layer) ? layer : -1;
 		}
-
-		public static string LayerToName(int layer)
-		{
-			foreach (KeyValuePair<string, int> pair in layers)
-			{
-				if (pair.Value == layer)
-				{
-					return pair.Key;
-				}
-			}
-			return string.Empty;
-		}
-
-		public static implicit operator int(LayerMask mask)
-		{
-			return mask.value;
-		}
-
-		public static implicit operator LayerMask(int value)
-		{
-			return new LayerMask { value = value };
-		}
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -630,13 +497,5 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute
 	{
-	}
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute
-	{
-		public RequireComponent(Type type)
-		{
-		}
 	}
 }

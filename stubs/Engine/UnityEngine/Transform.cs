@@ -19,11 +19,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform newParent)
-		{
-			SetParent(newParent, true);
-		}
-
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			if (ReferenceEquals(newParent, parentTransform))
@@ -71,11 +66,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount
-		{
-			get { return children.Count; }
-		}
-
 		public Transform GetChild(int index)
 		{
 			return children[index];
@@ -119,18 +109,6 @@ namespace UnityEngine
 		public Transform FindChild(string path)
 		{
 			return Find(path);
-		}
-
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform)
-			{
-				if (ReferenceEquals(t, other))
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 
 		public Vector3 localPosition
@@ -207,16 +185,6 @@ namespace UnityEngine
 			get { return rotation * Vector3.forward; }
 		}
 
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-		}
-
-		public Vector3 up
-		{
-			get { return rotation * Vector3.up; }
-		}
-
 		public Vector3 TransformPoint(Vector3 point)
 		{
 			return localToWorldMatrix.MultiplyPoint3x4(point);
@@ -227,43 +195,9 @@ namespace UnityEngine
 			return worldToLocalMatrix.MultiplyPoint3x4(point);
 		}
 
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
 		public void Rotate(Vector3 eulers)
 		{
 			localRot = localRot * Quaternion.Euler(eulers);
-		}
-
-		public void Rotate(float x, float y, float z)
-		{
-			Rotate(new Vector3(x, y, z));
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			position += rotation * translation;
-		}
-
-		public void LookAt(Vector3 worldPosition)
-		{
-			Vector3 dir = worldPosition - position;
-			if (dir.sqrMagnitude > 0f)
-			{
-				rotation = Quaternion.LookRotation(dir);
-			}
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position);
 		}
 	}
 }

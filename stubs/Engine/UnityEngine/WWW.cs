@@ -16,14 +16,9 @@ namespace UnityEngine
 		{
 			fields.Add(new KeyValuePair<string, string>(fieldName, value ?? string.Empty));
 		}
-
-		public void AddField(string fieldName, int i)
-		{
-			AddField(fieldName, i.ToString());
-		}
 	}
 
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
 		readonly Task<HttpResponseMessage> request;
@@ -31,17 +26,13 @@ namespace UnityEngine
 		string failure;
 		bool finished;
 
-		public string url { get; private set; }
-
 		public WWW(string url)
 		{
-			this.url = url;
 			request = Send(() => client.GetAsync(url));
 		}
 
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			request = Send(() => client.PostAsync(url, new FormUrlEncodedContent(form.fields)));
 		}
 
@@ -120,15 +111,6 @@ namespace UnityEngine
 				tex.LoadImage(bytes);
 				return tex;
 			}
-		}
-
-		public float progress
-		{
-			get { return isDone ? 1f : 0f; }
-		}
-
-		public void Dispose()
-		{
 		}
 	}
 }
