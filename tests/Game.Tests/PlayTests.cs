@@ -11,6 +11,21 @@ public class PlayTests : RunTest
 		get { return Main.ball.GetComponent<Rigidbody>(); }
 	}
 
+	/// <summary>
+	/// Where Main's controls put a screen point: along its camera ray by the camera's height.
+	/// </summary>
+	static Vector3 Ground(Vector2 screen)
+	{
+		Ray ray = Camera.main.ScreenPointToRay(screen);
+		return ray.origin + ray.direction * Camera.main.transform.position.y;
+	}
+
+	public override void Dispose()
+	{
+		Main.controlType = Main.eControlTyle.autoAimTouch;
+		base.Dispose();
+	}
+
 	[Fact]
 	public void CleanLandingsInARowMakeACombo()
 	{
@@ -83,63 +98,39 @@ public class PlayTests : RunTest
 	public void ShootingOffThePadsKillsAfterHalfASecond()
 	{
 		StartRun();
-		try
-		{
-			Main.controlType = Main.eControlTyle.touchForward;
-			Program.Run("tap 710 300", System.IO.TextWriter.Null);
-			Assert.True(Body.velocity.magnitude > 0f);
+		Main.controlType = Main.eControlTyle.touchForward;
+		Program.Run("tap 710 300", System.IO.TextWriter.Null);
+		Assert.True(Body.velocity.magnitude > 0f);
 
-			Assert.True(EngineHost.RunUntil(() => Main.ball.isKilled, 60));
-			Assert.Equal(0, CmpBall.padLastTouched.idxStep);
-		}
-		finally
-		{
-			Main.controlType = Main.eControlTyle.autoAimTouch;
-		}
+		Assert.True(EngineHost.RunUntil(() => Main.ball.isKilled, 60));
+		Assert.Equal(0, CmpBall.padLastTouched.idxStep);
 	}
 
 	[Fact]
 	public void SwipeControlShootsAlongTheSwipe()
 	{
 		StartRun();
-		try
-		{
-			Main.controlType = Main.eControlTyle.swipe;
-			Vector2 from = new Vector2(360, 400);
-			Vector2 to = new Vector2(600, 900);
-			Input.Swipe(from, to);
-			EngineHost.RunFrames(1);
-			Assert.Equal(0f, Body.velocity.magnitude);
-			EngineHost.RunFrames(2);
+		Main.controlType = Main.eControlTyle.swipe;
+		Vector2 from = new Vector2(360, 400);
+		Vector2 to = new Vector2(600, 900);
+		Input.Swipe(from, to);
+		EngineHost.RunFrames(1);
+		Assert.Equal(0f, Body.velocity.magnitude);
+		EngineHost.RunFrames(2);
 
-			Ray a = Camera.main.ScreenPointToRay(from);
-			Ray b = Camera.main.ScreenPointToRay(to);
-			Vector3 along = (b.origin + b.direction * Camera.main.transform.position.y) - (a.origin + a.direction * Camera.main.transform.position.y);
-			Assert.True(Vector3.Dot(Body.velocity.normalized, along.normalized) > 0.99f);
-		}
-		finally
-		{
-			Main.controlType = Main.eControlTyle.autoAimTouch;
-		}
+		Vector3 along = Ground(to) - Ground(from);
+		Assert.True(Vector3.Dot(Body.velocity.normalized, along.normalized) > 0.99f);
 	}
 
 	[Fact]
 	public void InvertedControlShootsAwayFromTheTap()
 	{
 		StartRun();
-		try
-		{
-			Main.controlType = Main.eControlTyle.touchInverted;
-			Vector3 ball = Main.ball.transform.position;
-			Ray ray = Camera.main.ScreenPointToRay(new Vector3(600, 900, 0));
-			Vector3 tapped = ray.origin + ray.direction * Camera.main.transform.position.y;
-			Program.Run("tap 600 900", System.IO.TextWriter.Null);
+		Main.controlType = Main.eControlTyle.touchInverted;
+		Vector3 ball = Main.ball.transform.position;
+		Vector3 tapped = Ground(new Vector2(600, 900));
+		Program.Run("tap 600 900", System.IO.TextWriter.Null);
 
-			Assert.True(Vector3.Dot(Body.velocity, ball - tapped) > 0f);
-		}
-		finally
-		{
-			Main.controlType = Main.eControlTyle.autoAimTouch;
-		}
+		Assert.True(Vector3.Dot(Body.velocity, ball - tapped) > 0f);
 	}
 }
