@@ -137,6 +137,11 @@ public class CALVAVEX_Ads_Android : CALVAVEX_Ads
         }
     }
 
+    protected override bool L_IsInterstitialCached()
+    {
+        return activity.Call<bool>("isAdCached", "interstitial", CALVAVEX_Ads.GetCurrentInterstitialProvider);
+    }
+
     protected override void L_CacheRewardVideo()
     {
         // Only the Chartboost branch checks useChartboost; "inmobi" runs whatever the flag says.

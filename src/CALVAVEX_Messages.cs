@@ -195,8 +195,8 @@ public class CALVAVEX_Messages : MonoBehaviour {
 }
 
 /// <summary>
-/// Android stubs. The private methods are native callbacks and use the dialogue state stored by the
-/// last Show call.
+/// Android stubs, but for messages and dialogues, which are passed to the game's Android activity.
+/// The private methods are native callbacks and use the dialogue state stored by the last Show call.
 /// </summary>
 public class CALVAVEX_Messages_Android : CALVAVEX_Messages
 {
@@ -207,6 +207,7 @@ public class CALVAVEX_Messages_Android : CALVAVEX_Messages
     /// </summary>
     bool isDialogue;
     string dialoguePositiveButton;
+    AndroidJavaObject activity;
     protected override void L_Initialise()
     {
 
@@ -214,13 +215,14 @@ public class CALVAVEX_Messages_Android : CALVAVEX_Messages
 
     protected override void L_SetUpCallbacks()
     {
-
+        activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
     }
 
 
     protected override void L_ShowMessage(string title, string body, string closeButton)
     {
         isDialogue = false;
+        activity.Call("showAlert", title, body, closeButton, gameObject.name);
     }
 
 
@@ -228,6 +230,7 @@ public class CALVAVEX_Messages_Android : CALVAVEX_Messages
     {
         isDialogue = true;
         dialoguePositiveButton = positiveButton;
+        activity.Call("showAlert", title, body, positiveButton, negativeButton, gameObject.name);
     }
 
 

@@ -148,6 +148,20 @@ public class WrapperTests : TestBase
 	}
 
 	[Fact]
+	public void AnInterstitialCachedOnTheAndroidSideIsShownFromThatProvider()
+	{
+		// Init caches one on connecting; asking again is answered at once as already cached.
+		Assert.True(InitAds(AdsUrl()));
+		EngineHost.RunFrames(1);
+		Assert.True(CALVAVEX_Ads.IsInterstitialCached());
+		CALVAVEX_Ads.CacheInterstitial(answers.Add);
+		Assert.Equal(new[] { true }, answers);
+
+		CALVAVEX_Ads.ShowInterstitial(false);
+		Assert.False(CALVAVEX_Ads.IsInterstitialCached());
+	}
+
+	[Fact]
 	public void AdsWithoutAnAnsweringServerStillInitialiseOnDefaults()
 	{
 		CALVAVEXWrappersCore.LogLevel = LogLevel.ErrorsAndInitialisation;
@@ -221,14 +235,17 @@ public class WrapperTests : TestBase
 	public void AlertAnswersReachTheDialogueOrMessageThatIsOpen()
 	{
 		int messageClosed = 0;
+		// The Android side shows the alert and answers with its positive button on the next frame.
 		CALVAVEX_Messages.ShowDialogue("Quit", "Sure?", "Yes", "No", answers.Add);
-		Alert("AndroidAlertConfirmed", "Yes");
+		EngineHost.RunFrames(2);
+		Assert.Equal(new[] { true }, answers);
 		Alert("AndroidAlertConfirmed", "No");
 		Alert("AndroidAlertCancelled");
 		Assert.Equal(new[] { true, false, false }, answers);
 
 		CALVAVEX_Messages.ShowMessage("Purchase Failed", "Purchase could not be completed at this time", "Close", () => messageClosed++);
-		Alert("AndroidAlertConfirmed", "Close");
+		EngineHost.RunFrames(2);
+		Assert.Equal(1, messageClosed);
 		Alert("AndroidAlertCancelled");
 		Assert.Equal(2, messageClosed);
 		Assert.Equal(3, answers.Count);

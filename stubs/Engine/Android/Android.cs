@@ -2,9 +2,9 @@
 // Android activity with the SDKs behind it (payment, ads, QQ/WeChat sign-in, sharing): a plain
 // replacement. Calls are answered as the real side would, later ones through UnitySendMessage on
 // the next frame: a purchase always fails (unpaid), a requested ad is reported watched to the end,
-// QQ/WeChat sign-in is refused, sharing and e-mail are written to the log, exit quits. The channel
-// and SIM key come from settings (ANDROID_CHANNEL, ANDROID_SIM_KEY, ANDROID_GIFT_CODE), the app MD5
-// is the real MD5 of the game's assembly.
+// an alert is answered with its first button, QQ/WeChat sign-in is refused, sharing and e-mail are
+// written to the log, exit quits. The channel and SIM key come from settings (ANDROID_CHANNEL,
+// ANDROID_SIM_KEY, ANDROID_GIFT_CODE), the app MD5 is the real MD5 of the game's assembly.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -113,6 +113,11 @@ namespace UnityEngine
 					return cachedAds.ContainsKey(a0 + "/" + args[1]);
 				case "showCachedAd":
 					return ShowAd(a0, (string)args[1], (string)args[2]);
+				case "showAlert":
+					// title, body, buttons..., callbackObject: the player presses the first button.
+					Log("alert \"" + a0 + "\": " + string.Join(" | ", args.Skip(1).Take(args.Length - 2)));
+					EngineHost.UnitySendMessage((string)args[args.Length - 1], "AndroidAlertConfirmed", (string)args[2]);
+					return null;
 				case "banner":
 					Log("banner " + a0);
 					return null;
