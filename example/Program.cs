@@ -45,6 +45,9 @@ public static class Program
 		return 0;
 	}
 
+	// What only a paid purchase reaches (through Shopping.buysuccess).
+	static readonly string[] PaidOnly = { "buysuccess", "BuyHeart", "buyheart" };
+
 	/// <summary>
 	/// Runs one command; false on quit.
 	/// </summary>
@@ -80,10 +83,16 @@ public static class Program
 					output.WriteLine("no object " + (words.Length > 1 ? words[1] : string.Empty));
 					break;
 				}
-				if (words[2] == "buysuccess")
+				if (PaidOnly.Contains(words[2]))
 				{
 					// Only the payment side may say a purchase was paid, and it never does here.
 					output.WriteLine("refused: purchases are answered by the payment side");
+					break;
+				}
+				// A uGUI button can only call a public method.
+				if (!receiver.GetComponents<MonoBehaviour>().Any(c => c.GetType().GetMethods().Any(m => m.Name == words[2])))
+				{
+					output.WriteLine("no public method " + words[2] + " on " + words[1]);
 					break;
 				}
 				receiver.SendMessage(words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
@@ -133,6 +142,31 @@ public static class Program
 	}
 
 	/// <summary>
+	/// The shortest name or path suffix that click finds the button by, from the button or its icon.
+	/// </summary>
+	static string ClickName(GameObject button)
+	{
+		Transform[] ends = button.GetComponentsInChildren<Transform>();
+		for (int length = 1; length < 16; length++)
+		{
+			foreach (Transform end in ends)
+			{
+				string path = end.name;
+				Transform t = end.parent;
+				for (int i = 1; i < length && t != null; i++, t = t.parent)
+				{
+					path = t.name + "/" + path;
+				}
+				if (UICamera.Pressable(FindActive(path)) == button)
+				{
+					return path;
+				}
+			}
+		}
+		return button.name;
+	}
+
+	/// <summary>
 	/// The current GUI state id and every active, enabled label's text (NGUI labels faded out to
 	/// nothing, or on a panel that is off, are not shown).
 	/// </summary>
@@ -168,6 +202,26 @@ public static class Program
 				{
 					lines.Add("text " + go.name + ": " + text.text.Replace("\n", "\\n").Trim());
 				}
+			}
+		}
+		if (Shopping.instance != null)
+		{
+			Shopping shop = Shopping.instance;
+			foreach (GameObject panel in new[] { shop.relives, shop.relivesshop, shop.shoppingimage, shop.imagenew, shop.imagetilitanchuang })
+			{
+				if (panel.activeInHierarchy)
+				{
+					lines.Add("panel " + panel.name);
+				}
+			}
+		}
+		foreach (GameObject go in EngineHost.AllSceneObjects)
+		{
+			if (go.GetComponent<UIEventListener>() != null && UICamera.Pressable(go) == go)
+			{
+				// The first sprite below the button is its icon; a plain sprite button is its own.
+				UISprite icon = go.GetComponentsInChildren<UISprite>().Take(2).LastOrDefault();
+				lines.Add("button " + ClickName(go) + (icon != null ? " (icon " + icon.spriteName + ")" : string.Empty));
 			}
 		}
 		foreach (string gui in GUI.Shown)

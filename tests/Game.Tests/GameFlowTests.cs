@@ -36,10 +36,11 @@ public class GameFlowTests : RunTest
 		Click("spr_ui_buttonLarge_bkg");
 
 		Assert.Equal("game", State);
-		Assert.True(Shopping.instance.imagenew.activeSelf);
+		Assert.True(Shows("panel imagenew"));
 		Assert.False(Main.instance.enabled);
 
 		Send("Shopping guide");
+		Assert.False(Shows("panel imagenew"));
 		Assert.True(Main.instance.enabled);
 		Assert.Equal(2, PlayerPrefs.GetInt("first"));
 	}

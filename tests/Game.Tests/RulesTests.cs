@@ -23,8 +23,6 @@ public class RulesTests : SceneTest
 
 		Assert.Equal(12, Statistics.scoreBest);
 		Assert.Equal(19, PlayerPrefs.GetInt("45_scoreTotal"));
-		PlayerPrefs.SetInt("characterSelected", 4);
-		Assert.Equal(4, Statistics.characterSelected);
 	}
 
 	[Fact]

@@ -47,15 +47,37 @@ public class UICamera : MonoBehaviour
 		}
 	}
 
-	// Taps target: the click goes to target or its nearest parent whose UIEventListener has a click
-	// handler, as a touch on a button's icon reaches the button. Nothing happens (false) when that
-	// object is not active, its collider is switched off or its button is disabled. Otherwise its
-	// button is shown pressed and released, the handlers get the object, and the answer is true.
+	// Taps target: the click goes to the object Pressable finds. Nothing happens (false) when there is
+	// none. Otherwise its button is shown pressed and released, the handlers get the object, and the
+	// answer is true.
 	public static bool Tap(GameObject target)
+	{
+		GameObject go = Pressable(target);
+		if (go == null)
+		{
+			return false;
+		}
+
+		UIEventListener listener = go.GetComponent<UIEventListener>();
+		UIButtonColor button = go.GetComponent<UIButtonColor>();
+		if (button != null)
+		{
+			button.SetState(UIButtonColor.State.Pressed, false);
+			button.SetState(UIButtonColor.State.Normal, false);
+		}
+
+		listener.onClick(go);
+		return true;
+	}
+
+	// The object a tap on target reaches: target or its nearest parent whose UIEventListener has a
+	// click handler, as a touch on a button's icon reaches the button. Null when there is none, or
+	// that object is not active, its collider is switched off or its button is disabled.
+	public static GameObject Pressable(GameObject target)
 	{
 		if (target == null)
 		{
-			return false;
+			return null;
 		}
 
 		UIEventListener listener = null;
@@ -71,36 +93,18 @@ public class UICamera : MonoBehaviour
 			t = t.parent;
 		}
 
-		if (listener == null)
+		if (listener == null || !listener.gameObject.activeInHierarchy)
 		{
-			return false;
+			return null;
 		}
 
 		GameObject go = listener.gameObject;
-		if (!go.activeInHierarchy)
-		{
-			return false;
-		}
-
 		Collider col = go.GetComponent<Collider>();
-		if (col != null && !col.enabled)
-		{
-			return false;
-		}
-
 		UIButtonColor button = go.GetComponent<UIButtonColor>();
-		if (button != null && !button.isEnabled)
+		if ((col != null && !col.enabled) || (button != null && !button.isEnabled))
 		{
-			return false;
+			return null;
 		}
-
-		if (button != null)
-		{
-			button.SetState(UIButtonColor.State.Pressed, false);
-			button.SetState(UIButtonColor.State.Normal, false);
-		}
-
-		listener.onClick(go);
-		return true;
+		return go;
 	}
 }

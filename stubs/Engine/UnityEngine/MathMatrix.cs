@@ -1,11 +1,10 @@
 // Stand-in for UnityEngine.Matrix4x4, the engine's 4x4 transform matrix (column vectors, [row, column]).
 // A plain replacement written for this project from the callers and the documented behaviour.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
-	public struct Matrix4x4 : IEquatable<Matrix4x4>
+	public struct Matrix4x4
 	{
 		public float m00, m10, m20, m30;
 		public float m01, m11, m21, m31;
@@ -86,11 +85,6 @@ namespace UnityEngine
 			{
 				this[row + column * 4] = value;
 			}
-		}
-
-		public Vector4 GetColumn(int index)
-		{
-			return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
 		}
 
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
@@ -249,49 +243,6 @@ namespace UnityEngine
 				}
 			}
 			return m;
-		}
-
-		public static bool operator ==(Matrix4x4 a, Matrix4x4 b)
-		{
-			for (int i = 0; i < 16; i++)
-			{
-				if (a[i] != b[i])
-				{
-					return false;
-				}
-			}
-			return true;
-		}
-
-		public static bool operator !=(Matrix4x4 a, Matrix4x4 b)
-		{
-			return !(a == b);
-		}
-
-		public bool Equals(Matrix4x4 other)
-		{
-			return this == other;
-		}
-
-		public override bool Equals(object other)
-		{
-			return other is Matrix4x4 m && this == m;
-		}
-
-		public override int GetHashCode()
-		{
-			return HashCode.Combine(GetColumn(0), GetColumn(1), GetColumn(2), GetColumn(3));
-		}
-
-		public override string ToString()
-		{
-			CultureInfo c = CultureInfo.InvariantCulture;
-			string s = "";
-			for (int r = 0; r < 4; r++)
-			{
-				s += this[r, 0].ToString("F5", c) + "\t" + this[r, 1].ToString("F5", c) + "\t" + this[r, 2].ToString("F5", c) + "\t" + this[r, 3].ToString("F5", c) + "\n";
-			}
-			return s;
 		}
 	}
 }
