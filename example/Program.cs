@@ -128,11 +128,7 @@ public static class Program
 			{
 				continue;
 			}
-			string path = go.name;
-			for (Transform t = go.transform.parent; t != null; t = t.parent)
-			{
-				path = t.name + "/" + path;
-			}
+			string path = PathOf(go.transform);
 			if (go.name == nameOrPath || path == nameOrPath || path.EndsWith("/" + nameOrPath))
 			{
 				return go;
@@ -146,17 +142,12 @@ public static class Program
 	/// </summary>
 	static string ClickName(GameObject button)
 	{
-		Transform[] ends = button.GetComponentsInChildren<Transform>();
-		for (int length = 1; length < 16; length++)
+		string[][] paths = button.GetComponentsInChildren<Transform>().Select(t => PathOf(t).Split('/')).ToArray();
+		for (int length = 1; length <= paths.Max(parts => parts.Length); length++)
 		{
-			foreach (Transform end in ends)
+			foreach (string[] parts in paths)
 			{
-				string path = end.name;
-				Transform t = end.parent;
-				for (int i = 1; i < length && t != null; i++, t = t.parent)
-				{
-					path = t.name + "/" + path;
-				}
+				string path = string.Join("/", parts.Skip(Math.Max(0, parts.Length - length)));
 				if (UICamera.Pressable(FindActive(path)) == button)
 				{
 					return path;
@@ -164,6 +155,16 @@ public static class Program
 			}
 		}
 		return button.name;
+	}
+
+	static string PathOf(Transform t)
+	{
+		string path = t.name;
+		for (t = t.parent; t != null; t = t.parent)
+		{
+			path = t.name + "/" + path;
+		}
+		return path;
 	}
 
 	/// <summary>
