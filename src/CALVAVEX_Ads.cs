@@ -110,11 +110,11 @@ public class CALVAVEX_Ads : MonoBehaviour
             Instance.L_Initialise(pluginIDs); // Automatically finished by plugins callbacks
         }
 
-        // checkAds is only cleared when instantiation failed. Instance is then null, so the else
-        // branch calls an instance method through a null reference.
+        // checkAds is only cleared when instantiation failed; with no instance there is nothing to
+        // connect.
         if (checkAds)
             Instance.StartCoroutine(Instance.CheckAdConfigServer(serverUrl)); // Automatically finished by Config server completion
-        else
+        else if (Instance != null)
             Instance.C_ConnectionSucceded();
     }
 
@@ -424,6 +424,8 @@ public class CALVAVEX_Ads : MonoBehaviour
             if (currentInterstitialAdProvider == prevProvider)
             {
                 Log(LogType.Error, "Interstitial Cache Failed (" + interstitialProviders[prevProvider].Key + ") - " + error + "\nWaterfall returned to original provider. Aborting");
+                cachingInterstitials = -1000;
+                if (onInterstitialCached != null) onInterstitialCached(false);
             }
             else
             {
@@ -480,6 +482,8 @@ public class CALVAVEX_Ads : MonoBehaviour
             if (currentRewardVideoProvider == prevProvider)
             {
                 Log(LogType.Error, "Reward Video Cache Failed (" + rewardVideoProviders[prevProvider].Key + ") - " + error + "\nWaterfall returned to original provider. Aborting");
+                cachingRewardVideos = -1000;
+                if (onRewardVideoCached != null) onRewardVideoCached(false);
             }
             else
             {
@@ -599,14 +603,13 @@ public class CALVAVEX_Ads : MonoBehaviour
                     }
                 }
 
-                // This check runs after the prefix stripping above, so it only ever sees the raw
-                // key.
-                if (line[0] == "android")
+                // Part of the chain above, so a frequency key stripped down to "android" is not
+                // taken for this one; the game's own SetAdsEnabled switch is left as it is.
+                else if (line[0] == "android")
                 {
                     linkURL = line[1];
                     Debug.LogError("WINDOWS PHONE ADS DOWNLOADDATA");
                     serverAllowsAds = true;
-                    gameAllowsAds = true;
                 }
 
                 if (line[0] == "image") bannerURL = line[1];

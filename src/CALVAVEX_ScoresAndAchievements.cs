@@ -42,7 +42,6 @@ public class CALVAVEX_ScoresAndAchievements : MonoBehaviour {
             Instance = CALVAVEXWrappersCore.CreateComponentInstance<CALVAVEX_ScoresAndAchievements_Android>();
         }
 
-        Instance.onConnectionResult = connectionResults;
         // New maps are made before the instance check, so the lookups see empty maps rather than
         // null after a failed Init.
         achievements = new Dictionary<string, AchievementData>();
@@ -62,6 +61,7 @@ public class CALVAVEX_ScoresAndAchievements : MonoBehaviour {
         }
 
         // Callbacks are wired before L_Initialise so an immediate sign-in result is not lost.
+        Instance.onConnectionResult = connectionResults;
         Instance.L_SetUpCallbacks();
         Instance.L_Initialise(forceConnect);
 
@@ -105,7 +105,7 @@ public class CALVAVEX_ScoresAndAchievements : MonoBehaviour {
     public static bool IsAchievementHidden(string achievement)
     {
         // An unlocked achievement is never reported hidden, whatever its hidden flag.
-        if(achievements.ContainsKey(achievement))
+        if(achievements != null && achievements.ContainsKey(achievement))
         {
             return !achievements[achievement].isUnlocked && achievements[achievement].isHidden;
         }

@@ -120,12 +120,13 @@ public class DebugCanvas : MonoBehaviour {
     // Use this for initialization
     void Start () {
         // The path saved in PlayerPrefs is read only when that file exists; LoadImage resizes the
-        // 1920x1080 texture to the image's own size.
+        // 1920x1080 texture to the image's own size, which the background then shows.
         if (File.Exists(PlayerPrefs.GetString("LoadPNGBackGround")))
         {
 
             Texture2D texture = new Texture2D(1920, 1080);
             texture.LoadImage(File.ReadAllBytes(PlayerPrefs.GetString("LoadPNGBackGround")));
+            backgroud.GetComponent<RawImage>().texture = texture;
         }
 
         if (isPanelTestButton)
@@ -421,9 +422,8 @@ public class DebugCanvas : MonoBehaviour {
     public void sharepicture(string path)
     {
         Plugin_Miririo q = new Plugin_Miririo();
-        // Shares a fixed file path with false as the second argument; the path parameter is not
-        // read.
-        q.SharePNG("/storage/emulated/0/Android/data/com.zalderex.giveitup2/files/screencapture.png",false);
+        // Shares the given path with false as the second argument.
+        q.SharePNG(path,false);
     }
 
     public void Exit()
@@ -437,9 +437,6 @@ public class DebugCanvas : MonoBehaviour {
 
     public void ScreenShare()
     {
-        // The screenshot may not be on disk yet when this returns, so sharing is deferred to
-        // CorSharePNG, which waits for the file.
-        Application.CaptureScreenshot("screencapture.png");
         string imagePath = string.Empty; ;
 
         // Folder where the capture is expected: persistentDataPath on mobile, dataPath on the
@@ -461,6 +458,11 @@ public class DebugCanvas : MonoBehaviour {
             imagePath = imagePath.Replace("/Assets", "");
         }
         imagePath += "/screencapture.png";
+        // An earlier capture is removed first, so CorSharePNG waits for this one. The screenshot
+        // may not be on disk yet when this returns, so sharing is deferred to CorSharePNG, which
+        // waits for the file.
+        File.Delete(imagePath);
+        Application.CaptureScreenshot("screencapture.png");
         StartCoroutine(CorSharePNG(imagePath));
     }
     #endregion

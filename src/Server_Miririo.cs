@@ -128,9 +128,12 @@ public class Server_Miririo : MonoBehaviour {
 				yield return StartCoroutine (LoadAllPlayerPrefs ());
 				ServerProgress+=10;
 				yield return StartCoroutine (LoadTime ());
-				// UpdateCode is saved only after every local step has run, so an interrupted run
-				// is retried on the next launch.
-				PlayerPrefs.SetString("UpdateCode",isUpDate);
+				// UpdateCode is saved only after every local step has run and the SDK and channel
+				// settings loaded (no failure 4), so an interrupted or failed run is retried on the
+				// next launch.
+				if(LoadFailedNumber!=4){
+					PlayerPrefs.SetString("UpdateCode",isUpDate);
+				}
 			} else {
 				// Adding 80 stands in for the local steps skipped here, so cached data still
 				// brings the total to 100.
@@ -415,8 +418,7 @@ IEnumerator LoadTime() {
 		WWWForm form = new WWWForm();
 
 					form.AddField("appid", GameAccessName);
-					// Sends the current value of reward_num as the accesstoken field.
-					form.AddField("accesstoken",reward_num);
+					form.AddField("accesstoken",accesstoken);
 					form.AddField("code",code);
 	
 

@@ -65,7 +65,7 @@ public class SplashScreenManager : MonoBehaviour {
 		} else {
 			SplashScreenManager.isspalshfinished=true;
 			async = Application.LoadLevelAsync("Scene");
-			yield return null;
+			yield return async;
 			loadingOver = true;
 			Debug.Log ("LoadLevelAsync");
 		}
@@ -137,7 +137,7 @@ public class SplashScreenManager : MonoBehaviour {
 	/// later call sets splashDisplayed, which stops both drawing and input handling.
 	/// </summary>
 	private void nextSplash(){
-		if(splashIndex == splashes.Length){
+		if(splashIndex == splashes.Length && !loadingOver){
 				StartCoroutine ("loadGame");
 		}
 		if((splashIndex + 1) <= splashes.Length){

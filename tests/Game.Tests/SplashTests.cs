@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -192,6 +193,45 @@ public class SplashTests : SceneTest
 		Assert.Equal("Progress:网络错误:1:1:Don't Have The Setting Of Version:9.9.9", canvas.ResultText2.text);
 		Assert.Equal(NetworkError, canvas.WaitBlockerText.text);
 		Assert.Equal("1", PlayerPrefs.GetString("UpdateCode"));
+	}
+
+	[Fact]
+	public void WithoutALoginScreenTheSplashLoadsTheGameSceneOnce()
+	{
+		int loads = 0;
+		StartSplash(ClosedPort);
+		EngineHost.RegisterScene(Scenes.Game, () => loads++);
+		SplashScreenManager splash = UnityEngine.Object.FindObjectOfType<SplashScreenManager>();
+		splash.LoginScreen = false;
+		// Kept, as it is while a slower load runs.
+		UnityEngine.Object.DontDestroyOnLoad(splash.gameObject);
+		Assert.True(EngineHost.RunUntil(() => splash.splashDisplayed, 600));
+		Assert.Equal(1, loads);
+	}
+
+	[Fact]
+	public void ASavedBackgroundIsShownAndAFailedChannelLeavesTheUpdateCodeToRetry()
+	{
+		string png = Path.Combine(dataPath, "bg.png");
+		File.WriteAllBytes(png, new Texture2D(4, 2).EncodeToPNG());
+		PlayerPrefs.SetString("LoadPNGBackGround", png);
+		AndroidActivity.Channel = "unknown";
+		using ConfigServer server = ConfigServer.Start();
+		DebugCanvas canvas = StartSplash(server.BaseUrl);
+		Assert.True(EngineHost.RunUntil(() => Server_Miririo.isOnlineTime, 600));
+		EngineHost.RunFrames(1);
+		Assert.Equal(4, canvas.backgroud.GetComponent<UnityEngine.UI.RawImage>().texture.width);
+		Assert.False(PlayerPrefs.HasKey("UpdateCode"));
+	}
+
+	[Fact]
+	public void AGiftCodeIsSentWithTheAccessToken()
+	{
+		Server_Miririo server = new GameObject("Server").AddComponent<Server_Miririo>();
+		Task<string> request = AnswerOnce("{}", out server.exchange);
+		server.accesstoken = "TOKEN";
+		server.StartCoroutine(server.Gift_GetPid("WELCOME100"));
+		Assert.Contains("accesstoken=TOKEN", request.Result);
 	}
 
 	[Fact]

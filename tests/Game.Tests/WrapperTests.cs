@@ -23,6 +23,7 @@ public class WrapperTests : TestBase
 		CALVAVEX_Ads.ShowInterstitialTimeLimit = -1;
 		CALVAVEX_Ads.ShowInterstitialScoreLimit = -1;
 		CALVAVEX_Ads.rewardVideoCooldownTime = 30;
+		CALVAVEX_Ads.SetAdsEnabled(true);
 		base.Dispose();
 	}
 
@@ -159,6 +160,33 @@ public class WrapperTests : TestBase
 
 		CALVAVEX_Ads.ShowInterstitial(false);
 		Assert.False(CALVAVEX_Ads.IsInterstitialCached());
+	}
+
+	[Fact]
+	public void ACachingFailureWithNoOtherWeightedProviderAnswersAndEndsTheChain()
+	{
+		// Admob and InMobi are the only weighted providers; the Android side reports them failed.
+		InitAds(AdsUrl());
+		CALVAVEX_Ads.ShowInterstitial(false);
+		CALVAVEX_Ads.CacheInterstitial(answers.Add);
+		CALVAVEX_Ads.CacheRewardVideo(answers.Add);
+		EngineHost.UnitySendMessage("CALVAVEX_Ads_Android", "ChartboostInterstitialCacheFailed", "Default", "no fill");
+		EngineHost.UnitySendMessage("CALVAVEX_Ads_Android", "ChartboostRewardVideoCacheFailed", "Default", "no fill");
+		EngineHost.RunFrames(1);
+		CALVAVEX_Ads.CacheInterstitial(answers.Add);
+		CALVAVEX_Ads.CacheRewardVideo(answers.Add);
+		Assert.Equal(new[] { false, false, true, true }, answers);
+	}
+
+	[Fact]
+	public void AnAndroidConfigLineKeepsTheGamesOwnAdsSwitch()
+	{
+		CALVAVEX_Ads.SetAdsEnabled(false);
+		AnswerOnce("android:http://127.0.0.1/ads", out string url);
+		Assert.True(InitAds(url));
+		Assert.False(CALVAVEX_Ads.CanShowAds);
+		CALVAVEX_Ads.SetAdsEnabled(true);
+		Assert.True(CALVAVEX_Ads.CanShowAds);
 	}
 
 	[Fact]

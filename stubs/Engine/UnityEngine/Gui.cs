@@ -1,6 +1,6 @@
-// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle) and for UnityEngine.UI.Text:
-// a plain replacement that draws nothing but keeps what OnGUI put on screen, so the host can show
-// it, and answers GUI.Button with true on the frame the host clicked that label.
+// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle) and for UnityEngine.UI.Text
+// and RawImage: a plain replacement that draws nothing but keeps what OnGUI put on screen, so the
+// host can show it, and answers GUI.Button with true on the frame the host clicked that label.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -115,5 +115,10 @@ namespace UnityEngine.UI
 	public class Text : MonoBehaviour
 	{
 		public string text = string.Empty;
+	}
+
+	public class RawImage : MonoBehaviour
+	{
+		public Texture texture;
 	}
 }
