@@ -497,6 +497,7 @@ public class CmpBall : MonoBehaviour
     public void Killbool()
     {
         print("Killbool");
+        isKilled = true;
         Main.freeze = true;
 		Sfx.Play("sfxGameExplosion");
 		Sfx.StopMusic(0);

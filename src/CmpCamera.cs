@@ -43,7 +43,7 @@ public class CmpCamera : MonoBehaviour
 		
 		rotCam_target = Vector3.zero;
 		rotCam = Vector3.forward;
-		rotCam_velovity = Vector3.forward;
+		rotCam_velovity = Vector3.zero;
 	}
 
 	public void SetDirection(Vector3 dir,bool hardSet = false)

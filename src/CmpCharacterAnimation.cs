@@ -52,7 +52,7 @@ public class CmpCharacterAnimation : MonoBehaviour
 		
 		// The row is flipped because texture offsets count upward from the bottom, while frames
 		// count rows from the top.
-		y = 1f - y;
+		y = (float)(gridSize - 1) - y;
 		x *= p;
 		y *= p;
 		

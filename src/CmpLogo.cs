@@ -8,12 +8,14 @@ public class CmpLogo: MonoBehaviour {
 	public	Material	materialBall;
 	public	Material[]	materialsColors;
 	Animation	animation;
+	bool		isIntroPlaying;
 
 	void Awake() {
 		this.animation = this.GetComponentInChildren<Animation>();
 	}
 	public void Play() {
 		this.animation.Play("intro");
+		this.isIntroPlaying = true;
 	}
 	/// <summary>
 	/// A and B are alpha values; each material's RGB is reset to its config colour before fading
@@ -36,9 +38,10 @@ public class CmpLogo: MonoBehaviour {
 		material.DOColor(cB, time);
 	}
 	void Update() {
-		// Once the intro clip finishes, the loop clip takes over; the clip check keeps this from
-		// firing before Play has run.
-		if(this.animation != null && !this.animation.isPlaying && this.animation.clip.name == "intro") {
+		// Once the intro clip that Play started finishes, the loop clip takes over; the flag keeps
+		// this from firing before Play has run, and from firing twice.
+		if(this.animation != null && !this.animation.isPlaying && this.isIntroPlaying) {
+			this.isIntroPlaying = false;
 			this.animation.Play("loop");
 		}
 	}

@@ -265,8 +265,8 @@ public class CmpPad: MonoBehaviour {
 		CmpPickup pickup = Instantiate(Main.instance.pickuprefab);
 		//	Setup its color and position
 		MeshRenderer mr = pickup.gameObject.GetComponentInChildren<MeshRenderer>();
-		mr.sharedMaterial.color = color;
 		mr.sharedMaterial = new Material(mr.sharedMaterial);
+		mr.sharedMaterial.color = color;
 		pickup.transform.position = position;
 		pickup.transform.parent = trParent;
 		var cmpCol = pickup.gameObject.AddComponent<CmpColorTween>();
@@ -542,7 +542,7 @@ public class CmpPad: MonoBehaviour {
 			var percentage = Mathf.Min(1f, (this._padTimeCountdown / this.timeStayAlive));
 			// The timer disc shrinks from full size to zero as time on the pad nears
 			// timeStayAlive.
-			this.circleTime.transform.localScale = Vector3.one * (1f - percentage);
+			this.circleTime.transform.localScale = new Vector3(-1,1,1) * (1f - percentage);
 			if(percentage >= 1) {
 				if(CmpBall.padLastTouched == this) {
                     // The "fuhuo" flag picks Killbool over Kill once, and is cleared on either
@@ -587,7 +587,7 @@ public class CmpPad: MonoBehaviour {
 			if(this._padTimeCountdown < 0f) {
 				this._padTimeCountdown = 0f;
 			}
-			this.circleTime.transform.localScale = Vector3.one * (1f - Mathf.Min(1f, (this._padTimeCountdown / this.timeStayAlive)));
+			this.circleTime.transform.localScale = new Vector3(-1,1,1) * (1f - Mathf.Min(1f, (this._padTimeCountdown / this.timeStayAlive)));
 		}
 	}
 

@@ -140,14 +140,14 @@ public class LevelGenerator
 	}
 
 	/// <summary>
-	/// Returns the preceding pad only for a pad strictly inside the list. The first pad, the last
-	/// pad or an unknown pad gives the first pad.
+	/// Returns the preceding pad for any pad after the first. The first pad or an unknown pad gives
+	/// the first pad.
 	/// </summary>
 	public static CmpPad Get_Previous(CmpPad pad)
 	{
 		int idx = listPads.IndexOf(pad);
 
-		if (idx != -1 && idx > 0 && idx < (listPads.Count - 1))
+		if (idx != -1 && idx > 0)
 		{
 			return listPads[idx - 1];
 		}
@@ -301,7 +301,7 @@ public class LevelGenerator
 
 	/// <summary>
 	/// Projects inp onto the segment between each pad's path point and the one before it; the first
-	/// two pads use the origin as the start. It returns the projection with the least distance, or
+	/// pad uses the origin as the start. It returns the projection with the least distance, or
 	/// the zero vector when there are no pads. The sorted copy gives the smallest distance, and
 	/// IndexOf finds the first projection with that distance.
 	/// </summary>
@@ -313,7 +313,7 @@ public class LevelGenerator
 
 		for (int a = 0; a < listPads.Count; a++)
 		{
-			Vector3 vA = a > 1 ? listPads[a - 1].posPath : Vector3.zero;
+			Vector3 vA = a > 0 ? listPads[a - 1].posPath : Vector3.zero;
 			Vector3 vB = listPads[a].posPath;
 			Vector3 point = ClosestPointOnLine(vA, vB, inp);
 			l_paths.Add(point);

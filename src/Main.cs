@@ -383,7 +383,7 @@ public class Main : MonoBehaviour
 			DB.achievements.totalScore5000.Unlock();
 		}
 		
-		if(Statistics.scoreTotal >= 9000)  
+		if(Statistics.scoreTotal >= 9001)  
 		{
 			DB.achievements.totalscore9001.Unlock();
 		}

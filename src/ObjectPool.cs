@@ -1,7 +1,8 @@
 /*
  * Keeps every item this pool has handed out in either a free list or a used list, with a cap on
  * the total. Get takes a random free item and calls Reset on it. If none is free, Get builds a new
- * one with the factory and calls Init, but only while under the cap. Otherwise Get returns null.
+ * one with the factory (or new T() when none was given) and calls Init, but only while under the
+ * cap. Otherwise Get returns null.
  */
 using System;
 using System.Collections.Generic;
@@ -64,9 +65,9 @@ public class ObjectPool<T> where T : class, ISession, new()
             item.Reset();
             return item;
         }
-        else if (m_stackFree.Count + m_stackUsed.Count < m_maxSize && m_CreateAction != null)
+        else if (m_stackFree.Count + m_stackUsed.Count < m_maxSize)
         {
-            T item = m_CreateAction();
+            T item = m_CreateAction != null ? m_CreateAction() : new T();
             item.Init();
             m_stackUsed.Add(item);
             return item;

@@ -8,6 +8,7 @@ public class SfxInstance : ISession{
 	public AudioSource audioSource;
 	public ObjectPool<SfxInstance> pool;
 	private float tweenFloat;
+	private Tween tween;
 
 	public void Init(){
 		go = new GameObject("sfx");
@@ -30,7 +31,7 @@ public class SfxInstance : ISession{
 		audioSource.clip = clip;
 		audioSource.Play();
 		tweenFloat = 0;
-		DOTween.To(()=>tweenFloat, x=> tweenFloat = x, 1, clip.length*2).SetUpdate(true).OnComplete(OnComplete);
+		tween = DOTween.To(()=>tweenFloat, x=> tweenFloat = x, 1, clip.length*2).SetUpdate(true).OnComplete(OnComplete);
 	}
 
 	public float volume{
@@ -43,6 +44,7 @@ public class SfxInstance : ISession{
 	}
 
 	public void Stop(){
+		tween.Kill();
 		audioSource.Stop();
 		OnComplete();
 	}

@@ -262,29 +262,30 @@ namespace DBTypes
 
         /// <summary>
         /// Named accessors are fixed array positions, not id lookups. Inserting or reordering rows
-        /// changes what each accessor returns.
+        /// changes what each accessor returns. A theme with no row in this table gives null, as an
+        /// unknown id does.
         /// </summary>
         public Colors OML { get { return _rows[0]; } }
 		public Colors SmoothOperator { get { return _rows[1]; } }
-		public Colors BlackOnWhite { get { return _rows[2]; } }
-		public Colors Hell { get { return _rows[3]; } }
-		public Colors Aqua { get { return _rows[4]; } }
-		public Colors BlueIce { get { return _rows[5]; } }
-		public Colors Crayons { get { return _rows[6]; } }
-		public Colors Seaweed { get { return _rows[7]; } }
-		public Colors WarmContrast { get { return _rows[8]; } }
-		public Colors WhiteLines { get { return _rows[9]; } }
-		public Colors BarbieBacon { get { return _rows[10]; } }
-		public Colors HighestContrast { get { return _rows[11]; } }
-		public Colors MonoHell { get { return _rows[12]; } }
-		public Colors MonoGreyDark { get { return _rows[13]; } }
-		public Colors MonoGreyLight { get { return _rows[14]; } }
-		public Colors MonoGreen { get { return _rows[15]; } }
-		public Colors MonoBlue { get { return _rows[16]; } }
-		public Colors SWAMP { get { return _rows[17]; } }
-		public Colors MonoBlackNOrange { get { return _rows[18]; } }
-		public Colors ZumZum { get { return _rows[19]; } }
-		public Colors Lime { get { return _rows[20]; } }
+		public Colors BlackOnWhite { get { return null; } }
+		public Colors Hell { get { return _rows[2]; } }
+		public Colors Aqua { get { return _rows[3]; } }
+		public Colors BlueIce { get { return _rows[4]; } }
+		public Colors Crayons { get { return null; } }
+		public Colors Seaweed { get { return _rows[5]; } }
+		public Colors WarmContrast { get { return _rows[6]; } }
+		public Colors WhiteLines { get { return _rows[7]; } }
+		public Colors BarbieBacon { get { return null; } }
+		public Colors HighestContrast { get { return _rows[8]; } }
+		public Colors MonoHell { get { return null; } }
+		public Colors MonoGreyDark { get { return _rows[9]; } }
+		public Colors MonoGreyLight { get { return null; } }
+		public Colors MonoGreen { get { return null; } }
+		public Colors MonoBlue { get { return null; } }
+		public Colors SWAMP { get { return _rows[10]; } }
+		public Colors MonoBlackNOrange { get { return _rows[11]; } }
+		public Colors ZumZum { get { return null; } }
+		public Colors Lime { get { return null; } }
 		/// <summary>
 		/// Same cursor rules as the levels enumerator: it starts at -1, stops on the last row, and
 		/// Reset rewinds it.

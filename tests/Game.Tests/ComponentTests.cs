@@ -74,9 +74,14 @@ public class ComponentTests : TestBase
 	{
 		GameObject go = new GameObject("Logo3D");
 		Animation animation = go.AddComponent<Animation>();
-		animation.AddClip(new AnimationClip { length = 1f }, "intro");
+		AnimationClip intro = new AnimationClip { length = 1f };
+		animation.AddClip(intro, "intro");
 		animation.AddClip(new AnimationClip { length = 2f }, "loop");
+		// The scene's default clip is the intro; nothing plays before Play.
+		animation.clip = intro;
 		CmpLogo logo = go.AddComponent<CmpLogo>();
+		EngineHost.RunFrames(1);
+		Assert.False(animation.isPlaying);
 		logo.materialBase = Mat();
 		logo.materialBall = Mat();
 		// One more than the wall colours, so the last one takes the first wall colour again.
@@ -108,15 +113,15 @@ public class ComponentTests : TestBase
 		go.AddComponent<MeshRenderer>().sharedMaterial = material;
 		go.AddComponent<CmpCharacterAnimation>();
 
-		// Frame 3 (t = 5/60): column 3, first row; frame 9 (t = 14/60): column 1, third row;
-		// t = 25/60 wraps to frame 0.
+		// Frame 3 (t = 5/60): column 3, top row; frame 9 (t = 14/60): column 1, third row from the
+		// top; t = 25/60 wraps to frame 0.
 		EngineHost.RunFrames(5);
 		Near(new Vector2(0.25f, 0.25f), material.GetTextureScale("_MainTex"));
-		Near(new Vector2(0.75f, 0.25f), material.GetTextureOffset("_MainTex"));
+		Near(new Vector2(0.75f, 0.75f), material.GetTextureOffset("_MainTex"));
 		EngineHost.RunFrames(9);
-		Near(new Vector2(0.25f, -0.25f), material.GetTextureOffset("_MainTex"));
+		Near(new Vector2(0.25f, 0.25f), material.GetTextureOffset("_MainTex"));
 		EngineHost.RunFrames(11);
-		Near(new Vector2(0f, 0.25f), material.GetTextureOffset("_MainTex"));
+		Near(new Vector2(0f, 0.75f), material.GetTextureOffset("_MainTex"));
 	}
 
 	[Fact]

@@ -107,6 +107,39 @@ public class PlayTests : RunTest
 	}
 
 	[Fact]
+	public void DriftingFromThePadAfterAReviveDiesWithoutASecondPrompt()
+	{
+		StartRun();
+		PlayerPrefs.SetInt("fuhuo", 1);
+		// Still touching its pad, as no trigger exit comes from a disabled collider.
+		CmpBall.padLastTouched.GetComponent<Collider>().enabled = false;
+		Body.position = CmpBall.padLastTouched.transform.position + Vector3.right * 50f;
+		EngineHost.RunFrames(3);
+
+		Assert.True(Main.ball.isKilled);
+		Assert.False(Shopping.instance.relives.activeSelf);
+	}
+
+	[Fact]
+	public void AStoppedSoundIsNotFreedAgainOnceReused()
+	{
+		LoadGame();
+		ObjectPool<SfxInstance> pool = null;
+		pool = new ObjectPool<SfxInstance>(1, () => new SfxInstance { pool = pool });
+		// A clip of 0.1 s: the first play's timer would end 0.05 s before the second one's.
+		AudioClip clip = Resources.Load("musicGame") as AudioClip;
+		SfxInstance sfx = pool.Get();
+		sfx.Play(Vector3.zero, clip);
+		sfx.Stop();
+		EngineHost.RunFrames(3);
+		Assert.Same(sfx, pool.Get());
+		sfx.Play(Vector3.zero, clip);
+		EngineHost.RunSeconds(clip.length * 2f - 0.03f);
+
+		Assert.Contains(sfx, pool.items);
+	}
+
+	[Fact]
 	public void SwipeControlShootsAlongTheSwipe()
 	{
 		StartRun();

@@ -26,6 +26,15 @@ public class RulesTests : SceneTest
 	}
 
 	[Fact]
+	public void NamedThemesAreTheirOwnRows()
+	{
+		Assert.Equal("Hell", DB.colors.Hell.id);
+		Assert.Equal("Mono Grey Dark", DB.colors.MonoGreyDark.id);
+		Assert.Equal("Mono Black n Orange", DB.colors.MonoBlackNOrange.id);
+		Assert.Null(DB.colors.Lime);
+	}
+
+	[Fact]
 	public void OwningEverythingIsKnownAndPurchaseCountsUnlockAchievements()
 	{
 		for (int i = 0; i < DB.colors.Length; i++)

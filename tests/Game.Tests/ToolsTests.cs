@@ -50,4 +50,10 @@ public class ToolsTests : TestBase
 		Assert.NotNull(pool.Get());
 		Assert.Null(pool.Get());
 	}
+
+	[Fact]
+	public void PoolWithoutAFactoryBuildsItsItems()
+	{
+		Assert.Equal(1, new ObjectPool<Item>(1).Get().inits);
+	}
 }
