@@ -87,6 +87,7 @@ public class GuiStateCustomiseCharacters : GuiStateCustomise
 	{	
 		for (int i=0; i<items.Length; i++)
 		{
+			if (items[i] == null) continue;
 			if (i == PlayerPrefs.GetInt("characterSelected", 0))
 			{
 				items[i].state = eCollectableType.selected;
@@ -137,9 +138,9 @@ public class GuiStateCustomiseCharacters : GuiStateCustomise
 	}
 
 	/// <summary>
-	/// Lists non-hidden characters plus hidden ones already owned. items is sized by this count but
-	/// indexed by character index in CreateItem, so this only lines up while no hidden character
-	/// sits before a shown one.
+	/// Lists non-hidden characters plus hidden ones already owned. items is sized by the whole
+	/// character table and indexed by character index in CreateItem; a character left out keeps a
+	/// null slot.
 	/// </summary>
 	public void RebuildList()
 	{
@@ -154,7 +155,7 @@ public class GuiStateCustomiseCharacters : GuiStateCustomise
 		}
 
 		pages = SetupPages(validIndices.Count, 3, 4);
-		items = new ItemCustomizeCharacter[validIndices.Count];
+		items = new ItemCustomizeCharacter[DB.characters.Length];
 
 		BuildPageContent(validIndices.ToArray(), 3, 4, CreateItem);
 
@@ -177,7 +178,7 @@ public class GuiStateCustomiseCharacters : GuiStateCustomise
 		UpdateItemStates();
 		
 		// Fades the models in over 0.3 s; Exit fades them out the same way.
-		foreach(ItemCustomizeCharacter item in items) item.FadeAlpha(0, 1, 0.3f);
+		foreach(ItemCustomizeCharacter item in items) if (item != null) item.FadeAlpha(0, 1, 0.3f);
 		btnColors.FadeAlpha(0, 1, 0.3f);
 
 		GotoPage(0);		
@@ -193,7 +194,7 @@ public class GuiStateCustomiseCharacters : GuiStateCustomise
 	{
 		base.Exit();
 
-		foreach(ItemCustomizeCharacter item in items) item.FadeAlpha(1, 0, 0.3f);
+		foreach(ItemCustomizeCharacter item in items) if (item != null) item.FadeAlpha(1, 0, 0.3f);
 		btnColors.FadeAlpha(1, 0, 0.3f);		
 	}
 

@@ -19,8 +19,8 @@ public class GuiStateCustomiseColors : GuiStateCustomise
 	GameObject CreateItem(int idx, Transform parentTransform)
 	{
 		ItemCustomizeColor item = new ItemCustomizeColor(this, parentTransform, atlas, fontNumerical, idx, false, OnClickSelectColor);
-		// items is indexed by slot in the visible list, while the button name carries the DB
-		// colour index.
+		// items is indexed by the DB colour index, which the button name carries too; a colour
+		// left out of the list keeps a null slot.
 		items[idx] = item;
 		return item.gameObject;
 	}
@@ -78,6 +78,8 @@ public class GuiStateCustomiseColors : GuiStateCustomise
 	{
 		for (int i = 0; i < items.Length; i++)
 		{
+			if (items[i] == null)
+				continue;
 			if (i == Statistics.colorSelected)
 			{
 				items[i].state = eCollectableType.selected;
@@ -138,7 +140,7 @@ public class GuiStateCustomiseColors : GuiStateCustomise
 			charIndexes.Add(i);
 		}
 		pages = SetupPages(charIndexes.Count, 3, 4);
-		items = new ItemCustomizeColor[charIndexes.Count];
+		items = new ItemCustomizeColor[DB.colors.Length];
 		BuildPageContent(charIndexes.ToArray(), 3, 4, CreateItem);
 
 		for (int i = 0; i < pages.Length; i++)
@@ -154,7 +156,8 @@ public class GuiStateCustomiseColors : GuiStateCustomise
 		UpdateItemStates();
 
 		foreach (ItemCustomizeColor item in items)
-			item.FadeAlpha(0f, 1f, .3f);
+			if (item != null)
+				item.FadeAlpha(0f, 1f, .3f);
 		btnCharacters.FadeAlpha(0f, 1f, .3f);
 
 		GotoPage(0);
@@ -170,7 +173,8 @@ public class GuiStateCustomiseColors : GuiStateCustomise
 	{
 		base.Exit();
 		foreach (ItemCustomizeColor item in items)
-			item.FadeAlpha(1f, 0f, .3f);
+			if (item != null)
+				item.FadeAlpha(1f, 0f, .3f);
 		btnCharacters.FadeAlpha(1f, 0f, .3f);
 	}
 

@@ -54,6 +54,26 @@ public class ScreenTests : RunTest
 	}
 
 	[Fact]
+	public void AHiddenUnownedColourOrCharacterIsLeftOutAndTheOthersStillSelect()
+	{
+		DB.colors[1].hidden = DB.characters[1].hidden = true;
+		try
+		{
+			LoadGame();
+			Click("spr_pifu");
+			Assert.Null(Program.FindActive("Page 0/C1"));
+			Click("colors/C0");
+			Assert.Null(Program.FindActive("Page 0/C1"));
+			Click("Page 0/C0");
+			Assert.Equal("characters", State);
+		}
+		finally
+		{
+			DB.colors[1].hidden = DB.characters[1].hidden = false;
+		}
+	}
+
+	[Fact]
 	public void SettingsToggleTheSoundAndSwapTheCredits()
 	{
 		LoadGame();
