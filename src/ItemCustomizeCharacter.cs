@@ -29,6 +29,7 @@ public class ItemCustomizeCharacter
 		get { return _state;}
 		set
 		{
+			_state = value;
 			// Owned and selected show the model without a price; other states hide the model and
 			// show the current tier price, at half alpha when unaffordable.
 			if (value == GuiStateCustomise.eCollectableType.aquired || value == GuiStateCustomise.eCollectableType.selected)

@@ -127,9 +127,10 @@ public class ItemCustomizeColor
 		}
 		set
 		{
-			// Available and selected show the theme preview; any other state hides the pad, ball
-			// and ring and shows the price instead.
-			if (value == GuiStateCustomise.eCollectableType.available || value == GuiStateCustomise.eCollectableType.selected)
+			_state = value;
+			// Owned and selected show the theme preview; any other state hides the pad, ball and
+			// ring and shows the price instead, at half alpha when unaffordable.
+			if (value == GuiStateCustomise.eCollectableType.aquired || value == GuiStateCustomise.eCollectableType.selected)
 			{
 				
 				sprBkg.color = this.color.bkg;
