@@ -367,9 +367,12 @@ public class GuiStateBase : IGuiStates
 				sprMovieIcon.color = Config.color_icons;
 				// Tweening from 1 down to -1 through Mathf.Abs makes the alpha fade out and back
 				// in each 2 s loop. SetUpdate(true) keeps the pulse running while time is paused.
-				// These tweens are not added to listTweens, so Exit does not kill them.
-				DOTween.To(()=>getMore.alpha, x => getMore.alpha = Mathf.Abs( x ), -1f, 2f).SetEase(Ease.OutCubic).SetLoops(-1).SetUpdate( true );
-				DOTween.To(()=>sprMovieIcon.alpha, x => sprMovieIcon.alpha = Mathf.Abs( x ), -1f, 2f).SetEase(Ease.OutCubic).SetLoops(-1).SetUpdate( true );
+				// These tweens are not added to listTweens, so Exit does not kill them; the pulses
+				// of an earlier call are killed first, so only one of each runs.
+				DOTween.Kill(getMore);
+				DOTween.Kill(sprMovieIcon);
+				DOTween.To(()=>getMore.alpha, x => getMore.alpha = Mathf.Abs( x ), -1f, 2f).SetEase(Ease.OutCubic).SetLoops(-1).SetUpdate( true ).SetTarget( getMore );
+				DOTween.To(()=>sprMovieIcon.alpha, x => sprMovieIcon.alpha = Mathf.Abs( x ), -1f, 2f).SetEase(Ease.OutCubic).SetLoops(-1).SetUpdate( true ).SetTarget( sprMovieIcon );
 			}
 			else
 			{
@@ -379,7 +382,7 @@ public class GuiStateBase : IGuiStates
 				CALVAVEX_Ads.CacheRewardVideo( null );
 				
 				SetEarnMoreVisible( false );
-				DOTween.Kill(txtEarnMore);
+				DOTween.Kill(getMore);
 				DOTween.Kill(sprMovieIcon);
 			}
 		}

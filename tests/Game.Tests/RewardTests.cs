@@ -44,6 +44,21 @@ public class RewardTests : RunTest
 	}
 
 	[Fact]
+	public void RepeatedChecksKeepOneEarnButtonPulseThatKillFinds()
+	{
+		using (ConfigServer server = ConfigServer.Start())
+		{
+			Scenes.Register(server.BaseUrl);
+			LoadGame();
+			Click("spr_pifu");
+			EngineHost.RunFrames(2);
+			Click("Page 0/C0");
+			Click("Page 0/C0");
+			Assert.Equal(1, DG.Tweening.DOTween.Kill(Program.FindActive("txtGetMore").GetComponent<UILabel>()));
+		}
+	}
+
+	[Fact]
 	public void PassingAMillionInTotalOpensTheUltimateRewardOnceWhichSharesByEmail()
 	{
 		StartRun();

@@ -54,6 +54,16 @@ namespace DG.Tweening
 			return t;
 		}
 
+		/// <summary>The object that DOTween.Kill(target) finds this tween by.</summary>
+		public static T SetTarget<T>(this T t, object target) where T : Tween
+		{
+			if (t != null && t.active)
+			{
+				t.target = target;
+			}
+			return t;
+		}
+
 		/// <summary>Called once, when the last loop ends (or when killed with complete).</summary>
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
 		{
