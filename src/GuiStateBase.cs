@@ -657,7 +657,7 @@ public class GuiStateBase : IGuiStates
 	public UISprite AddSprite( string spriteId, Vector2 pos)
 	{
 		UISprite spr = AddSprite(spriteId);
-		spr.transform.position = new Vector3( pos.x, pos.y, 0f );
+		spr.transform.localPosition = new Vector3( pos.x, pos.y, 0f );
 		return spr;
 	}
 	
@@ -702,7 +702,7 @@ public class GuiStateBase : IGuiStates
 	{
 		UIButton b = AddButton( spriteId, OnClick );
 		
-		b.transform.position = new Vector3( pos.x, pos.y, 0f );
+		b.transform.localPosition = new Vector3( pos.x, pos.y, 0f );
 		
 		return b;
 	}

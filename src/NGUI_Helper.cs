@@ -91,8 +91,7 @@ public class NGUI_Helper
     // dir - normalized axis
     public static Vector3 GetScreenToWorld2D(Camera cam, Vector3 touchPos, Vector3 dir, float offset)
     {
-        // The cam argument is not used; the ray always comes from Camera.main.
-        Ray wantedPos = UnityEngine.Camera.main.ScreenPointToRay(touchPos);
+        Ray wantedPos = cam.ScreenPointToRay(touchPos);
 
         // We make an imaginary Plane where to drag our cube, you can use any normal you want.
         Plane surface = new Plane(dir, Vector3.zero + dir * offset);
@@ -116,7 +115,7 @@ public class NGUI_Helper
     public static UISprite AddSprite(GameObject parent, UIAtlas atlas, string spriteId, Vector2 pos)
     {
         var iconGo = AddSprite(parent, atlas, spriteId);
-        iconGo.transform.position = new Vector3(pos.x, pos.y, 0);
+        iconGo.transform.localPosition = new Vector3(pos.x, pos.y, 0);
 
         return iconGo;
     }

@@ -19,6 +19,10 @@ public class UiTests : SceneTest
 		Assert.Equal(new Vector3(-240f, Config.ui_pos_bottom, 0f), settings);
 		Assert.Equal(new Vector3(240f, Config.ui_pos_bottom, 0f), customise);
 
+		GuiStateBase home = Main.guiManager.stateHome;
+		Assert.Equal(new Vector3(100f, 200f, 0f), NGUI_Helper.AddSprite(home.gameObject, home.atlas, "ui_buttonSmall", new Vector2(100f, 200f)).transform.localPosition);
+		Assert.Equal(new Vector3(100f, 200f, 0f), home.AddSprite("ui_buttonSmall", new Vector2(100f, 200f)).transform.localPosition);
+
 		Vector3 centre = Camera.main.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, 10f));
 		Assert.Equal(Vector3.zero, NGUI_Helper.GetWorldPosViaWorldCamToGuiCam(root, Camera.main, centre));
 	}
