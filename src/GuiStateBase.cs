@@ -190,7 +190,7 @@ public class GuiStateBase : IGuiStates
 				collider.size = new Vector3( screenSize.x, screenSize.y, 64f);
 				// The collider is pushed back along z, which keeps it behind the page's widgets so
 				// they still get the touches.
-				collider.transform.localPosition += Vector3.forward * 64f;
+				collider.center += Vector3.forward * 64f;
 			}
 			
 			UIDragScrollView uiDrag = pages[idx].AddComponent<UIDragScrollView>();

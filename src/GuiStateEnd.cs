@@ -42,8 +42,8 @@ public class GuiStateEnd : GuiStateBase
 
     /// <summary>
     /// Builds the ranking line from the current score. Up to 100 the "beaten" figure is fixed at
-    /// 1%; up to 9998 it is score/49+3, e.g. 490 gives 13.00%; from 9999 only the 99% text is
-    /// shown.
+    /// 1%; up to 9998 it is score/49+3 at most 99%, e.g. 490 gives 13.00%; from 9999 only the 99%
+    /// text is shown.
     /// </summary>
     public void scoreboard()
     {
@@ -58,8 +58,8 @@ public class GuiStateEnd : GuiStateBase
         if (score > 100 && score < 9999)
 
         {
-            // The rank turns negative once the score passes 3300, e.g. 6600 gives -10000.
-            this.txtTitleScoreBoard.text = "全国排名" + (10000 * (1 - score / 33 / 100)).ToString("f0") + " 名" +"  "+ "击败了" + (score / 49 + 3).ToString("f2") + "% 玩家";
+            // The rank stops at 1 from a score of 3300 on, and the share beaten at 99%.
+            this.txtTitleScoreBoard.text = "全国排名" + Mathf.Max(1f, 10000 * (1 - score / 33 / 100)).ToString("f0") + " 名" +"  "+ "击败了" + Mathf.Min(99f, score / 49 + 3).ToString("f2") + "% 玩家";
 
         }
         if (score >= 9999)

@@ -341,7 +341,7 @@ public class GuiStateGame : GuiStateBase, IGuiStates
 
             // Earlier score tweens are killed and the scale is reset first, so a new score does
             // not stack on a pulse still running.
-            DOTween.Kill(txtScore.gameObject, false);
+            DOTween.Kill(txtScore.transform, false);
             txtScore.transform.localScale = Vector3.one;
             // Each point adds one 0.2 s loop of the scale pulse, so a 3-point pad pulses three
             // times.

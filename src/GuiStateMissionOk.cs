@@ -130,8 +130,6 @@ public class GuiStateMissionOk : GuiStateBase
         Statistics.pickupsTotal += MissionManager.current.reward;
         Statistics.pickupsAllTime += MissionManager.current.reward;
 
-        Sfx.Play("sfxUiReward");
-
         // background
         sprBkg.color = Config.color_background;
         sprBkg.alpha = 0.0f;
