@@ -115,7 +115,7 @@ public class CALVAVEX_Ads : MonoBehaviour
         if (checkAds)
             Instance.StartCoroutine(Instance.CheckAdConfigServer(serverUrl)); // Automatically finished by Config server completion
         else if (Instance != null)
-            Instance.C_ConnectionSucceded();
+            Instance.C_ConnectionSucceeded();
     }
 
     /// <summary>
@@ -260,7 +260,7 @@ public class CALVAVEX_Ads : MonoBehaviour
     {
         return Instance.L_IsRewardVideoCached();
     }
-    public static bool IsPastRewardVideoColldown()
+    public static bool IsPastRewardVideoCooldown()
     {
         Debug.Log("Time till reward video: " + (rewardVideoCooldownTime - (DateTime.UtcNow - lastRewardTime).TotalMinutes) + " minutes");
         // Strictly greater than: with a cooldown of 30 minutes, a reward becomes available only
@@ -276,7 +276,7 @@ public class CALVAVEX_Ads : MonoBehaviour
         {
             // The value is rounded to whole minutes for the log only. The check itself uses the
             // unrounded value.
-            if(!IsPastRewardVideoColldown()) { Log(LogType.L3, "Reward cooldown not finished. Please wait " + Mathf.RoundToInt((float)(rewardVideoCooldownTime - (DateTime.UtcNow - lastRewardTime).TotalMinutes)) + " minutes"); if (rewardClosed != null) rewardClosed(false); return; }
+            if(!IsPastRewardVideoCooldown()) { Log(LogType.L3, "Reward cooldown not finished. Please wait " + Mathf.RoundToInt((float)(rewardVideoCooldownTime - (DateTime.UtcNow - lastRewardTime).TotalMinutes)) + " minutes"); if (rewardClosed != null) rewardClosed(false); return; }
         }
         // Get next provider for reward video ads
         if (!IsRewardVideoCached())
@@ -383,7 +383,7 @@ public class CALVAVEX_Ads : MonoBehaviour
     }
     #endregion
     #region Plugin's Callbacks
-    protected void C_ConnectionSucceded()
+    protected void C_ConnectionSucceeded()
     {
         Log(LogType.L3, "Connection Succeded");
         IsConnected = true;
@@ -626,7 +626,7 @@ public class CALVAVEX_Ads : MonoBehaviour
         // Initialisation is marked only after the config is applied. Until then CanShowAds stays
         // false and early show calls are refused.
         IsInitialised = true;
-        C_ConnectionSucceded();
+        C_ConnectionSucceeded();
 
         // Loads directly through the plugin, bypassing CacheInterstitial, so no caching timestamp
         // or callback is set for this first load.

@@ -511,7 +511,7 @@ public class DebugCanvas : MonoBehaviour {
 
         // Guest login clears the account with an empty string, starts loading the scene, then
         // calls TencentLogin(0); it does not set isbuttonpress.
-        Plugin_Miririo.Instance.TencentAcount(string.Empty);
+        Plugin_Miririo.Instance.TencentAccount(string.Empty);
         AsyncOperation s1 = Application.LoadLevelAsync("Scene");
         q.TencentLogin(0);
     }

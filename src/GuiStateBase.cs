@@ -357,7 +357,7 @@ public class GuiStateBase : IGuiStates
 		CreateEarnMoreButton();
 	
 		txtEarnMore.text = "*" + Statistics.pickupsTotal;
-		if(	CALVAVEX_Ads.IsConnected && CALVAVEX_Ads.IsPastRewardVideoColldown() )
+		if(	CALVAVEX_Ads.IsConnected && CALVAVEX_Ads.IsPastRewardVideoCooldown() )
 		{
 			if( CALVAVEX_Ads.IsRewardVideoCached() )
 			{

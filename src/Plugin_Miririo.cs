@@ -63,7 +63,7 @@ public class Plugin_Miririo
 		_plugin.Call("exit", b);
 	}
 
-	public void TencentAcount(string s)
+	public void TencentAccount(string s)
 	{
 		_plugin.Call("tencentAccount", s);
 	}

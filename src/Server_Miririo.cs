@@ -52,7 +52,7 @@ public class Server_Miririo : MonoBehaviour {
 	public static bool LoadFailed=false;
 	public static bool IsOnline=false;
 	public static bool IsServerGoing = false;
-	public static string Ad_palfrom=string.Empty;
+	public static string Ad_platform=string.Empty;
 	public static bool IsOnlineUpdate=false;
 	public static string reward_type="-1";
 	public static string reward_num="-1";

@@ -22,7 +22,7 @@ public class SplashScreenManager : MonoBehaviour {
 	private bool loadingOver = false;
 	public GameObject DontDestroy_Miririo;
 	public static bool isshowtouchtostart = false;
-	public static bool isspalshfinished = false;
+	public static bool issplashfinished = false;
 
 	public GameObject LoginDialog;
 	public bool LoginScreen = false;
@@ -60,10 +60,10 @@ public class SplashScreenManager : MonoBehaviour {
 
 	IEnumerator loadGame(){
 		if (LoginScreen) {
-			SplashScreenManager.isspalshfinished=true;
+			SplashScreenManager.issplashfinished=true;
 			loadingOver = true;
 		} else {
-			SplashScreenManager.isspalshfinished=true;
+			SplashScreenManager.issplashfinished=true;
 			async = Application.LoadLevelAsync("Scene");
 			yield return async;
 			loadingOver = true;
@@ -72,7 +72,7 @@ public class SplashScreenManager : MonoBehaviour {
 	}
 
 	void Update () {
-		if(isspalshfinished&&Server_Miririo.ServerProgress==100&&isshowtouchtostart==false){
+		if(issplashfinished&&Server_Miririo.ServerProgress==100&&isshowtouchtostart==false){
 			isshowtouchtostart=true;
 		}
 		if(!splashDisplayed){

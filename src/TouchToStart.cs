@@ -18,7 +18,7 @@ public class TouchToStart : MonoBehaviour {
 	}
 	public  void OnMouseDown(){
 		// Touch is accepted only after the splashes are finished and the server load reports 100.
-		if(SplashScreenManager.isspalshfinished&&Server_Miririo.ServerProgress==100){
+		if(SplashScreenManager.issplashfinished&&Server_Miririo.ServerProgress==100){
 			print("OnMouseDown");
 		}
 	}

@@ -48,7 +48,7 @@ public class SplashTests : SceneTest
 		DebugCanvas.isbuttonpress = false;
 		DebugCanvas.isshowdiff = false;
 		DebugCanvas.resultstring = "无";
-		SplashScreenManager.isspalshfinished = false;
+		SplashScreenManager.issplashfinished = false;
 		SplashScreenManager.isshowtouchtostart = false;
 		AndroidActivity.Channel = "test1";
 		AndroidActivity.GiftCode = string.Empty;

@@ -134,7 +134,7 @@ public class WrapperTests : TestBase
 
 		CALVAVEX_Ads.ShowRewardVideo(true, () => completed++, closed.Add);
 		Assert.Equal(new[] { false }, closed);
-		Assert.False(CALVAVEX_Ads.IsPastRewardVideoColldown());
+		Assert.False(CALVAVEX_Ads.IsPastRewardVideoCooldown());
 
 		// The last reward time is kept in PlayerPrefs, so a new Init still waits.
 		InitAds(AdsUrl());
