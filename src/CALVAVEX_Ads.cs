@@ -540,20 +540,20 @@ public class CALVAVEX_Ads : MonoBehaviour
             // contain spaces, and JSON-style quoted keys still match.
             file = file.Replace(" ", string.Empty);
             file = file.Replace("\"", string.Empty);
-            string[] ss = file.Split(new char[] { '\n' });
+            string[] lines = file.Split(new char[] { '\n' });
             string[] line = null;
             char[] splitter = new char[] { ':' };
             string bannerURL = string.Empty, linkURL = string.Empty;
-            for (int i = 0; i < ss.Length; i++)
+            for (int i = 0; i < lines.Length; i++)
             {
                 // Lines beginning with // are comments. The check runs after spaces were removed,
                 // so indented comments are skipped too.
-                if (ss[i].StartsWith("//"))
+                if (lines[i].StartsWith("//"))
                     continue;
 
                 // Splits on the first colon only, so values such as URLs keep their own colons in
                 // line[1].
-                line = ss[i].Split(splitter, 2);
+                line = lines[i].Split(splitter, 2);
 
                 // Keys are compared in lower case. Only the key is lowered, not the value, so
                 // provider keys must be lower case in the provider arrays to match.

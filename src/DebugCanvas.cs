@@ -110,7 +110,7 @@ public class DebugCanvas : MonoBehaviour {
 
     #region 登录入口
 
-    public Plugin_Miririo q = new Plugin_Miririo();
+    public Plugin_Miririo plugin = new Plugin_Miririo();
     /// <summary>
     /// Static, so the one-time login/start choice at 100% progress is made once per process, not
     /// once per instance.
@@ -378,58 +378,58 @@ public class DebugCanvas : MonoBehaviour {
     /// </summary>
     public void pid01()
     {
-        Plugin_Miririo q = new Plugin_Miririo();
-        q.Buy("Coin500", isSDKpay);
+        Plugin_Miririo plugin = new Plugin_Miririo();
+        plugin.Buy("Coin500", isSDKpay);
     }
 
     public void pid02()
     {
-        Plugin_Miririo q = new Plugin_Miririo();
-        q.Buy("Coin1500", isSDKpay);
+        Plugin_Miririo plugin = new Plugin_Miririo();
+        plugin.Buy("Coin1500", isSDKpay);
     }
 
     public void pid03()
     {
-        Plugin_Miririo q = new Plugin_Miririo();
-        q.Buy("Coin4000", isSDKpay);
+        Plugin_Miririo plugin = new Plugin_Miririo();
+        plugin.Buy("Coin4000", isSDKpay);
     }
 
     public void pid04()
     {
-        Plugin_Miririo q = new Plugin_Miririo();
-        q.Buy("Coin10000", isSDKpay);
+        Plugin_Miririo plugin = new Plugin_Miririo();
+        plugin.Buy("Coin10000", isSDKpay);
     }
 
     public void pid05()
     {
-        Plugin_Miririo q = new Plugin_Miririo();
-        q.Buy("Moeny5", isSDKpay);
+        Plugin_Miririo plugin = new Plugin_Miririo();
+        plugin.Buy("Moeny5", isSDKpay);
     }
 
     public void pid06()
     {
-        Plugin_Miririo q = new Plugin_Miririo();
-        q.Buy("Moeny6", isSDKpay);
+        Plugin_Miririo plugin = new Plugin_Miririo();
+        plugin.Buy("Moeny6", isSDKpay);
     }
 
     public void pid07()
     {
-        Plugin_Miririo q = new Plugin_Miririo();
-        q.Buy("Moeny7", isSDKpay);
+        Plugin_Miririo plugin = new Plugin_Miririo();
+        plugin.Buy("Moeny7", isSDKpay);
     }
     #endregion
 
     public void sharepicture(string path)
     {
-        Plugin_Miririo q = new Plugin_Miririo();
+        Plugin_Miririo plugin = new Plugin_Miririo();
         // Shares the given path with false as the second argument.
-        q.SharePNG(path,false);
+        plugin.SharePNG(path,false);
     }
 
     public void Exit()
     {
-        Plugin_Miririo q = new Plugin_Miririo();
-        q.Exit(isSDKpay);
+        Plugin_Miririo plugin = new Plugin_Miririo();
+        plugin.Exit(isSDKpay);
     }
 
 
@@ -492,14 +492,14 @@ public class DebugCanvas : MonoBehaviour {
     /// </summary>
     IEnumerator CorSharePNG(string imagePath)
     {
-        Plugin_Miririo q = new Plugin_Miririo();
-        bool idDeleted = System.IO.File.Exists(imagePath);
-        while(idDeleted ==false)
+        Plugin_Miririo plugin = new Plugin_Miririo();
+        bool fileExists = System.IO.File.Exists(imagePath);
+        while(fileExists ==false)
         {
             yield return new WaitForSeconds(1);
-            idDeleted = System.IO.File.Exists(imagePath);
+            fileExists = System.IO.File.Exists(imagePath);
         }
-        q.SharePNG(imagePath, true);
+        plugin.SharePNG(imagePath, true);
         yield return null;
     }
 
@@ -513,7 +513,7 @@ public class DebugCanvas : MonoBehaviour {
         // calls TencentLogin(0); it does not set isbuttonpress.
         Plugin_Miririo.Instance.TencentAccount(string.Empty);
         AsyncOperation s1 = Application.LoadLevelAsync("Scene");
-        q.TencentLogin(0);
+        plugin.TencentLogin(0);
     }
     public void Login_WeChat()
     {
@@ -522,7 +522,7 @@ public class DebugCanvas : MonoBehaviour {
 
         // The code passed is 1 here and 2 for QQ, and isbuttonpress is set only after the call
         // returns.
-        q.TencentLogin(1);
+        plugin.TencentLogin(1);
         isbuttonpress = true;
     }
     public void Login_QQ()
@@ -530,40 +530,40 @@ public class DebugCanvas : MonoBehaviour {
         if (isbuttonpress == true)
             return;
 
-        q.TencentLogin(2);
+        plugin.TencentLogin(2);
         isbuttonpress = true;
     }
 
     public void Loginout()
     {
-        q.TencentLoginOut();
+        plugin.TencentLoginOut();
     }
     #endregion
 
 
     /// <summary>
-    /// Each ad button forwards to one show method on the shared q instance.
+    /// Each ad button forwards to one show method on the shared plugin instance.
     /// </summary>
     public void ButtonADEvent0()
     {
-        q.show_insert();
+        plugin.show_insert();
     }
     public void ButtonADEvent1()
     {
-        q.show_banner();
+        plugin.show_banner();
     }
     public void ButtonADEvent2()
     {
-        q.show_push();
+        plugin.show_push();
     }
     public void ButtonADEvent3()
     {
-        q.show_video();
+        plugin.show_video();
     }
 
     public void ButtonExchange()
     {
-        // Exchange is called on the Plugin_Miririo type itself, not through q.
+        // Exchange is called on the Plugin_Miririo type itself, not through plugin.
         Plugin_Miririo.Exchange();
     }
 }

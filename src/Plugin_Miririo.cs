@@ -58,14 +58,14 @@ public class Plugin_Miririo
 		_plugin.Call("sharePNG", path, b);
 	}
 
-	public void Exit(bool b)
+	public void Exit(bool isSDKpay)
 	{
-		_plugin.Call("exit", b);
+		_plugin.Call("exit", isSDKpay);
 	}
 
-	public void TencentAccount(string s)
+	public void TencentAccount(string account)
 	{
-		_plugin.Call("tencentAccount", s);
+		_plugin.Call("tencentAccount", account);
 	}
 
 	/// <summary>

@@ -338,12 +338,12 @@ public class Server_Miririo : MonoBehaviour {
 	/// though the old LoadPNG path remains in PlayerPrefs. The texture is saved again as PNG
 	/// whatever its downloaded format.
 	/// </summary>
-	IEnumerator LoadPNG(string postion,string keyword){
-		if (ReloadresouceNeed && postion != string.Empty) {
+	IEnumerator LoadPNG(string url,string keyword){
+		if (ReloadresouceNeed && url != string.Empty) {
 				if(File.Exists( Application.persistentDataPath + "/"+keyword+".qinsorce")){
 					File.Delete( Application.persistentDataPath + "/"+keyword+".qinsorce");
 				}
-			string s = postion;
+			string s = url;
 
 			WWW  pngwww = new WWW(s);
 				yield return pngwww;
@@ -464,33 +464,33 @@ IEnumerator LoadTime() {
 	/// </summary>
 	IEnumerator LoadAllPNG(){
 		if(ReloadresouceNeed){
-			int TotalNumber = 6;
+			int progressPerImage = 6;
 			var N = JSON.Parse(GameLocalSetting);
-			string postion = N[Version]["GameSetting"]["Announcement"].Value;
-			if(postion!=string.Empty){
-				yield return StartCoroutine(LoadPNG(postion,"Announcement"));
+			string url = N[Version]["GameSetting"]["Announcement"].Value;
+			if(url!=string.Empty){
+				yield return StartCoroutine(LoadPNG(url,"Announcement"));
 			}
-			ServerProgress+=TotalNumber;
-			postion=N[Version]["GameSetting"]["BackGround"].Value;
-			if(postion!=string.Empty){
-				yield return StartCoroutine(LoadPNG(postion,"BackGround"));
+			ServerProgress+=progressPerImage;
+			url=N[Version]["GameSetting"]["BackGround"].Value;
+			if(url!=string.Empty){
+				yield return StartCoroutine(LoadPNG(url,"BackGround"));
 			}
-			ServerProgress+=TotalNumber;
-			postion=N[Version]["GameSetting"]["SuperSell"]["BackGround"].Value;
-			if(postion!=string.Empty){
-				yield return StartCoroutine(LoadPNG(postion,"SuperSellBackGround"));
+			ServerProgress+=progressPerImage;
+			url=N[Version]["GameSetting"]["SuperSell"]["BackGround"].Value;
+			if(url!=string.Empty){
+				yield return StartCoroutine(LoadPNG(url,"SuperSellBackGround"));
 			}
-			ServerProgress+=TotalNumber;
-			postion=N[Version]["GameSetting"]["SuperSell"]["Button"].Value;
-			if(postion!=string.Empty){
-				yield return StartCoroutine(LoadPNG(postion,"SuperSellButton"));
+			ServerProgress+=progressPerImage;
+			url=N[Version]["GameSetting"]["SuperSell"]["Button"].Value;
+			if(url!=string.Empty){
+				yield return StartCoroutine(LoadPNG(url,"SuperSellButton"));
 			}
-			ServerProgress+=TotalNumber;
-			postion=N[Version]["GameSetting"]["DailyPop"].Value;
-			if(postion!=string.Empty){
-				yield return StartCoroutine(LoadPNG(postion,"DailyPop"));
+			ServerProgress+=progressPerImage;
+			url=N[Version]["GameSetting"]["DailyPop"].Value;
+			if(url!=string.Empty){
+				yield return StartCoroutine(LoadPNG(url,"DailyPop"));
 			}
-			ServerProgress+=TotalNumber;
+			ServerProgress+=progressPerImage;
 		}else{
 			ServerProgress+=10;
 			ServerProgress+=10;
