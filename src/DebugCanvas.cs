@@ -437,7 +437,7 @@ public class DebugCanvas : MonoBehaviour {
 
     public void ScreenShare()
     {
-        string imagePath = string.Empty; ;
+        string imagePath = string.Empty;
 
         // Folder where the capture is expected: persistentDataPath on mobile, dataPath on the
         // Windows player, and the project root in the Windows editor. On other platforms imagePath
@@ -477,7 +477,7 @@ public class DebugCanvas : MonoBehaviour {
 
         // Starts loading the scene named "Scene" in the background, then logs the four login flags
         // through PrintLocal.
-        AsyncOperation s1 = Application.LoadLevelAsync("Scene");
+        Application.LoadLevelAsync("Scene");
         PrintLocal("Plugin_Miririo.isQQlogin=" + Plugin_Miririo.isQQlogin + " Plugin_Miririo.iswechatlogin=" + Plugin_Miririo.iswechatlogin);
         PrintLocal("Plugin_Miririo.isdiffQQlogin=" + Plugin_Miririo.isdiffQQlogin + " Plugin_Miririo.isdiffwechatlogin=" + Plugin_Miririo.isdiffwechatlogin);
     }
@@ -512,7 +512,7 @@ public class DebugCanvas : MonoBehaviour {
         // Guest login clears the account with an empty string, starts loading the scene, then
         // calls TencentLogin(0); it does not set isbuttonpress.
         Plugin_Miririo.Instance.TencentAccount(string.Empty);
-        AsyncOperation s1 = Application.LoadLevelAsync("Scene");
+        Application.LoadLevelAsync("Scene");
         plugin.TencentLogin(0);
     }
     public void Login_WeChat()

@@ -343,13 +343,11 @@ public class Server_Miririo : MonoBehaviour {
 				if(File.Exists( Application.persistentDataPath + "/"+keyword+".qinsorce")){
 					File.Delete( Application.persistentDataPath + "/"+keyword+".qinsorce");
 				}
-			string s = url;
 
-			WWW  pngwww = new WWW(s);
+			WWW  pngwww = new WWW(url);
 				yield return pngwww;
 				if( pngwww.isDone && pngwww.error==null && pngwww.texture != null){
-					byte[] byt=pngwww.texture.EncodeToPNG();
-					File.WriteAllBytes( Application.persistentDataPath +  "/"+keyword+".qinsorce",byt);
+					File.WriteAllBytes( Application.persistentDataPath +  "/"+keyword+".qinsorce",pngwww.texture.EncodeToPNG());
 					PlayerPrefs.SetString("LoadPNG"+keyword,Application.persistentDataPath +  "/"+keyword+".qinsorce");
 					PrintLocal("[LoadPNG]->LoadPNG"+keyword);
 				}
@@ -364,9 +362,7 @@ public class Server_Miririo : MonoBehaviour {
 /// the stored TodayTime differs, and then sets Signed and DailyPopShow for the daily sign-in popup.
 /// </summary>
 IEnumerator LoadTime() {
-		string s = time;
-
-				WWW	w = new WWW(s);
+				WWW	w = new WWW(time);
 				yield return w;
 			if( w.isDone && w.error==null){
 					var serverDT = Convert.ToDateTime (w.text);  
