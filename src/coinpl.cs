@@ -44,16 +44,16 @@ public class coinpl : MonoBehaviour
 		}
 		i=0;
 	}
-	public static string traslate(int coin)
+	public static string Translate(int coin)
 	{         
 		
-		x=ulolo(coin);
+		x=ToReallyNumber(coin);
 		fix ();
 		return totalCoins;
 	}
-	public static int lolo(int number_mon)
+	public static int KeepLockNumber(int number_mon)
 	{
-		// Also stores the result in money, which loloa builds on.
+		// Also stores the result in money, which AddToLockNumber builds on.
 		money = (number_mon * 10000)+4245;
 		return money;
 	}
@@ -63,21 +63,21 @@ public class coinpl : MonoBehaviour
 		return money;
 	}
 	
-	public static int lolotocompare(int number_mon)
+	public static int LockNumberToCompare(int number_mon)
 	{
 		return (number_mon *10000)+4245;
 	}
-	public static int ulolotocompare(int number_mon)
+	public static int ReallyNumberToCompare(int number_mon)
 	{
 		return (number_mon)/10000;
 	}
-	public static int SwtichToReallyNumber(int number_mon){
+	public static int SwitchToReallyNumber(int number_mon){
 		return (number_mon)/10000;
 	}
-	public static int SwtichToLockNumber(int number_mon){
+	public static int SwitchToLockNumber(int number_mon){
 		return (number_mon * 10000)+4245;
 	}
-	public static int ulolo(int number_monu)
+	public static int ToReallyNumber(int number_monu)
 	{
 		number_monu = number_monu/10000;
 		return number_monu ;
@@ -86,7 +86,7 @@ public class coinpl : MonoBehaviour
 	/// Adds ad real coins to the last value kept in money and re-encodes it, e.g. money 74245 with
 	/// ad 3 gives 104245 and shows " 1 0".
 	/// </summary>
-	public static int loloa(int ad)
+	public static int AddToLockNumber(int ad)
 	{
 		money = money/10000;
 		money = (money+ad)*10000+4245;

@@ -14,12 +14,12 @@ public class ToolsTests : TestBase
 	[Fact]
 	public void CoinAmountsAreStoredScaledAndShownDigitByDigit()
 	{
-		int stored = coinpl.lolo(7);
+		int stored = coinpl.KeepLockNumber(7);
 		Assert.Equal(74245, stored);
-		Assert.Equal(7, coinpl.ulolo(stored));
-		Assert.Equal(104245, coinpl.loloa(3));
+		Assert.Equal(7, coinpl.ToReallyNumber(stored));
+		Assert.Equal(104245, coinpl.AddToLockNumber(3));
 		Assert.Equal(" 1 0", coinpl.totalCoins);
-		Assert.Equal(" 1 2 3", coinpl.traslate(coinpl.SwtichToLockNumber(123)));
+		Assert.Equal(" 1 2 3", coinpl.Translate(coinpl.SwitchToLockNumber(123)));
 	}
 
 	class Item : ISession
