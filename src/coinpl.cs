@@ -8,46 +8,46 @@ using UnityEngine;
 public class coinpl : MonoBehaviour 
 {
 	public static int[] number=new int[9];
-	public static int x=0;
-	public static int i=0;
+	public static int value=0;
+	public static int cursor=0;
 	public static string totalCoins="0";
 	public static int money;
 	/// <summary>
-	/// Splits x into decimal digits in number[], least significant first, using the static i as a
-	/// cursor. number holds 9 digits.
+	/// Splits value into decimal digits in number[], least significant first, using the static
+	/// cursor as the digit position. number holds 9 digits.
 	/// </summary>
 	public static void analysis()
 	{
-		number[i]=x-((x/10)*10);
-		x=(x-number[i])/10;
+		number[cursor]=value-((value/10)*10);
+		value=(value-number[cursor])/10;
 		
-		if (x>=10)
+		if (value>=10)
 		{
-			i=i+1;
+			cursor=cursor+1;
 			analysis();
 		}
-		else if(x<=10&&x>0)
+		else if(value<=10&&value>0)
 		{
-			if(i==0&&number[i]==0&&x==0){
-				number[i]=x;
+			if(cursor==0&&number[cursor]==0&&value==0){
+				number[cursor]=value;
 			}else{
-				i=i+1;
-				number[i]=x;
+				cursor=cursor+1;
+				number[cursor]=value;
 			}
 		}
 	}
 	
 	public static void totalCoinscom(){
 		totalCoins = "";
-		for(int j=i;j>=0;j--){
+		for(int j=cursor;j>=0;j--){
 			totalCoins=totalCoins+" "+number[j].ToString();
 		}
-		i=0;
+		cursor=0;
 	}
 	public static string Translate(int coin)
 	{         
 		
-		x=ToReallyNumber(coin);
+		value=ToReallyNumber(coin);
 		fix ();
 		return totalCoins;
 	}
@@ -90,14 +90,14 @@ public class coinpl : MonoBehaviour
 	{
 		money = money/10000;
 		money = (money+ad)*10000+4245;
-		x=money/10000;
+		value=money/10000;
 		fix();
 		return money;
 	}
 	
 	/// <summary>
-	/// totalCoinscom resets i to 0, so calls must stay in this order for the next formatting to
-	/// start clean.
+	/// totalCoinscom resets cursor to 0, so calls must stay in this order for the next formatting
+	/// to start clean.
 	/// </summary>
 	public static void fix(){
 		analysis();
