@@ -263,11 +263,11 @@ public class CmpBall : MonoBehaviour
 		rigidbody.position = pad.transform.position;
 	}
 
-	public void Deflect(Collider collier)
+	public void Deflect(Collider collider)
 	{
 		StopAllCoroutines();
 		Main.ball.isShootingClean = false;
-		Debug.Log("DFLECT " + collier.name);
+		Debug.Log("DFLECT " + collider.name);
 
 		RaycastHit hit;
 		

@@ -20,7 +20,7 @@ public class CmpCamera : MonoBehaviour
 	Vector2 posCam_velocity = Vector2.zero;
 
 	Vector3 rotCam = Vector3.forward;
-	Vector3 rotCam_velovity = Vector3.zero;
+	Vector3 rotCam_velocity = Vector3.zero;
 	Vector3 rotCam_target = Vector3.zero;
 	Vector3 rotCam_randomOffset = Vector3.forward;
 	// Use this for initialization
@@ -43,7 +43,7 @@ public class CmpCamera : MonoBehaviour
 		
 		rotCam_target = Vector3.zero;
 		rotCam = Vector3.forward;
-		rotCam_velovity = Vector3.zero;
+		rotCam_velocity = Vector3.zero;
 	}
 
 	public void SetDirection(Vector3 dir,bool hardSet = false)
@@ -52,7 +52,7 @@ public class CmpCamera : MonoBehaviour
 		if (hardSet)
 		{
 			rotCam = dir;
-			rotCam_velovity = Vector3.zero;
+			rotCam_velocity = Vector3.zero;
 		}
 	}
 
@@ -112,7 +112,7 @@ public class CmpCamera : MonoBehaviour
 			posCam.x = Mathf.SmoothDamp(posCam.x, target.x,ref posCam_velocity.x,timeToSmooth);
 			// posCam.y tracks world z, since the camera moves on the horizontal plane.
 			posCam.y = Mathf.SmoothDamp(posCam.y, target.z, ref posCam_velocity.y,timeToSmooth);
-			rotCam = Vector3.SmoothDamp(rotCam,rotCam_target,ref rotCam_velovity,0.7f);
+			rotCam = Vector3.SmoothDamp(rotCam,rotCam_target,ref rotCam_velocity,0.7f);
 			
 			transform.position = new Vector3(posCam.x,transform.position.y,posCam.y);
 
@@ -131,7 +131,7 @@ public class CmpCamera : MonoBehaviour
 			}
 
 			// Update camera rotation to look ahead
-			rotCam = Vector3.SmoothDamp(rotCam,rotCam_target + rotCam_randomOffset,ref rotCam_velovity,2.0f,0.01f,Time.unscaledDeltaTime);
+			rotCam = Vector3.SmoothDamp(rotCam,rotCam_target + rotCam_randomOffset,ref rotCam_velocity,2.0f,0.01f,Time.unscaledDeltaTime);
 			if (rotCam.magnitude > 0)
 				transform.rotation = Quaternion.LookRotation(rotCam,Vector3.up);
 		}

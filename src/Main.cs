@@ -78,11 +78,11 @@ public class Main : MonoBehaviour
 	private static int stepTouchedPadClean = 0;
 
 	[HideInInspector]
-	public static  eControlTyle    controlType = eControlTyle.autoAimTouch;
+	public static  eControlType    controlType = eControlType.autoAimTouch;
 
 	public GameObject uiLogo;
 
-	public enum 			eControlTyle
+	public enum 			eControlType
 	{
 		touchForward, 
 		swipe, 
@@ -622,7 +622,7 @@ public class Main : MonoBehaviour
 				isTouching = false;
 			}
 
-			if (controlType == eControlTyle.autoAimTouch)
+			if (controlType == eControlType.autoAimTouch)
 			{
 				// Auto-aim ignores where the tap lands and always shoots from the last touched pad
 				// toward the next one. Before any pad is touched, a tap resets the level instead.
@@ -642,7 +642,7 @@ public class Main : MonoBehaviour
 
 
 			}
-			else if (controlType == eControlTyle.swipe)
+			else if (controlType == eControlType.swipe)
 			{
 				if (touchPhase == TouchPhase.Ended)
 				{
@@ -658,7 +658,7 @@ public class Main : MonoBehaviour
 					ball.Shoot(p1, p2);
 				}
 			}
-			else if (controlType == eControlTyle.touchForward)
+			else if (controlType == eControlType.touchForward)
 			{
 				if (touchPhase == TouchPhase.Began)
 				{
@@ -669,7 +669,7 @@ public class Main : MonoBehaviour
 				}
 				
 			}
-			else if (controlType == eControlTyle.touchInverted)
+			else if (controlType == eControlType.touchInverted)
 			{
 				if (touchPhase == TouchPhase.Began)
 				{

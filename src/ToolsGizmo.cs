@@ -52,9 +52,9 @@ public class ToolsGizmo
         Gizmos.DrawLine(Down, B);
 
         // The same perpendicular is taken at A for a tail bar 24 units long.
-        Vector3 reightUp = Vector3.Cross((A - B).normalized, new Vector3((A - B).x, (A - B).y, (A - B).z + 8)).normalized;
-        Vector3 downA = A + reightUp * width;
-        Vector3 downB = A - reightUp * width;
+        Vector3 rightUp = Vector3.Cross((A - B).normalized, new Vector3((A - B).x, (A - B).y, (A - B).z + 8)).normalized;
+        Vector3 downA = A + rightUp * width;
+        Vector3 downB = A - rightUp * width;
         Gizmos.DrawLine(downA, downB);
     }
 

@@ -22,7 +22,7 @@ public class PlayTests : RunTest
 
 	public override void Dispose()
 	{
-		Main.controlType = Main.eControlTyle.autoAimTouch;
+		Main.controlType = Main.eControlType.autoAimTouch;
 		base.Dispose();
 	}
 
@@ -98,7 +98,7 @@ public class PlayTests : RunTest
 	public void ShootingOffThePadsKillsAfterHalfASecond()
 	{
 		StartRun();
-		Main.controlType = Main.eControlTyle.touchForward;
+		Main.controlType = Main.eControlType.touchForward;
 		Program.Run("tap 710 300", System.IO.TextWriter.Null);
 		Assert.True(Body.velocity.magnitude > 0f);
 
@@ -143,7 +143,7 @@ public class PlayTests : RunTest
 	public void SwipeControlShootsAlongTheSwipe()
 	{
 		StartRun();
-		Main.controlType = Main.eControlTyle.swipe;
+		Main.controlType = Main.eControlType.swipe;
 		Vector2 from = new Vector2(360, 400);
 		Vector2 to = new Vector2(600, 900);
 		Input.Swipe(from, to);
@@ -159,7 +159,7 @@ public class PlayTests : RunTest
 	public void InvertedControlShootsAwayFromTheTap()
 	{
 		StartRun();
-		Main.controlType = Main.eControlTyle.touchInverted;
+		Main.controlType = Main.eControlType.touchInverted;
 		Vector3 ball = Main.ball.transform.position;
 		Vector3 tapped = Ground(new Vector2(600, 900));
 		Program.Run("tap 600 900", System.IO.TextWriter.Null);
