@@ -37,22 +37,22 @@ public class CmpCharacterAnimation : MonoBehaviour
 
 	int GetIntFrame(float p,int frameStart,int frameMax)
 	{
-		int idx = frameStart + Mathf.FloorToInt(p * (float)((frameMax - frameStart) + 1));
+		int idx = frameStart + Mathf.FloorToInt(p * ((frameMax - frameStart) + 1));
 		return Mathf.Clamp(idx, frameStart, frameMax);
 	}
 
 	void SetUvFrame(int frame,int gridSize)
 	{
-		float p = 1f / (float)gridSize;
+		float p = 1f / gridSize;
 		
 		// Modulo for the cointainer row
-		float x = (float)frame % (float)gridSize;
+		float x = (float)frame % gridSize;
 		// Flooring for the "height" of the row
-		float y = Mathf.Floor((float)frame / (float)gridSize);
+		float y = Mathf.Floor((float)frame / gridSize);
 		
 		// The row is flipped because texture offsets count upward from the bottom, while frames
 		// count rows from the top.
-		y = (float)(gridSize - 1) - y;
+		y = (gridSize - 1) - y;
 		x *= p;
 		y *= p;
 		

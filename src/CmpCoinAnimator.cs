@@ -33,7 +33,7 @@ public class CmpCoinAnimator : MonoBehaviour {
             updateTick = Time.frameCount; // we are updating on a new tick.
             // Advances 25 letters per unscaled second and wraps after 'z', so animation keeps
             // going while timeScale is 0.
-            coinChar = ((char)((int)'a' + (int)(Time.unscaledTime * 25.0f) % maxFrames)) + ""; // output the animation letter for the current time.
+            coinChar = ((char)('a' + (int)(Time.unscaledTime * 25.0f) % maxFrames)) + ""; // output the animation letter for the current time.
         }
 
         // We need there to be some text to be looking at.

@@ -221,7 +221,7 @@ public class CmpPad: MonoBehaviour {
 			// slice.
 			int walls = Mathf.CeilToInt((perc * circum) / wallThickness);
 			for(int i = 0; i < walls; i++) {
-				float rad = ((dir * Mathf.Deg2Rad) + ((float)(i + 0.5f) * (perc * (2 * Mathf.PI))) / walls);
+				float rad = ((dir * Mathf.Deg2Rad) + ((i + 0.5f) * (perc * (2 * Mathf.PI))) / walls);
 				GameObject goBlock = new GameObject("block");
 				goBlock.transform.parent = tr_parent;
 				goBlock.layer = Main.padLayer;

@@ -22,7 +22,7 @@ public class CmpRenderDottedLine : MonoBehaviour{
 			float deltaLength = 0.8f;
 			int segments = Mathf.FloorToInt(length/deltaLength);
 			for(int i = 0; i < segments; i++){
-				float p = segments > 1 ? (float)i/(float)(segments-1) : 0f;
+				float p = segments > 1 ? (float)i/(segments-1) : 0f;
 				CmpRenderCircle cmpRenderCircle = CmpRenderCircle.Create(go.transform,0,0.25f,1,material);
 				cmpRenderCircle.transform.localPosition = dir * length * p;
 				cmpRenderCircle.transform.localScale = Vector3.one * 0.5f;

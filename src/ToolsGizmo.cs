@@ -14,8 +14,8 @@ public class ToolsGizmo
         // which closes the ring; zero or negative steps draw nothing.
         for (int i = 0; i < steps; i++)
         {
-            float angle0 = (float)(i + 0) / (float)steps * Mathf.PI * 2f;
-            float angle1 = (float)(i + 1) / (float)steps * Mathf.PI * 2f;
+            float angle0 = (float)(i + 0) / steps * Mathf.PI * 2f;
+            float angle1 = (float)(i + 1) / steps * Mathf.PI * 2f;
             Vector3 pointr0 = pos + new Vector3(Mathf.Cos(angle0) * radius, Mathf.Sin(angle0) * radius);
             Vector3 pointr1 = pos + new Vector3(Mathf.Cos(angle1) * radius, Mathf.Sin(angle1) * radius);
             Gizmos.DrawLine(pointr0, pointr1);
