@@ -32,8 +32,7 @@ public class CmpFps : MonoBehaviour {
 			// Display two fractional digits (f2 format)
 			
 			float fps = accum/frames;
-			string temp = string.Format("{0:F2} FPS", fps);
-			text = temp;
+			text = string.Format("{0:F2} FPS", fps);
 			
 			// Under 10 is red, 10 to under 30 is yellow, 30 and above is green.
 			if (fps < 10)
