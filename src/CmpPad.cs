@@ -173,8 +173,8 @@ public class CmpPad: MonoBehaviour {
 				cm1.cmpPad = this;
 				float spikewidth = 0.9f;
 				float deg_per_spike = (spikewidth / circum) * 360;
-				// Spike count is the segment's arc length divided by 0.9, rounded down; line 266
-				// centres the leftover angle.
+				// Spike count is the segment's arc length divided by 0.9, rounded down; the loop
+				// below centres the leftover angle.
 				int spikes = Mathf.FloorToInt((perc * circum) / spikewidth);
 				for(int s = 0; s < spikes; s++) {
 					float perc_no_spike = (perc * 360) - spikes * deg_per_spike;
