@@ -8,52 +8,52 @@ using UnityEngine;
 public class coinpl : MonoBehaviour 
 {
 	public static int[] number=new int[9];
-	public static int x=0;
-	public static int i=0;
+	public static int value=0;
+	public static int cursor=0;
 	public static string totalCoins="0";
 	public static int money;
 	/// <summary>
-	/// Splits x into decimal digits in number[], least significant first, using the static i as a
-	/// cursor. number holds 9 digits.
+	/// Splits value into decimal digits in number[], least significant first, using the static
+	/// cursor as the digit position. number holds 9 digits.
 	/// </summary>
 	public static void analysis()
 	{
-		number[i]=x-((x/10)*10);
-		x=(x-number[i])/10;
+		number[cursor]=value-((value/10)*10);
+		value=(value-number[cursor])/10;
 		
-		if (x>=10)
+		if (value>=10)
 		{
-			i=i+1;
+			cursor=cursor+1;
 			analysis();
 		}
-		else if(x<=10&&x>0)
+		else if(value<=10&&value>0)
 		{
-			if(i==0&&number[i]==0&&x==0){
-				number[i]=x;
+			if(cursor==0&&number[cursor]==0&&value==0){
+				number[cursor]=value;
 			}else{
-				i=i+1;
-				number[i]=x;
+				cursor=cursor+1;
+				number[cursor]=value;
 			}
 		}
 	}
 	
 	public static void totalCoinscom(){
 		totalCoins = "";
-		for(int j=i;j>=0;j--){
+		for(int j=cursor;j>=0;j--){
 			totalCoins=totalCoins+" "+number[j].ToString();
 		}
-		i=0;
+		cursor=0;
 	}
-	public static string traslate(int coin)
+	public static string Translate(int coin)
 	{         
 		
-		x=ulolo(coin);
+		value=ToReallyNumber(coin);
 		fix ();
 		return totalCoins;
 	}
-	public static int lolo(int number_mon)
+	public static int KeepLockNumber(int number_mon)
 	{
-		// Also stores the result in money, which loloa builds on.
+		// Also stores the result in money, which AddToLockNumber builds on.
 		money = (number_mon * 10000)+4245;
 		return money;
 	}
@@ -63,21 +63,21 @@ public class coinpl : MonoBehaviour
 		return money;
 	}
 	
-	public static int lolotocompare(int number_mon)
+	public static int LockNumberToCompare(int number_mon)
 	{
 		return (number_mon *10000)+4245;
 	}
-	public static int ulolotocompare(int number_mon)
+	public static int ReallyNumberToCompare(int number_mon)
 	{
 		return (number_mon)/10000;
 	}
-	public static int SwtichToReallyNumber(int number_mon){
+	public static int SwitchToReallyNumber(int number_mon){
 		return (number_mon)/10000;
 	}
-	public static int SwtichToLockNumber(int number_mon){
+	public static int SwitchToLockNumber(int number_mon){
 		return (number_mon * 10000)+4245;
 	}
-	public static int ulolo(int number_monu)
+	public static int ToReallyNumber(int number_monu)
 	{
 		number_monu = number_monu/10000;
 		return number_monu ;
@@ -86,18 +86,18 @@ public class coinpl : MonoBehaviour
 	/// Adds ad real coins to the last value kept in money and re-encodes it, e.g. money 74245 with
 	/// ad 3 gives 104245 and shows " 1 0".
 	/// </summary>
-	public static int loloa(int ad)
+	public static int AddToLockNumber(int ad)
 	{
 		money = money/10000;
 		money = (money+ad)*10000+4245;
-		x=money/10000;
+		value=money/10000;
 		fix();
 		return money;
 	}
 	
 	/// <summary>
-	/// totalCoinscom resets i to 0, so calls must stay in this order for the next formatting to
-	/// start clean.
+	/// totalCoinscom resets cursor to 0, so calls must stay in this order for the next formatting
+	/// to start clean.
 	/// </summary>
 	public static void fix(){
 		analysis();
