@@ -69,7 +69,7 @@ public class GuiStateAdReward : GuiStateBase
 		bdx.size = new Vector3(parentSize.x, parentSize.y, 1f);
 		bdx.center = Vector3.zero;
 
-		SetBackButtonFunctionallity(this.OnClickSkip);
+		SetBackButtonFunctionality(this.OnClickSkip);
     }
 
 	void OnClickSkip(GameObject go)

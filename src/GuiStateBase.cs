@@ -881,7 +881,7 @@ public class GuiStateBase : IGuiStates
 	}
 
 	
-	protected void SetBackButtonFunctionallity( UIEventListener.VoidDelegate backBtn )
+	protected void SetBackButtonFunctionality( UIEventListener.VoidDelegate backBtn )
 	{
 		backButtonFunction = backBtn;
 	}

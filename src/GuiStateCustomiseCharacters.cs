@@ -123,7 +123,7 @@ public class GuiStateCustomiseCharacters : GuiStateCustomise
 
 		Debug.Log("scale: " + gameObject.transform.localScale);
 
-		SetBackButtonFunctionallity(OnClickGoBack);
+		SetBackButtonFunctionality(OnClickGoBack);
 
 		CreateEarnMoreButton();
 

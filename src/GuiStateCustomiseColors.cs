@@ -116,7 +116,7 @@ public class GuiStateCustomiseColors : GuiStateCustomise
 		btnBack = AddCircleButton("ui_buttonSmall", "fanhui", OnClickGoBack, false);
 
 		btnCharacters = new ItemCustomizeCharacter(this, gameObject.transform, atlas, fontNumerical, 0, true, OnClickCharacters);
-		SetBackButtonFunctionallity(OnClickGoBack);
+		SetBackButtonFunctionality(OnClickGoBack);
 
 		CreateEarnMoreButton();
 

@@ -237,7 +237,7 @@ public class GuiStateEnd : GuiStateBase
 		txtValueMystery.transform.localPosition = new Vector3(0, -30);
 
 		// Back button functionality
-		SetBackButtonFunctionallity(OnClickGoHome);
+		SetBackButtonFunctionality(OnClickGoHome);
 
 		// Create Replay button
 		btnReplay = AddCircleButton("ui_buttonLarge", "ui_icon_play", OnClickSkip);

@@ -30,7 +30,7 @@ public class GuiStateGameCenter : GuiStateBase
     public override void Init()
     {
         base.Init();
-        SetBackButtonFunctionallity(OnClickGoBack);
+        SetBackButtonFunctionality(OnClickGoBack);
 
         // BACKGROUND
         Vector2 size = NGUI_Helper.GetScreenSize(guiManager.panelRoot.GetComponent<UIRoot>());

@@ -50,7 +50,7 @@ public class GuiStateHome : GuiStateBase
         GameObject.Find("UI").GetComponent<UIPanel>().enabled = true;
         // On the home screen the device back key quits through the Android bridge instead of
         // navigating back.
-        SetBackButtonFunctionallity(QuitApp);
+        SetBackButtonFunctionality(QuitApp);
 
 
         //BUTTONS

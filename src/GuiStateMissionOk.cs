@@ -29,7 +29,7 @@ public class GuiStateMissionOk : GuiStateBase
     {
         base.Init();
 
-        SetBackButtonFunctionallity(OnClickSkip);
+        SetBackButtonFunctionality(OnClickSkip);
 
         Vector2 size = NGUI_Helper.GetScreenSize(guiManager.panelRoot.GetComponent<UIRoot>());
 

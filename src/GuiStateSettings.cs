@@ -42,7 +42,7 @@ public class GuiStateSettings : GuiStateBase
 		var screenSize = NGUI_Helper.GetScreenSize(guiManager.panelRoot.GetComponent<UIRoot>());
 
 		// The device back button and the on-screen back button both lead home.
-		SetBackButtonFunctionallity(OnClickGoHome);
+		SetBackButtonFunctionality(OnClickGoHome);
 		btnBack = AddCircleButton("ui_buttonSmall", "fanhui", OnClickGoHome, false);
 		// The icon given here is replaced in Enter by UpdateMuteIcon, which reads the current
 		// volume.

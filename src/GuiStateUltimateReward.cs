@@ -27,7 +27,7 @@ public class GuiStateUltimateReward : GuiStateBase
 
 		btnBack = AddCircleButton("ui_buttonSmall", "ui_icon_back", GoBack, false);
 
-		SetBackButtonFunctionallity(GoBack);
+		SetBackButtonFunctionality(GoBack);
 
 		// The nulls keep empty slots so the back button lands in the first of four positions.
 		ArrangeHorizontal(Config.ui_pos_bottom, new GameObject[] { btnBack.gameObject, null, null, null });
@@ -88,7 +88,7 @@ public class GuiStateUltimateReward : GuiStateBase
 
 		// This replaces the earlier GoBack binding, so the device back button opens the email
 		// instead of leaving.
-		SetBackButtonFunctionallity(OnClickSkip);
+		SetBackButtonFunctionality(OnClickSkip);
 	}
 
 	void GoBack(GameObject go)
