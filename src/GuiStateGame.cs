@@ -4,7 +4,7 @@ using DG.Tweening;
 
 public class GuiStateGame : GuiStateBase, IGuiStates
 {
-    public static GuiStateGame instence;
+    public static GuiStateGame instance;
     UILabel txtCTA;
 
     UILabel txtScore;
@@ -58,7 +58,7 @@ public class GuiStateGame : GuiStateBase, IGuiStates
     }
     void Awake()
     {
-        instence = this;
+        instance = this;
 
     }
     void Start()

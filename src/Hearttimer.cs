@@ -76,14 +76,14 @@ public class Hearttimer : MonoBehaviour
     }
 
     /// <summary>
-    /// With onlyrealoadtime set, this only schedules a refill and works even at zero lives;
+    /// With onlyReloadTime set, this only schedules a refill and works even at zero lives;
     /// otherwise it needs at least one life and also takes it away.
     /// </summary>
-    public void DecreaseHeart(bool onlyrealoadtime = false)
+    public void DecreaseHeart(bool onlyReloadTime = false)
     {
         if (PlayerPrefs.GetInt("wuxian") == 1)
             return;
-        if (_Heart <= 0 && !onlyrealoadtime)
+        if (_Heart <= 0 && !onlyReloadTime)
             return;
 
         if (_Heart <= MAX_HEART)
@@ -100,7 +100,7 @@ public class Hearttimer : MonoBehaviour
                 HeartReloadTimes.Add(HeartReloadTimes[count - 1] + HEART_RELOAD_TIME);
             }
         }
-        if (!onlyrealoadtime)
+        if (!onlyReloadTime)
         {
             _Heart--;
         }

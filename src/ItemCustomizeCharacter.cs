@@ -13,7 +13,7 @@ public class ItemCustomizeCharacter
 	UISprite sprSelected;
 	UISprite sprBkg;
 
-	Material materialCharacater;
+	Material materialCharacter;
 	Renderer characterRenderer;
 
 	Characters character;
@@ -58,7 +58,7 @@ public class ItemCustomizeCharacter
 			sprBkg.color = Config.color_buttons;
 			sprSelected.color = Config.color_icons;
 
-			materialCharacater.color = Config.color_icons;
+			materialCharacter.color = Config.color_icons;
 		}
 	}
 
@@ -94,13 +94,13 @@ public class ItemCustomizeCharacter
 			tint.shader = Main.instance.tintTop.shader;
 		}
 
-		characterGO.GetComponent<Renderer>().sharedMaterial = materialCharacater = tint;
+		characterGO.GetComponent<Renderer>().sharedMaterial = materialCharacter = tint;
 
 		// Starts with alpha 0; FadeAlpha brings it in.
-		materialCharacater.color = new Color(Config.color_icons.r, Config.color_icons.g, Config.color_icons.b, 0);
+		materialCharacter.color = new Color(Config.color_icons.r, Config.color_icons.g, Config.color_icons.b, 0);
 
 		Texture texCharacter = Resources.Load(character.texUrl, typeof(Texture)) as Texture ;
-		materialCharacater.SetTexture("_MainTex", texCharacter);
+		materialCharacter.SetTexture("_MainTex", texCharacter);
 
 		characterGO.transform.parent = this.gameObject.transform;
 		// Pulled 75 units toward the camera so the model draws in front of the sprites.
@@ -155,11 +155,11 @@ public class ItemCustomizeCharacter
 	public void FadeAlpha(float A, float B, float time)
 	{
 		// Keeps the current RGB and tweens alpha only from A to B.
-		Color current = materialCharacater.color;
+		Color current = materialCharacter.color;
 		Color alphaA = new Color(current.r, current.g, current.b, A);
 		Color alphaB = new Color(current.r, current.g, current.b, B);
 
-		materialCharacater.color = alphaA;				
-		materialCharacater.DOColor(alphaB, time);
+		materialCharacter.color = alphaA;				
+		materialCharacter.DOColor(alphaB, time);
 	}
 }
