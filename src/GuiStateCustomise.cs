@@ -21,23 +21,23 @@ public class GuiStateCustomise : GuiStateBase
     }
 
     /// <summary>
-    /// Places countItems[i] on page i / (columns*rows), row-major. Example: 3 columns, 4 rows, i =
+    /// Places itemIndexes[i] on page i / (columns*rows), row-major. Example: 3 columns, 4 rows, i =
     /// 13 gives page 1, slot 1, column 1, row 0.
     /// </summary>
-    public void BuildPageContent(int[] countItems, int countColumns, int countRows, dCreateItem CreateItemMethod)
+    public void BuildPageContent(int[] itemIndexes, int countColumns, int countRows, dCreateItem CreateItemMethod)
     {
         int countCollectablesPerPage = countColumns * countRows;
-		// countPages comes from DB.colors, not countItems, and is not read below; pages must
-		// already hold enough entries for countItems.
+		// countPages comes from DB.colors, not itemIndexes, and is not read below; pages must
+		// already hold enough entries for itemIndexes.
 		int countPages = Mathf.CeilToInt((float)DB.colors.Length / (float)countCollectablesPerPage);
 
 		Vector2 parentSize = NGUI_Helper.GetScreenSize(guiManager.panelRoot.GetComponent<UIRoot>());
 
-		float startX = 520;
+		float startY = 520;
 		float spacingX = 190;
 		float spacingY = 200;
 
-		for (int i = 0; i < countItems.Length; i++)
+		for (int i = 0; i < itemIndexes.Length; i++)
         {
             int p = Mathf.FloorToInt(i / countCollectablesPerPage);
             int idxCollectable = i - p * countCollectablesPerPage;
@@ -45,14 +45,14 @@ public class GuiStateCustomise : GuiStateBase
             int x = idxCollectable % countColumns;
             int y = Mathf.FloorToInt(idxCollectable / countColumns);
 
-			GameObject collectable =  CreateItemMethod(countItems[i], pages[p].transform);
+			GameObject collectable =  CreateItemMethod(itemIndexes[i], pages[p].transform);
 
 			UIDragScrollView scrollScript = collectable.AddComponent<UIDragScrollView>();
 			scrollScript.scrollView = uiPanel.GetComponent<UIScrollView>();
 
 			collectable.transform.localPosition = new Vector3(
 				-parentSize.x * 0.5f + (x * spacingX) + (parentSize.x - countColumns * spacingX + spacingX) / 2f, 
-				startX + (y * -spacingY), 0 - 64f
+				startY + (y * -spacingY), 0 - 64f
 			);
         }        
     }

@@ -130,18 +130,18 @@ public class GuiStateCustomiseColors : GuiStateCustomise
 
 	public void RebuildList()
 	{
-		System.Collections.Generic.List<int> charIndexes = new System.Collections.Generic.List<int>();
+		System.Collections.Generic.List<int> colorIndexes = new System.Collections.Generic.List<int>();
 
 		for (int i = 0; i < DB.colors.Length; i++)
 		{
 			// Hidden colours are listed only once acquired.
 			if (DB.colors[i].hidden == true && Statistics.GetColorAquired(i) == false)
 				continue;
-			charIndexes.Add(i);
+			colorIndexes.Add(i);
 		}
-		pages = SetupPages(charIndexes.Count, 3, 4);
+		pages = SetupPages(colorIndexes.Count, 3, 4);
 		items = new ItemCustomizeColor[DB.colors.Length];
-		BuildPageContent(charIndexes.ToArray(), 3, 4, CreateItem);
+		BuildPageContent(colorIndexes.ToArray(), 3, 4, CreateItem);
 
 		for (int i = 0; i < pages.Length; i++)
 			pages[i].transform.localScale = Vector3.one;
