@@ -65,9 +65,9 @@ public class GuiStateAdReward : GuiStateBase
 
         NGUITools.AddWidgetCollider(backButton);
 
-		BoxCollider bdx = buttonBackScript.GetComponent<BoxCollider>();
-		bdx.size = new Vector3(parentSize.x, parentSize.y, 1f);
-		bdx.center = Vector3.zero;
+		BoxCollider collider = buttonBackScript.GetComponent<BoxCollider>();
+		collider.size = new Vector3(parentSize.x, parentSize.y, 1f);
+		collider.center = Vector3.zero;
 
 		SetBackButtonFunctionality(this.OnClickSkip);
     }

@@ -344,11 +344,11 @@ public class GuiStateEnd : GuiStateBase
 		CheckEarnVisible();
 
 		// Setup background color and alpha
-		Vector2 ss = NGUI_Helper.GetScreenSize(guiManager.panelRoot.GetComponent<UIRoot>());
+		Vector2 screenSize = NGUI_Helper.GetScreenSize(guiManager.panelRoot.GetComponent<UIRoot>());
 
 		// 32 px larger than the screen so edges stay covered at any aspect ratio.
-		sprBkg.width = (int)ss.x + 32;
-		sprBkg.height = (int)ss.y + 32;
+		sprBkg.width = (int)screenSize.x + 32;
+		sprBkg.height = (int)screenSize.y + 32;
 		sprBkg.color = Config.color_background;
 		
 		sprBkg.alpha = 0;

@@ -353,10 +353,10 @@ public class GuiStateGame : GuiStateBase, IGuiStates
                 // Unused sprites are disabled.
                 if (i < amount)
                 {
-                    float time1 = 0.35f;
+                    float flightTime = 0.35f;
                     // Flights are staggered by 0.15 s each, so the third sprite (i = 2) starts
                     // after 0.3 s.
-                    float time2 = (i) * 0.15f;
+                    float flightDelay = (i) * 0.15f;
 
                     var uiTweenUpScore = sprPadScoresTweenup[i];
                     uiTweenUpScore.enabled = true;
@@ -366,14 +366,14 @@ public class GuiStateGame : GuiStateBase, IGuiStates
                     uiTweenUpScore.posLocalTarget = txtScore.transform.localPosition - (Vector3.up * 72) - (Vector3.right * 48);
                     uiTweenUpScore.tween = 0f;
 
-                    DOTween.To(() => uiTweenUpScore.tween, x => uiTweenUpScore.tween = x, 1f, time1)
-                    .SetDelay(time2);
+                    DOTween.To(() => uiTweenUpScore.tween, x => uiTweenUpScore.tween = x, 1f, flightTime)
+                    .SetDelay(flightDelay);
 
                     // This tween only serves as a timer that plays the sound when each sprite's
                     // delay ends. It runs on unscaled time, and for i = 0 its duration is 0, so
                     // the sound plays at once.
                     float tweenFloat = 0f;
-                    DOTween.To(() => tweenFloat, x => tweenFloat = x, 1f, time2)
+                    DOTween.To(() => tweenFloat, x => tweenFloat = x, 1f, flightDelay)
                     .SetUpdate(true)
                     .OnComplete(OnScoreUpSfx);
                 }

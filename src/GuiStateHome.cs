@@ -233,9 +233,9 @@ public class GuiStateHome : GuiStateBase
         btnStart.transform.localPosition = Vector3.up * (100 + ((Config.ui_pos_bottom + 48.0f - 100.0f) / 2.0f));
         UISprite buttonSprite = btnStart.GetComponent<UISprite>();
         // Smaller start button when ads show, leaving room for the banner.
-        int buttonui = Config.showAds ? 340 : 400;
-        btnStart.GetComponent<UISprite>().height = buttonui;
-        buttonSprite.width = buttonui;
+        int buttonSize = Config.showAds ? 340 : 400;
+        btnStart.GetComponent<UISprite>().height = buttonSize;
+        buttonSprite.width = buttonSize;
 
 
         EnterCustomiseButton(sprCustomiseAlertBkg, sprCustomiseAlertFill);

@@ -55,15 +55,15 @@ public class GuiStateSettings : GuiStateBase
 		pages = SetupPages(2, 1, 1);
 
 		btnCALVAVEXLogo = AddButton("ui_credits_CALVAVEX", creditsAtlas, OnClickCALVAVEXLogo);
-		var _sprite = btnCALVAVEXLogo.GetComponent<UISprite>();
-		_sprite.transform.parent = pages[0].transform;
-		_sprite.MakePixelPerfect();
-		_sprite.pivot = UIWidget.Pivot.Top;
-		_sprite.cachedTransform.localPosition = new Vector3(0f, 641f, -75);
-		_sprite.ResizeCollider();
+		var sprLogo = btnCALVAVEXLogo.GetComponent<UISprite>();
+		sprLogo.transform.parent = pages[0].transform;
+		sprLogo.MakePixelPerfect();
+		sprLogo.pivot = UIWidget.Pivot.Top;
+		sprLogo.cachedTransform.localPosition = new Vector3(0f, 641f, -75);
+		sprLogo.ResizeCollider();
 		// Every widget on a page gets UIDragScrollView so a drag that starts on a button still
 		// scrolls the panel instead of being swallowed.
-		_sprite.gameObject.AddComponent<UIDragScrollView>();
+		sprLogo.gameObject.AddComponent<UIDragScrollView>();
 
 		btnTwitter = AddCircleButton("ui_credits_socialButton", "ui_credits_socialTwitter", creditsAtlas, OnClickCALVAVEXTwitter, true, true).GetComponent<UIButton>();
 		btnTwitter.transform.parent = pages[0].transform;
@@ -78,13 +78,13 @@ public class GuiStateSettings : GuiStateBase
 		btnYoutube.gameObject.AddComponent<UIDragScrollView>();
 
 		btnOML = AddButton("ui_credits_game_1", creditsAtlas, OnClickOML);
-		var _sprite2 = btnOML.GetComponent<UISprite>();
-		_sprite2.transform.parent = pages[0].transform;
-		_sprite2.MakePixelPerfect();
+		var sprOml = btnOML.GetComponent<UISprite>();
+		sprOml.transform.parent = pages[0].transform;
+		sprOml.MakePixelPerfect();
 		// Bottom pivot, because Enter places these tiles relative to Config.ui_pos_bottom.
-		_sprite2.pivot = UIWidget.Pivot.Bottom;
-		_sprite2.ResizeCollider();
-		_sprite2.gameObject.AddComponent<UIDragScrollView>();
+		sprOml.pivot = UIWidget.Pivot.Bottom;
+		sprOml.ResizeCollider();
+		sprOml.gameObject.AddComponent<UIDragScrollView>();
 
 		btnOTTTD = AddButton("ui_credits_game_2", creditsAtlas, OnClickOTTTD);
 		var sprOttD = btnOTTTD.GetComponent<UISprite>();
@@ -105,13 +105,13 @@ public class GuiStateSettings : GuiStateBase
 		sprrelives.cachedTransform.localPosition = new Vector3(10, 650, 0);
 
 		btnScreenAus = AddButton("ui_credits_support", creditsAtlas, OnClickScreenAus);
-		var _sprite3 = btnScreenAus.GetComponent<UISprite>();
-		_sprite3.transform.parent = pages[1].transform;
-		_sprite3.MakePixelPerfect();
-		_sprite3.pivot = UIWidget.Pivot.Top;
-		_sprite3.cachedTransform.localPosition = new Vector3(0f, 600f, -75);
-		_sprite3.ResizeCollider();
-		_sprite3.gameObject.AddComponent<UIDragScrollView>();
+		var sprScreenAus = btnScreenAus.GetComponent<UISprite>();
+		sprScreenAus.transform.parent = pages[1].transform;
+		sprScreenAus.MakePixelPerfect();
+		sprScreenAus.pivot = UIWidget.Pivot.Top;
+		sprScreenAus.cachedTransform.localPosition = new Vector3(0f, 600f, -75);
+		sprScreenAus.ResizeCollider();
+		sprScreenAus.gameObject.AddComponent<UIDragScrollView>();
 
 		// Both credit texts share one handler; tapping either swaps which of the two is shown.
 		credsCopy1 = AddButton("ui_credits_text_1", creditsAtlas, OnClickCredsCopy).GetComponent<UISprite>();
@@ -125,10 +125,10 @@ public class GuiStateSettings : GuiStateBase
 		credsCopy2.gameObject.AddComponent<UIDragScrollView>();
 
 		btnMisadex = AddButton("ui_credits_music", creditsAtlas, OnClickMisadex);
-		var _sprite4 = btnMisadex.GetComponent<UISprite>();
-		_sprite4.transform.parent = pages[1].transform;
-		_sprite4.MakePixelPerfect();
-		_sprite4.gameObject.AddComponent<UIDragScrollView>();
+		var sprMisadex = btnMisadex.GetComponent<UISprite>();
+		sprMisadex.transform.parent = pages[1].transform;
+		sprMisadex.MakePixelPerfect();
+		sprMisadex.gameObject.AddComponent<UIDragScrollView>();
 
 		// Volume is restored from the saved "isMute" flag (0 or missing means sound on), so the
 		// setting survives a restart.

@@ -174,9 +174,9 @@ public class NGUI_Helper
     public static UILabel AddText(GameObject parent, UIFont font, int width, int height)
     {
         // create child text for a button
-        GameObject gb1 = new GameObject("txt");
-        gb1.transform.parent = parent.transform;
-        UILabel lblButton = gb1.AddComponent<UILabel>();
+        GameObject goText = new GameObject("txt");
+        goText.transform.parent = parent.transform;
+        UILabel lblButton = goText.AddComponent<UILabel>();
         lblButton.bitmapFont = font;
         lblButton.width = width;
         lblButton.height = height;
