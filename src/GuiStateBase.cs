@@ -102,7 +102,7 @@ public class GuiStateBase : IGuiStates
 		// Rounds up so a partly filled last page still gets its own page. For example, 10 items at
 		// 3 columns by 2 rows gives 10 / 6 = 1.67, so page_max is 3. If countItems is 0, page_max
 		// is 0 and no pages or dots are built.
-		int page_max = Mathf.CeilToInt( ( ( float )countItems / ( float )item_max_per_page ) );
+		int page_max = Mathf.CeilToInt( ( ( float )countItems / item_max_per_page ) );
 		Vector2 screenSize = NGUI_Helper.GetScreenSize( guiManager.panelRoot.GetComponent<UIRoot>() );
 		UIDragScrollView uiScrollView;
 		
@@ -180,7 +180,7 @@ public class GuiStateBase : IGuiStates
 			pages[idx].transform.parent = uiScrollView.transform;
 			// Pages are laid out one screen width apart. Update relies on this spacing to turn the
 			// panel offset into a page index.
-			pages[idx].transform.localPosition = Vector3.right * (float)idx * screenSize.x;
+			pages[idx].transform.localPosition = Vector3.right * idx * screenSize.x;
 			pages[idx].layer = uiScrollView.gameObject.layer;
 			
 			// With a single page no drag collider is added, so that page cannot be swiped.

@@ -29,7 +29,7 @@ public class GuiStateCustomise : GuiStateBase
         int countCollectablesPerPage = countColumns * countRows;
 		// countPages comes from DB.colors, not itemIndexes, and is not read below; pages must
 		// already hold enough entries for itemIndexes.
-		int countPages = Mathf.CeilToInt((float)DB.colors.Length / (float)countCollectablesPerPage);
+		int countPages = Mathf.CeilToInt((float)DB.colors.Length / countCollectablesPerPage);
 
 		Vector2 parentSize = NGUI_Helper.GetScreenSize(guiManager.panelRoot.GetComponent<UIRoot>());
 

@@ -47,7 +47,7 @@ public class GuiStateEnd : GuiStateBase
     /// </summary>
     public void scoreboard()
     {
-        float score = (float)Statistics.scoreCurrent;
+        float score = Statistics.scoreCurrent;
         if (score <= 100 )
 
         {

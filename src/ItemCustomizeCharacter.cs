@@ -83,7 +83,7 @@ public class ItemCustomizeCharacter
 
 		// instantiate character prefab
 
-		GameObject characterGO = (GameObject)GameObject.Instantiate(Main.instance.uiCharacterPrefab);
+		GameObject characterGO = GameObject.Instantiate(Main.instance.uiCharacterPrefab);
 		characterRenderer = characterGO.GetComponent<Renderer>();
 		// Each item gets its own copy of the material so tint, alpha and texture don't spread to
 		// other items.
