@@ -336,8 +336,8 @@ public class GuiStateBase : IGuiStates
 			
 			
 			sprMovieIcon = AddSprite( "ui_icon_video" );
-			sprMovieIcon.GetComponent<UISprite>().width = sprMovieIcon.GetComponent<UISprite>().height = 96;
-			sprMovieIcon.GetComponent<UISprite>().depth = 1;
+			sprMovieIcon.width = sprMovieIcon.height = 96;
+			sprMovieIcon.depth = 1;
 			sprMovieIcon.cachedTransform.parent = sprEarnBack.cachedTransform;
 			sprMovieIcon.transform.localPosition = Vector3.down * 55;
 
@@ -663,16 +663,12 @@ public class GuiStateBase : IGuiStates
 	
 	public UISprite AddSprite( string spriteId )
 	{
-		UISprite tmp = NGUI_Helper.AddSprite( gameObject, atlas, spriteId );
-		
-		return tmp;
+		return NGUI_Helper.AddSprite( gameObject, atlas, spriteId );
 	}
 	
 	public UISprite AddSprite( string spriteId, UIAtlas atlas )
 	{
-		UISprite tmp = NGUI_Helper.AddSprite( gameObject, atlas, spriteId );
-		
-		return tmp;
+		return NGUI_Helper.AddSprite( gameObject, atlas, spriteId );
 	}
 	
 	public UILabel AddText( UIFont font, int width = -1, int height = -1)

@@ -224,7 +224,7 @@ public class GuiStateEnd : GuiStateBase
 		txtTitleMystery.alignment = NGUIText.Alignment.Right;
 		NGUI_Helper.SetPivot(txtTitleMystery, UIWidget.Pivot.TopRight);
 		NGUI_Helper.SetAnchor(txtTitleMystery, UIAnchor.Side.TopRight, new Vector2(-offset.x,-120));
-		UIButton btnTitleMystery = txtTitleMystery.gameObject.AddComponent<UIButton>();
+		txtTitleMystery.gameObject.AddComponent<UIButton>();
 		UIEventListener.Get(txtTitleMystery.gameObject).onClick += OnClickMystery;
 
 		txtValueMystery = AddText(fontNumerical);

@@ -51,12 +51,12 @@ public class GuiStateGameCenter : GuiStateBase
         UISprite spr = btnHighscores.GetComponent<UISprite>();
         int value = 200;
         // Both large buttons are forced to 200 square regardless of the sprite's own size.
-        btnHighscores.GetComponent<UISprite>().height = value;
+        spr.height = value;
         spr.width = value;
 
         UISprite spr2 = btnAchievements.GetComponent<UISprite>();
         value = 200;
-        btnAchievements.GetComponent<UISprite>().height = value;
+        spr2.height = value;
         spr2.width = value;
     }
 

@@ -234,7 +234,7 @@ public class GuiStateHome : GuiStateBase
         UISprite buttonSprite = btnStart.GetComponent<UISprite>();
         // Smaller start button when ads show, leaving room for the banner.
         int buttonSize = Config.showAds ? 340 : 400;
-        btnStart.GetComponent<UISprite>().height = buttonSize;
+        buttonSprite.height = buttonSize;
         buttonSprite.width = buttonSize;
 
 

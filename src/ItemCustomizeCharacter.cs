@@ -121,7 +121,7 @@ public class ItemCustomizeCharacter
 		txtCost.transform.localPosition = Vector3.up*5;
 		txtCost.gameObject.AddComponent<CmpCoinAnimator>();
 
-		UIButton script = this.gameObject.gameObject.AddComponent<UIButton>();
+		UIButton script = this.gameObject.AddComponent<UIButton>();
 		UIEventListener.Get(script.gameObject).onClick += OnClick;
 		script.disabledColor = Color.white;
 	}

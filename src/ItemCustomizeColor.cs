@@ -114,7 +114,7 @@ public class ItemCustomizeColor
 		txtCost.transform.localPosition = Vector3.up * 5;
 		txtCost.gameObject.AddComponent<CmpCoinAnimator>();
 
-		var btn = gameObject.gameObject.AddComponent<UIButton>();
+		var btn = gameObject.AddComponent<UIButton>();
 		UIEventListener.Get(btn.gameObject).onClick += OnClick;
 		btn.disabledColor = Color.white;
 	}
