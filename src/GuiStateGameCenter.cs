@@ -48,16 +48,16 @@ public class GuiStateGameCenter : GuiStateBase
         btnAchievements = AddCircleButton("ui_buttonLarge", "ui_icon_achievements_android", OnClickAchievements, true);
         btnLogout = AddCircleButton("ui_buttonSmall", "ui_icon_signOut", OnClickLogOut, true);
 
-        UISprite spr = btnHighscores.GetComponent<UISprite>();
+        UISprite sprHighscores = btnHighscores.GetComponent<UISprite>();
         int value = 200;
         // Both large buttons are forced to 200 square regardless of the sprite's own size.
-        spr.height = value;
-        spr.width = value;
+        sprHighscores.height = value;
+        sprHighscores.width = value;
 
-        UISprite spr2 = btnAchievements.GetComponent<UISprite>();
+        UISprite sprAchievements = btnAchievements.GetComponent<UISprite>();
         value = 200;
-        spr2.height = value;
-        spr2.width = value;
+        sprAchievements.height = value;
+        sprAchievements.width = value;
     }
 
     void OnClickLeaderBoards(GameObject go)
