@@ -100,7 +100,7 @@ public class GuiStateHome : GuiStateBase
 
 
         txtDebug.text = Format(localTemplate,
-            "1.0.1",
+            Version.version,
             Version.date.ToString("dddd d MMM yyyy"),
             localAge,
             "DALBETRA-3"
@@ -118,7 +118,7 @@ public class GuiStateHome : GuiStateBase
         // Only the first tap turns debug mode on and tracks it; later taps only log.
         if (CHEAT_clickDebugCount == 1)
         {
-            DB.tracking.action_debug.Track("1.0.1");
+            DB.tracking.action_debug.Track(Version.version);
             Config.isDebug = true;
             Debug.Log("Version");
           
