@@ -65,11 +65,11 @@ public class GuiStateAdReward : GuiStateBase
 
         NGUITools.AddWidgetCollider(backButton);
 
-		BoxCollider bdx = buttonBackScript.GetComponent<BoxCollider>();
-		bdx.size = new Vector3(parentSize.x, parentSize.y, 1f);
-		bdx.center = Vector3.zero;
+		BoxCollider collider = buttonBackScript.GetComponent<BoxCollider>();
+		collider.size = new Vector3(parentSize.x, parentSize.y, 1f);
+		collider.center = Vector3.zero;
 
-		SetBackButtonFunctionallity(this.OnClickSkip);
+		SetBackButtonFunctionality(this.OnClickSkip);
     }
 
 	void OnClickSkip(GameObject go)

@@ -47,7 +47,7 @@ public class GuiStateEnd : GuiStateBase
     /// </summary>
     public void scoreboard()
     {
-        float score = (float)Statistics.scoreCurrent;
+        float score = Statistics.scoreCurrent;
         if (score <= 100 )
 
         {
@@ -224,7 +224,7 @@ public class GuiStateEnd : GuiStateBase
 		txtTitleMystery.alignment = NGUIText.Alignment.Right;
 		NGUI_Helper.SetPivot(txtTitleMystery, UIWidget.Pivot.TopRight);
 		NGUI_Helper.SetAnchor(txtTitleMystery, UIAnchor.Side.TopRight, new Vector2(-offset.x,-120));
-		UIButton btnTitleMystery = txtTitleMystery.gameObject.AddComponent<UIButton>();
+		txtTitleMystery.gameObject.AddComponent<UIButton>();
 		UIEventListener.Get(txtTitleMystery.gameObject).onClick += OnClickMystery;
 
 		txtValueMystery = AddText(fontNumerical);
@@ -237,7 +237,7 @@ public class GuiStateEnd : GuiStateBase
 		txtValueMystery.transform.localPosition = new Vector3(0, -30);
 
 		// Back button functionality
-		SetBackButtonFunctionallity(OnClickGoHome);
+		SetBackButtonFunctionality(OnClickGoHome);
 
 		// Create Replay button
 		btnReplay = AddCircleButton("ui_buttonLarge", "ui_icon_play", OnClickSkip);
@@ -344,11 +344,11 @@ public class GuiStateEnd : GuiStateBase
 		CheckEarnVisible();
 
 		// Setup background color and alpha
-		Vector2 ss = NGUI_Helper.GetScreenSize(guiManager.panelRoot.GetComponent<UIRoot>());
+		Vector2 screenSize = NGUI_Helper.GetScreenSize(guiManager.panelRoot.GetComponent<UIRoot>());
 
 		// 32 px larger than the screen so edges stay covered at any aspect ratio.
-		sprBkg.width = (int)ss.x + 32;
-		sprBkg.height = (int)ss.y + 32;
+		sprBkg.width = (int)screenSize.x + 32;
+		sprBkg.height = (int)screenSize.y + 32;
 		sprBkg.color = Config.color_background;
 		
 		sprBkg.alpha = 0;

@@ -50,7 +50,7 @@ public class GuiStateHome : GuiStateBase
         GameObject.Find("UI").GetComponent<UIPanel>().enabled = true;
         // On the home screen the device back key quits through the Android bridge instead of
         // navigating back.
-        SetBackButtonFunctionallity(QuitApp);
+        SetBackButtonFunctionality(QuitApp);
 
 
         //BUTTONS
@@ -100,7 +100,7 @@ public class GuiStateHome : GuiStateBase
 
 
         txtDebug.text = Format(localTemplate,
-            "1.0.1",
+            Version.version,
             Version.date.ToString("dddd d MMM yyyy"),
             localAge,
             "DALBETRA-3"
@@ -118,7 +118,7 @@ public class GuiStateHome : GuiStateBase
         // Only the first tap turns debug mode on and tracks it; later taps only log.
         if (CHEAT_clickDebugCount == 1)
         {
-            DB.tracking.action_debug.Track("1.0.1");
+            DB.tracking.action_debug.Track(Version.version);
             Config.isDebug = true;
             Debug.Log("Version");
           
@@ -233,9 +233,9 @@ public class GuiStateHome : GuiStateBase
         btnStart.transform.localPosition = Vector3.up * (100 + ((Config.ui_pos_bottom + 48.0f - 100.0f) / 2.0f));
         UISprite buttonSprite = btnStart.GetComponent<UISprite>();
         // Smaller start button when ads show, leaving room for the banner.
-        int buttonui = Config.showAds ? 340 : 400;
-        btnStart.GetComponent<UISprite>().height = buttonui;
-        buttonSprite.width = buttonui;
+        int buttonSize = Config.showAds ? 340 : 400;
+        buttonSprite.height = buttonSize;
+        buttonSprite.width = buttonSize;
 
 
         EnterCustomiseButton(sprCustomiseAlertBkg, sprCustomiseAlertFill);
